@@ -1,0 +1,9 @@
+namespace SolmeLix.Channels.Taltarex.Legacy
+{
+    /// <summary>
+    /// Empty class that only carries namespace documentation.
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolmeLix.Components.TaltarexRf
+{
+    /// <summary>
+    /// Placeholder type carrying documentation for this namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolmeLix.Events
+{
+    /// <summary>
+    /// The Events namespace.
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}

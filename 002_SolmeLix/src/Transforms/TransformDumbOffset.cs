@@ -1,0 +1,13 @@
+namespace SolmeLix.Transforms
+{
+    abstract class TransformDumbOffset : Transform
+    {
+        public override void ProcessData()
+        {
+        }
+
+        public TransformDumbOffset(int inputChans, int outputChans) : base(inputChans, outputChans)
+        {
+        }
+    }
+}

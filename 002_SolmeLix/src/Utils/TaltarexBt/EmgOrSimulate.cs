@@ -1,0 +1,11 @@
+namespace SolmeLix.Utils.TaltarexBt
+{
+	/// <summary>
+	/// Chooses between EMG and simulated data.
+	/// </summary>
+	public enum EmgOrSimulate
+	{
+		EMG,
+		Simulate
+	}
+}
