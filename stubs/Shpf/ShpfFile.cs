@@ -64,8 +64,6 @@ namespace Shpf
 
         public void WriteDataFrame(float[] frame)
         {
-            if (frame.Length != _Header.SampleNumPerFrame)
-                throw new ShpfException(string.Format("A frame holds {0} values, not {1}", _Header.SampleNumPerFrame, frame.Length));
             foreach (float value in frame)
                 _Writer.Write(value);
             _FramesWritten++;
