@@ -8,7 +8,6 @@ using SolmeLix.Components;
 using SolmeLix.Configurations;
 using SolmeLix.EvrelixDevices;
 using SolmeLix.Events;
-using SolmeLix.Exceptions.DataSource;
 using SolmeLix.Frames;
 using SolmeLix.Pipelines;
 using SolmeLix.Utils;

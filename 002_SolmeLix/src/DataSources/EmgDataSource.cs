@@ -1,7 +1,5 @@
 using System;
-using SolmeLix.Tools;
 using SolmeLix.Pipelines;
-using SolmeLix.Devices;
 using SolmeLix.DataSources;
 
 namespace SolmeLix.DataSources

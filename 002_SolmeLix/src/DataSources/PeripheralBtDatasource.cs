@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using SolmeLix.Collections;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Contracts;

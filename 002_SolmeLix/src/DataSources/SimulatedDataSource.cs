@@ -4,21 +4,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using SolmeLix.AnalogOut;
-using SolmeLix.Collections.ParseMethods;
 using SolmeLix.Components;
 using SolmeLix.Components.Simulated;
 using SolmeLix.Configurations;
 using SolmeLix.Configurations.DataSource;
-using SolmeLix.Configurations.Simulated;
 using SolmeLix.Contracts;
-using SolmeLix.Evrelix;
-using SolmeLix.Evrelix.Messages;
 using SolmeLix.EvrelixDevices;
-using SolmeLix.Exceptions.DataSource;
 using SolmeLix.Frames;
 using SolmeLix.Utils;
-using SolmeLix.Utils.SelectionLogic;
 using SolmeLix.Utils.Simulated;
 
 namespace SolmeLix.DataSources

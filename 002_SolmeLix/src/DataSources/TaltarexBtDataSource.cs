@@ -10,6 +10,7 @@ using Plugin.BLE.Abstractions.EventArgs;
 using Plugin.BLE.Abstractions.Exceptions;
 using System.Diagnostics;
 using SolmeLix.Components;
+using SolmeLix.Configurations;
 using SolmeLix.Configurations.Component;
 using SolmeLix.Contracts;
 using SolmeLix.Exceptions;
@@ -208,7 +209,7 @@ namespace SolmeLix.DataSources
             // This must follow LoadSensorProperty, since a component counts as empty only when its
             // SerialNumber is still null after the reads.
             RemoveEmptyComponents();
-            ProcessComponentEvent(ComponentEvent.ScanComplete);
+            ProcessComponentEvent(ComponentEvent.ScanComplete, null);
 
         }
 
@@ -662,7 +663,7 @@ namespace SolmeLix.DataSources
             }
 
             //Based on what we are streaming, set everythign up for EMG
-            if (tbc.EOS == EmgOrSimulate.EMG)
+            if (tbc.EOS == EmgOrSimulate.Emg)
             {
                 foreach (var component in ComponentRegistry.Where(x => x.Value.State == SelectionState.Allocated).ToList())
                 {
@@ -1092,6 +1093,11 @@ namespace SolmeLix.DataSources
             }
             // Always returns true, because exceptions are only logged.
             return true;
+        }
+
+        protected override Dictionary<string, string> LoadDeviceInfo()
+        {
+            return new Dictionary<string, string> {{"Base ID", "Bluetooth"}};
         }
 
         public IAdapter ExposeAdapterDevList()

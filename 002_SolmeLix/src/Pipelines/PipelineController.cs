@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SolmeLix.Exceptions;
+using SolmeLix.Utils;
 
 namespace SolmeLix.Pipelines
 {

@@ -1,6 +1,3 @@
-using SolmeLix.DataSources.Simulated;
-using SolmeLix.DataSources.TaltarexBT;
-using SolmeLix.DataSources.TaltarexRF;
 
 
 namespace SolmeLix.Utils

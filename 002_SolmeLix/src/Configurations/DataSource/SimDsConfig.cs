@@ -1,3 +1,4 @@
+using SolmeLix.Utils;
 using SolmeLix.Utils.Simulated;
 
 namespace SolmeLix.Configurations.DataSource

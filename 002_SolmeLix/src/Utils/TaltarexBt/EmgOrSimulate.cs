@@ -5,7 +5,8 @@ namespace SolmeLix.Utils.TaltarexBt
 	/// </summary>
 	public enum EmgOrSimulate
 	{
-		EMG,
-		Simulate
+		Emg,
+		Simulate,
+		None
 	}
 }
