@@ -1,0 +1,21 @@
+using SolmeLix.EvrelixDevices;
+using SolmeLix.Pipelines;
+using SolmeLix.Utils;
+
+namespace SolmeLix.Tests
+{
+    /// <summary>
+    /// Sets up a pipeline for a device as PipelineController.AddPipeline does once its licence
+    /// check has passed: the pipeline is built for the device and registered in the container
+    /// under the device name, where the data source and the consumer resolve it.
+    /// </summary>
+    internal static class TestPipelines
+    {
+        internal static Pipeline Register(IEvrelixDevice dev)
+        {
+            var pipeline = new Pipeline(dev);
+            PortableIoc.Instance.Register(x => pipeline, dev.Name);
+            return pipeline;
+        }
+    }
+}
