@@ -466,6 +466,12 @@ namespace DataLogger {
 			// aapt resource value: 0x7F0A0046
 			public const int tooltip_background_light = 2131361862;
 			
+			// aapt resource value: 0x7F0A0098
+			public const int disabled_grey = 2131361944;
+			
+			// aapt resource value: 0x7F0A0099
+			public const int taltarex_blue = 2131361945;
+			
 			static Color()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1000,6 +1006,174 @@ namespace DataLogger {
 			}
 			
 			private Dimension()
+			{
+			}
+		}
+		
+		public class Drawable {
+			
+			// aapt resource value: 0x7F0D0000
+			public const int AccelerometerLogo = 2131558400;
+			
+			// aapt resource value: 0x7F0D0001
+			public const int Icon = 2131558401;
+			
+			// aapt resource value: 0x7F0D0002
+			public const int LogoGyroscope = 2131558402;
+			
+			// aapt resource value: 0x7F0D0003
+			public const int RoundedCorner_ListView_ParentRow = 2131558403;
+			
+			// aapt resource value: 0x7F0D0004
+			public const int SensorToDragSelected = 2131558404;
+			
+			// aapt resource value: 0x7F0D0005
+			public const int androidrobot = 2131558405;
+			
+			// aapt resource value: 0x7F0D0006
+			public const int bat_00 = 2131558406;
+			
+			// aapt resource value: 0x7F0D0007
+			public const int bat_10 = 2131558407;
+			
+			// aapt resource value: 0x7F0D0008
+			public const int bat_100 = 2131558408;
+			
+			// aapt resource value: 0x7F0D0009
+			public const int bat_25 = 2131558409;
+			
+			// aapt resource value: 0x7F0D000A
+			public const int bat_50 = 2131558410;
+			
+			// aapt resource value: 0x7F0D000B
+			public const int battery_indicator_100 = 2131558411;
+			
+			// aapt resource value: 0x7F0D000C
+			public const int battery_indicator_20 = 2131558412;
+			
+			// aapt resource value: 0x7F0D000D
+			public const int battery_indicator_40 = 2131558413;
+			
+			// aapt resource value: 0x7F0D000E
+			public const int battery_indicator_60 = 2131558414;
+			
+			// aapt resource value: 0x7F0D000F
+			public const int battery_indicator_80 = 2131558415;
+			
+			// aapt resource value: 0x7F0D0010
+			public const int body_back = 2131558416;
+			
+			// aapt resource value: 0x7F0D0011
+			public const int body_front = 2131558417;
+			
+			// aapt resource value: 0x7F0D0012
+			public const int btn_pause = 2131558418;
+			
+			// aapt resource value: 0x7F0D0013
+			public const int btn_play = 2131558419;
+			
+			// aapt resource value: 0x7F0D0014
+			public const int cancel = 2131558420;
+			
+			// aapt resource value: 0x7F0D0015
+			public const int down_arrow = 2131558421;
+			
+			// aapt resource value: 0x7F0D0016
+			public const int dragarrow = 2131558422;
+			
+			// aapt resource value: 0x7F0D0017
+			public const int dragarrow_idle = 2131558423;
+			
+			// aapt resource value: 0x7F0D0018
+			public const int dragarrow_select = 2131558424;
+			
+			// aapt resource value: 0x7F0D0019
+			public const int favorite = 2131558425;
+			
+			// aapt resource value: 0x7F0D001A
+			public const int favoriteout = 2131558426;
+			
+			// aapt resource value: 0x7F0D001B
+			public const int gradient_circle = 2131558427;
+			
+			// aapt resource value: 0x7F0D001C
+			public const int icon_sensor_avanti = 2131558428;
+			
+			// aapt resource value: 0x7F0D001D
+			public const int icon_sensor_avanti_1 = 2131558429;
+			
+			// aapt resource value: 0x7F0D001E
+			public const int icon_sensor_avanti_2 = 2131558430;
+			
+			// aapt resource value: 0x7F0D001F
+			public const int icon_sensor_avanti_3 = 2131558431;
+			
+			// aapt resource value: 0x7F0D0020
+			public const int icon_sensor_avanti_4 = 2131558432;
+			
+			// aapt resource value: 0x7F0D0021
+			public const int icon_sensor_avanti_5 = 2131558433;
+			
+			// aapt resource value: 0x7F0D0022
+			public const int icon_sensor_avanti_6 = 2131558434;
+			
+			// aapt resource value: 0x7F0D0023
+			public const int icon_sensor_avanti_7 = 2131558435;
+			
+			// aapt resource value: 0x7F0D0024
+			public const int icon_sensor_avanti_8 = 2131558436;
+			
+			// aapt resource value: 0x7F0D0025
+			public const int layout_taltarexBt_settings_info_icon = 2131558437;
+			
+			// aapt resource value: 0x7F0D0026
+			public const int location_on = 2131558438;
+			
+			// aapt resource value: 0x7F0D0027
+			public const int logo_EMG = 2131558439;
+			
+			// aapt resource value: 0x7F0D0028
+			public const int muscles_male_anterior = 2131558440;
+			
+			// aapt resource value: 0x7F0D0029
+			public const int muscles_male_anterior_mask = 2131558441;
+			
+			// aapt resource value: 0x7F0D002A
+			public const int muscles_male_posterior = 2131558442;
+			
+			// aapt resource value: 0x7F0D002B
+			public const int muscles_male_posterior_mask = 2131558443;
+			
+			// aapt resource value: 0x7F0D002C
+			public const int plotmodel_selected_background = 2131558444;
+			
+			// aapt resource value: 0x7F0D002D
+			public const int rainbow = 2131558445;
+			
+			// aapt resource value: 0x7F0D002E
+			public const int seekbar_progressbar = 2131558446;
+			
+			// aapt resource value: 0x7F0D002F
+			public const int seekbar_thumb = 2131558447;
+			
+			// aapt resource value: 0x7F0D0030
+			public const int taltarex_check_btn_ic_no = 2131558448;
+			
+			// aapt resource value: 0x7F0D0031
+			public const int taltarex_check_btn_ic_yes = 2131558449;
+			
+			// aapt resource value: 0x7F0D0032
+			public const int theherosensor = 2131558450;
+			
+			// aapt resource value: 0x7F0D0033
+			public const int white_cross = 2131558451;
+			
+			static Drawable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
 			{
 			}
 		}

@@ -955,6 +955,218 @@ namespace DataLogger {
 			
 			public const int wrap_content = 2131492921;
 			
+			public const int AccSettings = 2131493339;
+			
+			public const int BaseListView = 2131493340;
+			
+			public const int BatteryText = 2131493341;
+			
+			public const int CreateFolderImageButton = 2131493342;
+			
+			public const int CurrentFolderName = 2131493343;
+			
+			public const int FavouriteImageButton = 2131493344;
+			
+			public const int FileListView = 2131493345;
+			
+			public const int FilenameEditText = 2131493346;
+			
+			public const int FilterSpinner = 2131493347;
+			
+			public const int GyroSettings = 2131493348;
+			
+			public const int IsClipped = 2131493349;
+			
+			public const int ModeSelectionSettings = 2131493350;
+			
+			public const int SaveInProgress = 2131493351;
+			
+			public const int SensorNameText = 2131493352;
+			
+			public const int Simple_workout_timer_layout = 2131493353;
+			
+			public const int SmallButtonOKButton = 2131493354;
+			
+			public const int SmallCancelButton = 2131493355;
+			
+			public const int StatusText = 2131493356;
+			
+			public const int action_app_setting = 2131493357;
+			
+			public const int action_open_file_browser = 2131493358;
+			
+			public const int battery_status = 2131493359;
+			
+			public const int browserLayoutRoot = 2131493360;
+			
+			public const int btnReleaseHeartSensor = 2131493361;
+			
+			public const int btnScan = 2131493362;
+			
+			public const int btn_app_clean_cache = 2131493363;
+			
+			public const int btn_app_clean_data = 2131493364;
+			
+			public const int cancel_cancelpackaging_button = 2131493365;
+			
+			public const int cancel_uploadpackage_button = 2131493366;
+			
+			public const int detialsPage_cancelBtn = 2131493367;
+			
+			public const int detialsPage_doneBtn = 2131493368;
+			
+			public const int fileNameEditText = 2131493369;
+			
+			public const int filenameedittext = 2131493370;
+			
+			public const int fragment_bt_imu_title = 2131493371;
+			
+			public const int frame_clipping = 2131493372;
+			
+			public const int frame_linescore = 2131493373;
+			
+			public const int frame_snr = 2131493374;
+			
+			public const int gps_text = 2131493375;
+			
+			public const int gridlayout_grid = 2131493376;
+			
+			public const int heart_animation = 2131493377;
+			
+			public const int heartrate_text = 2131493378;
+			
+			public const int layout_TaltarexLayout_taltarexBtItemCheckButton = 2131493379;
+			
+			public const int layout_taltarexBt_settings_InfoButton = 2131493380;
+			
+			public const int layout_taltarexBt_settings_MVCButton = 2131493381;
+			
+			public const int layout_taltarexBt_settings_SQCButton = 2131493382;
+			
+			public const int layout_taltarexBt_settings_bandwidthSwitch = 2131493383;
+			
+			public const int layout_taltarexBt_settings_bandwidthTxt1 = 2131493384;
+			
+			public const int layout_taltarexBt_settings_bandwidthTxt2 = 2131493385;
+			
+			public const int layout_taltarexBt_settings_rangeSwitch = 2131493386;
+			
+			public const int layout_taltarexBt_settings_rangeTxt1 = 2131493387;
+			
+			public const int layout_taltarexBt_settings_rangeTxt2 = 2131493388;
+			
+			public const int lsfile_Image = 2131493389;
+			
+			public const int lsfile_fileDetail = 2131493390;
+			
+			public const int lsfile_fileName = 2131493391;
+			
+			public const int lsfile_fileSize = 2131493392;
+			
+			public const int lsfile_moreButton2 = 2131493393;
+			
+			public const int maplayout = 2131493394;
+			
+			public const int packaging_progress = 2131493395;
+			
+			public const int packaging_progressbar = 2131493396;
+			
+			public const int progressOverlay = 2131493397;
+			
+			public const int renamefilenotice = 2131493398;
+			
+			public const int root_layout = 2131493399;
+			
+			public const int sensorTypeIcon = 2131493400;
+			
+			public const int sensor_mode = 2131493401;
+			
+			public const int sensor_name = 2131493402;
+			
+			public const int sensor_text = 2131493403;
+			
+			public const int sensorpage_refresh_btn = 2131493404;
+			
+			public const int sensorpage_swipeRefresh = 2131493405;
+			
+			public const int simple_workout_sensor_layout_container = 2131493406;
+			
+			public const int simple_workout_timer = 2131493407;
+			
+			public const int simpleworkout_heart_imgview = 2131493408;
+			
+			public const int simpleworkout_heartrate_info_container = 2131493409;
+			
+			public const int simpleworkout_heartrate_number_txt = 2131493410;
+			
+			public const int simpleworkout_led_status_img = 2131493411;
+			
+			public const int simpleworkout_progressbar = 2131493412;
+			
+			public const int simpleworkout_senso_status_layout = 2131493413;
+			
+			public const int simpleworkout_sensordetail_txt = 2131493414;
+			
+			public const int simpleworkout_sensorname_txt = 2131493415;
+			
+			public const int simpleworkout_singlebattery_status_img = 2131493416;
+			
+			public const int simpleworkout_stop_btn = 2131493417;
+			
+			public const int spinner_language = 2131493418;
+			
+			public const int stop_plot_button = 2131493419;
+			
+			public const int switch_display_normalize_EMG = 2131493420;
+			
+			public const int switch_display_orientation = 2131493421;
+			
+			public const int taltarexBt_MVC_value = 2131493422;
+			
+			public const int taltarex_bt_sq_cancel_button = 2131493423;
+			
+			public const int taltarex_bt_sq_plot_layout = 2131493424;
+			
+			public const int taltarex_bt_sq_start_button = 2131493425;
+			
+			public const int textProgress = 2131493426;
+			
+			public const int text_loading_summary = 2131493427;
+			
+			public const int textview_totalcollectiontime = 2131493428;
+			
+			public const int trignobt_mvc_titletext = 2131493429;
+			
+			public const int trignobt_mvc_value = 2131493430;
+			
+			public const int trignobt_plot_layout = 2131493431;
+			
+			public const int trignobtmvc_cancel_button = 2131493432;
+			
+			public const int trignobtmvc_info = 2131493433;
+			
+			public const int trignobtmvc_save_button = 2131493434;
+			
+			public const int trignobtmvc_start_button = 2131493435;
+			
+			public const int txt_app_version = 2131493436;
+			
+			public const int txt_available_storage = 2131493437;
+			
+			public const int txt_display_normalize_EMG = 2131493438;
+			
+			public const int txt_display_orientation = 2131493439;
+			
+			public const int txt_solmeLix_version = 2131493440;
+			
+			public const int workout_distanceGauege_layout = 2131493441;
+			
+			public const int workout_graph_layout = 2131493442;
+			
+			public const int workout_speedGauege_layout = 2131493443;
+			
+			public const int workout_timerGauege_layout = 2131493444;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1213,6 +1425,48 @@ namespace DataLogger {
 			
 			public const int workout_screen = 2130903137;
 			
+			public const int DataLoggingAndroidSmallDialog = 2130903138;
+			
+			public const int HeartratePage = 2130903139;
+			
+			public const int LoadingActivityLayout = 2130903140;
+			
+			public const int filenamechangelayout = 2130903141;
+			
+			public const int fragment_filebrowser = 2130903142;
+			
+			public const int homepage_details = 2130903143;
+			
+			public const int homepage_tiledata_empty = 2130903144;
+			
+			public const int homepage_tiledata_generic = 2130903145;
+			
+			public const int hr_sensor_layout = 2130903146;
+			
+			public const int layout_app_setting_page = 2130903147;
+			
+			public const int layout_taltarexBt_settings = 2130903148;
+			
+			public const int layout_taltarex_packaging_setting = 2130903149;
+			
+			public const int lsfiles = 2130903150;
+			
+			public const int main = 2130903151;
+			
+			public const int sensor_page_layout = 2130903152;
+			
+			public const int simple_workout_screen_layout = 2130903153;
+			
+			public const int simple_workout_sensor_item_layout = 2130903154;
+			
+			public const int summaryN = 2130903155;
+			
+			public const int taltarex_bt_sq_dialog = 2130903156;
+			
+			public const int trignobtmvc_layout = 2130903157;
+			
+			public const int workout_layout = 2130903158;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1229,11 +1483,39 @@ namespace DataLogger {
 			
 			public const int file_popup_menu = 2131689474;
 			
+			public const int main = 2131689475;
+			
+			public const int menu_file_dafault = 2131689476;
+			
+			public const int menu_file_directory = 2131689477;
+			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private Menu() {
+			}
+		}
+		
+		public class Mipmap {
+			
+			public const int blue_excel_data = 2131623936;
+			
+			public const int folder = 2131623937;
+			
+			public const int folder_filled = 2131623938;
+			
+			public const int lsfilered1 = 2131623939;
+			
+			public const int lspdfcan1 = 2131623940;
+			
+			public const int lsshpffilered1 = 2131623941;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
 			}
 		}
 	}

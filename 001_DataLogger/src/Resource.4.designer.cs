@@ -3,7 +3,6 @@
 namespace DataLogger {
 	
 	
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
 		public class String {
@@ -710,11 +709,240 @@ namespace DataLogger {
 			// aapt resource value: 0x7f090051
 			public const int week = 2131296337;
 			
+			// aapt resource value: 0x7f0900ea
+			public const int APP_SETTING = 2131296490;
+			
+			// aapt resource value: 0x7f0900eb
+			public const int MEAN_RECTIFIED_MV = 2131296491;
+			
+			// aapt resource value: 0x7f0900ec
+			public const int Map_isnt_available = 2131296492;
+			
+			// aapt resource value: 0x7f0900ed
+			public const int NO_GPS_data__no_GPS_data_were_recorded = 2131296493;
+			
+			// aapt resource value: 0x7f0900ee
+			public const int PEAK_RECTIFIED_MV = 2131296494;
+			
+			// aapt resource value: 0x7f0900ef
+			public const int RESTART_TO_APPLY = 2131296495;
+			
+			// aapt resource value: 0x7f0900f0
+			public const int SENSOR = 2131296496;
+			
+			// aapt resource value: 0x7f0900f1
+			public const int SensorSetting = 2131296497;
+			
+			// aapt resource value: 0x7f0900f2
+			public const int TALTAREX_ALERT = 2131296498;
+			
+			// aapt resource value: 0x7f0900f3
+			public const int TALTAREX_CANCEL = 2131296499;
+			
+			// aapt resource value: 0x7f0900f4
+			public const int TALTAREX_CLEAN_CACHE = 2131296500;
+			
+			// aapt resource value: 0x7f0900f5
+			public const int TALTAREX_CLEAN_DATA = 2131296501;
+			
+			// aapt resource value: 0x7f0900f6
+			public const int TALTAREX_CLEAR = 2131296502;
+			
+			// aapt resource value: 0x7f0900f7
+			public const int TALTAREX_EMG = 2131296503;
+			
+			// aapt resource value: 0x7f0900f8
+			public const int TALTAREX_NORMALIZED_EMG = 2131296504;
+			
+			// aapt resource value: 0x7f0900f9
+			public const int TALTAREX_NO_SELECT = 2131296505;
+			
+			// aapt resource value: 0x7f0900fa
+			public const int WE_mast_be_connected_to_the_internet_to_load_the_google_map_that_show_the_map = 2131296506;
+			
+			// aapt resource value: 0x7f0900fb
+			public const int appname = 2131296507;
+			
+			// aapt resource value: 0x7f0900fc
+			public const int bluetooth_disabled = 2131296508;
+			
+			// aapt resource value: 0x7f0900fd
+			public const int bluetooth_not_supported = 2131296509;
+			
+			// aapt resource value: 0x7f0900fe
+			public const int cancel = 2131296510;
+			
+			// aapt resource value: 0x7f0900ff
+			public const int cannotreadpadffile = 2131296511;
+			
+			// aapt resource value: 0x7f090100
+			public const int close_app_again_to_quit = 2131296512;
+			
+			// aapt resource value: 0x7f090101
+			public const int createnewsession = 2131296513;
+			
+			// aapt resource value: 0x7f090102
+			public const int deletefilemessage = 2131296514;
+			
+			// aapt resource value: 0x7f090103
+			public const int dismiss = 2131296515;
+			
+			// aapt resource value: 0x7f090104
+			public const int export = 2131296516;
+			
+			// aapt resource value: 0x7f090105
+			public const int fileaction_delete = 2131296517;
+			
+			// aapt resource value: 0x7f090106
+			public const int fileaction_favourite = 2131296518;
+			
+			// aapt resource value: 0x7f090107
+			public const int fileaction_open = 2131296519;
+			
+			// aapt resource value: 0x7f090108
+			public const int fileaction_rename = 2131296520;
+			
+			// aapt resource value: 0x7f090109
+			public const int fileaction_upload = 2131296521;
+			
+			// aapt resource value: 0x7f09010a
+			public const int filebrowseractiontitle = 2131296522;
+			
+			// aapt resource value: 0x7f09010b
+			public const int fileformatnotaccp = 2131296523;
+			
+			// aapt resource value: 0x7f09010c
+			public const int fileupdated = 2131296524;
+			
+			// aapt resource value: 0x7f09010d
+			public const int firmwareVersion = 2131296525;
+			
+			// aapt resource value: 0x7f09010e
+			public const int folderupdated = 2131296526;
+			
+			// aapt resource value: 0x7f09010f
+			public const int gps_not_enabled = 2131296527;
+			
+			// aapt resource value: 0x7f090110
+			public const int hour = 2131296528;
+			
+			// aapt resource value: 0x7f090111
+			public const int hr_sensor_title = 2131296529;
+			
+			// aapt resource value: 0x7f090112
+			public const int minute = 2131296530;
+			
+			// aapt resource value: 0x7f090113
+			public const int no_data_we_could_not_find_any_data = 2131296531;
+			
+			// aapt resource value: 0x7f090114
+			public const int notvalid = 2131296532;
+			
+			// aapt resource value: 0x7f090115
+			public const int notvalid_ = 2131296533;
+			
+			// aapt resource value: 0x7f090116
+			public const int ok_string = 2131296534;
+			
+			// aapt resource value: 0x7f090117
+			public const int okay = 2131296535;
+			
+			// aapt resource value: 0x7f090118
+			public const int packnostring = 2131296536;
+			
+			// aapt resource value: 0x7f090119
+			public const int recording_time = 2131296537;
+			
+			// aapt resource value: 0x7f09011a
+			public const int renameselectedfile = 2131296538;
+			
+			// aapt resource value: 0x7f09011b
+			public const int renameselectedfolder = 2131296539;
+			
+			// aapt resource value: 0x7f09011c
+			public const int scanning_sensor_info = 2131296540;
+			
+			// aapt resource value: 0x7f09011d
+			public const int second = 2131296541;
+			
+			// aapt resource value: 0x7f09011e
+			public const int sensorInfoError = 2131296542;
+			
+			// aapt resource value: 0x7f09011f
+			public const int sensorInfoTitle = 2131296543;
+			
+			// aapt resource value: 0x7f090120
+			public const int sensorSerial = 2131296544;
+			
+			// aapt resource value: 0x7f090121
+			public const int sensorType = 2131296545;
+			
+			// aapt resource value: 0x7f090122
+			public const int sensor_title = 2131296546;
+			
+			// aapt resource value: 0x7f090123
+			public const int sensorpage_noediturmsg = 2131296547;
+			
+			// aapt resource value: 0x7f090124
+			public const int service_on_text = 2131296548;
+			
+			// aapt resource value: 0x7f090125
+			public const int simpleworkout_onconnectionlostconfirm = 2131296549;
+			
+			// aapt resource value: 0x7f090126
+			public const int simpleworkout_onconnectionlostmsg = 2131296550;
+			
+			// aapt resource value: 0x7f090127
+			public const int simpleworkout_title = 2131296551;
+			
+			// aapt resource value: 0x7f090128
+			public const int still_task_running = 2131296552;
+			
+			// aapt resource value: 0x7f090129
+			public const int stop_record_to_switch = 2131296553;
+			
+			// aapt resource value: 0x7f09012a
+			public const int title_disableGPS = 2131296554;
+			
+			// aapt resource value: 0x7f09012b
+			public const int title_enableGPS = 2131296555;
+			
+			// aapt resource value: 0x7f09012c
+			public const int title_homepage = 2131296556;
+			
+			// aapt resource value: 0x7f09012d
+			public const int toast_message9 = 2131296557;
+			
+			// aapt resource value: 0x7f09012e
+			public const int toast_please_enable_atleast_one_sensor = 2131296558;
+			
+			// aapt resource value: 0x7f09012f
+			public const int unknown_sensor_list_item = 2131296559;
+			
+			// aapt resource value: 0x7f090130
+			public const int validnamestr = 2131296560;
+			
+			// aapt resource value: 0x7f090131
+			public const int yoursessions = 2131296561;
+			
 			static String() {
 				Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private String() {
+			}
+		}
+		
+		public class Style {
+			
+			// aapt resource value: 0x7f100000
+			public const int MyTheme = 2131755008;
+			
+			static Style() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
 			}
 		}
 	}

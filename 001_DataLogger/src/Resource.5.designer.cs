@@ -12,7 +12,6 @@ namespace DataLogger {
 	///    5. String Arrays
 	///    6. Colors 
 	/// </summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
 		public partial class Styleable {
