@@ -856,6 +856,19 @@ namespace DataLogger {
 			private Styleable() {
 			}
 		}
+		
+		public class Xml {
+			
+			// aapt resource value: 0x7f110000
+			public const int file_paths = 2131820544;
+			
+			static Xml() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
+			}
+		}
 	}
 }
 #pragma warning restore 1591
