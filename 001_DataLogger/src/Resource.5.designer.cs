@@ -12,7 +12,6 @@ namespace DataLogger {
 	///    5. String Arrays
 	///    6. Colors 
 	/// </summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
 		public partial class Styleable {
@@ -855,6 +854,19 @@ namespace DataLogger {
 			}
 			
 			private Styleable() {
+			}
+		}
+		
+		public class Xml {
+			
+			// aapt resource value: 0x7f110000
+			public const int file_paths = 2131820544;
+			
+			static Xml() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
 			}
 		}
 	}
