@@ -301,7 +301,7 @@ namespace DataLogger.TaltarexFragment
                         JavaFile pdffile = new JavaFile(datafile);
                         pdffile.SetReadable(true);
 
-                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.delsys.trignodatalogger.fileprovider", pdffile);
+                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.taltarex.datalogger.fileprovider", pdffile);
                         Intent pdfintent = new Intent(Intent.ActionView);
                         pdfintent.AddFlags(ActivityFlags.ClearTop);
                         pdfintent.AddFlags(ActivityFlags.GrantReadUriPermission); /*Here FLAG_GRANT_READ_URI_PERMISSION */
@@ -322,7 +322,7 @@ namespace DataLogger.TaltarexFragment
                         JavaFile excelfile = new JavaFile(datafile);
                         excelfile.SetReadable(true);
 
-                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.delsys.trignodatalogger.fileprovider", excelfile);
+                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.taltarex.datalogger.fileprovider", excelfile);
                         Intent pdfintent = new Intent(Intent.ActionView);
                         pdfintent.AddFlags(ActivityFlags.ClearTop);
                         pdfintent.AddFlags(ActivityFlags.GrantReadUriPermission); /*Here FLAG_GRANT_READ_URI_PERMISSION */
@@ -623,7 +623,7 @@ namespace DataLogger.TaltarexFragment
                     JavaFile pdffile = new JavaFile(datafile);
                     pdffile.SetReadable(true);
 
-                    Android.Net.Uri path = Android.Support.V4.Content.FileProvider.GetUriForFile(mActivity, "com.delsys.trignodatalogger.fileprovider", pdffile);
+                    Android.Net.Uri path = Android.Support.V4.Content.FileProvider.GetUriForFile(mActivity, "com.taltarex.datalogger.fileprovider", pdffile);
                     Intent pdfintent = new Intent(Intent.ActionView);
                     pdfintent.AddFlags(ActivityFlags.ClearTop);
                     pdfintent.AddFlags(ActivityFlags.GrantReadUriPermission); /*Here FLAG_GRANT_READ_URI_PERMISSION */
@@ -645,7 +645,7 @@ namespace DataLogger.TaltarexFragment
                         JavaFile excelfile = new JavaFile(datafile);
                         excelfile.SetReadable(true);
 
-                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.delsys.trignodatalogger.fileprovider", excelfile);
+                        Android.Net.Uri path = FileProvider.GetUriForFile(mActivity, "com.taltarex.datalogger.fileprovider", excelfile);
                         Intent excelintent = new Intent(Intent.ActionView);
                         excelintent.AddFlags(ActivityFlags.ClearTop);
                         excelintent.AddFlags(ActivityFlags.GrantReadUriPermission); /*Here FLAG_GRANT_READ_URI_PERMISSION */
@@ -896,7 +896,7 @@ namespace DataLogger.TaltarexFragment
 
             var sendIntent = new Intent(Intent.ActionSend);
             JavaFile f = new JavaFile(ZipPathName);
-            Android.Net.Uri uri = Android.Support.V4.Content.FileProvider.GetUriForFile(mActivity, "com.delsys.trignodatalogger.fileprovider", f);
+            Android.Net.Uri uri = Android.Support.V4.Content.FileProvider.GetUriForFile(mActivity, "com.taltarex.datalogger.fileprovider", f);
 
             sendIntent.AddFlags(ActivityFlags.GrantReadUriPermission) /*This provide permission to the target to read the file*/;
             sendIntent.PutExtra(Intent.ExtraStream, uri);
