@@ -162,9 +162,7 @@ namespace SolmeLix.Transforms
                 FilterData[-r] = (b * Temp[-r + 2]) + (c * Temp[-r + 3]) + (sa * Temp[-r + 4]) + (New * FilterData[-r + 1]) + (Old * FilterData[-r + 2]);
             }
 
-            // Only indices 0..dF2-1 are copied. The last element of the returned array keeps its
-            // input value.
-            for (r = 0; r < dF2; r++)
+            for (r = 0; r <= dF2; r++)
             {
                 dataout[r] = FilterData[r];
             }

@@ -3,21 +3,18 @@ using System;
 namespace SolmeLix.Transforms 
 {
     /// <summary>
-    /// Keeps one running mean across all input channels, so later channels carry on from the
-    /// earlier ones.
+    /// Keeps a running mean for each input channel.
     /// </summary>
     public class TransformMovingAverage : Transform
     {
-        private float mAverage;
-        private int mSamples;
+        private float[] mAverage;
+        private int[] mSamples;
 
         public TransformMovingAverage(int inputChans, int outputChans)
             : base(inputChans, outputChans)
         {
-            // The starting value has no effect, because the first sample is multiplied by a count
-            // of zero.
-            mAverage = Single.MinValue;
-            mSamples = 0;
+            mAverage = new float[inputChans];
+            mSamples = new int[inputChans];
         }
 
         public override void ProcessData()
@@ -28,16 +25,17 @@ namespace SolmeLix.Transforms
                 {
                     // Incremental mean: a mean of 2 over 3 samples plus a new 6 gives (6+2*3)/4 =
                     // 3.
-                    mAverage = (float)(sample + mAverage * mSamples) / (mSamples + 1);
-                    mSamples++;
-                    OutputChannels[i].AddSample(mAverage);
+                    mAverage[i] = (float)(sample + mAverage[i] * mSamples[i]) / (mSamples[i] + 1);
+                    mSamples[i]++;
+                    OutputChannels[i].AddSample(mAverage[i]);
                 }
+                OutputChannels[i].LostFrameFlag.AddRange(InputChannels[i].LostFrameFlag);
             }
         }
 
-        public float GetAverage()
+        public float GetAverage(int channel = 0)
         {
-            return mAverage;
+            return mAverage[channel];
         }
 
         public override bool VerifySampleRates()

@@ -1,7 +1,7 @@
 namespace SolmeLix.Transforms
 {
     /// <summary>
-    /// Adds a whole-number offset to every raw sample. No lost-frame flags are copied.
+    /// Adds a whole-number offset to every raw sample.
     /// </summary>
     public class TransformOffset : Transform
     {
@@ -32,6 +32,7 @@ namespace SolmeLix.Transforms
                 {
                     OutputChannels[i].AddSample(sample + mOffset);
                 }
+                OutputChannels[i].LostFrameFlag.AddRange(InputChannels[i].LostFrameFlag);
             }
         }
     }

@@ -77,7 +77,7 @@ namespace SolmeLix.Transforms
                 }
                 else
                 {
-                    newSamples = totalInputSamples + existingSamples - AnalysisWindowSizes[channelIdx];
+                    newSamples = AnalysisWindowSizes[channelIdx] - existingSamples;
                 }
 
                 // Add the samples to our window (append to the end)
