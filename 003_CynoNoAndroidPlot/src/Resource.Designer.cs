@@ -162,6 +162,12 @@ namespace CynoNo.AndroidPlot {
 		
 		public partial class Drawable {
 			
+			// aapt resource value: 0x7f020027
+			public static int anterior_cutoff = 2130837543;
+			
+			// aapt resource value: 0x7f020028
+			public static int posterior_cutoff = 2130837544;
+			
 			// aapt resource value: 0x7f020000
 			public static int androidrobot = 2130837504;
 			

@@ -31,6 +31,7 @@ namespace CynoNo.AndroidPlot.Abstraction
         DataPoint[] GetData();
         Paint SeriesPaint { get; set; }
         float Target { get; set; }
+        float TargetRatio { get; set; }
         bool IsTarget { get; set; }
         double RMS { get; set; }
         void Reset();

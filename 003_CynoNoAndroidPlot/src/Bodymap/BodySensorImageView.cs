@@ -11,7 +11,6 @@ using CynoNo.AndroidPlot.Listeners;
 using CynoNo.AndroidPlot.Abstraction;
 using CynoNo.AndroidPlot.Global;
 using CynoNo.AndroidPlot.Model;
-using CynoNo.AndroidPlot.CustomView;
 using System.Threading.Tasks;
 
 namespace CynoNo.AndroidPlot.Bodymap

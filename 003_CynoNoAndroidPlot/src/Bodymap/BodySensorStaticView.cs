@@ -16,7 +16,6 @@ using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
 
 using CynoNo.AndroidPlot.Global;
-using CynoNo.AndroidPlot.Extensions;
 using CynoNo.AndroidPlot.Abstraction;
 using CynoNo.AndroidPlot.Model;
 using CynoNo.AndroidPlot.Events;

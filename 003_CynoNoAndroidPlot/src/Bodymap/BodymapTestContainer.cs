@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Android.Animation;
 using Android.Content;
 using Android.Graphics;
 using Android.Util;

@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Graphics;
 using Android.Widget;
 using CynoNo.AndroidPlot.Utils;
+using JavaLangSystem = Java.Lang.JavaSystem;
 
 namespace CynoNo.AndroidPlot.Kinetics
 {

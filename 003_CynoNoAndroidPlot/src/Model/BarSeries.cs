@@ -75,6 +75,7 @@ namespace CynoNo.AndroidPlot.Model
             get { return mIsTarget; }
             set { mIsTarget = value; }
         }
+        public float TargetRatio { get; set; }
 
         public Paint SeriesPaint
         {

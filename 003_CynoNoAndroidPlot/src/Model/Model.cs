@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Android.Graphics;
-using System.IO;
 using System.Collections.Concurrent;
 using CynoNo.AndroidPlot.Abstraction;
 using CynoNo.AndroidPlot.Global;

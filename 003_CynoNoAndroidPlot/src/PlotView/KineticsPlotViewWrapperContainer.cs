@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
-using Android.Text.Format;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -13,8 +12,6 @@ using CynoNo.AndroidPlot.Model;
 using CynoNo.AndroidPlot.Global;
 using CynoNo.AndroidPlot.Abstraction;
 using CynoNo.AndroidPlot.Events;
-using CynoNo.AndroidPlot.Model.BarModel;
-using CynoNo.AndroidPlot.Model.LineModel;
 using CynoNo.AndroidPlot.Utils;
 
 namespace CynoNo.AndroidPlot.PlotView

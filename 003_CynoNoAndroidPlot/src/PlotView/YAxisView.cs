@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Java.IO;
 using CynoNo.AndroidPlot.Model;
 using Android.Graphics;
 using CynoNo.AndroidPlot.Global;

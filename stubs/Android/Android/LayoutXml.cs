@@ -1,0 +1,129 @@
+// Stand-in for the Android host (not the real API): builds views from a layout XML file of the
+// app's resources (Resources/layout/<name>.xml beside the assemblies).
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Views
+{
+    /// <summary>
+    /// Element names are stand-in view classes (Android.Widget, Android.Views) or a view class by
+    /// its full name; "@+id/x" is the app's Resource.Id.x; layout_width/height take match_parent,
+    /// wrap_content or a size.
+    /// </summary>
+    internal static class LayoutXml
+    {
+        private static readonly XNamespace Ns = "http://schemas.android.com/apk/res/android";
+
+        public static View Inflate(Context context, int resource, ViewGroup root)
+        {
+            string file = context.Resources.FileOf(resource) ?? throw new InvalidOperationException("No layout file for resource id " + resource);
+            var element = XDocument.Load(file).Root;
+            if (element.Name.LocalName == "merge")
+            {
+                foreach (var child in element.Elements())
+                {
+                    root.AddView(Build(context, child, root));
+                }
+                return root;
+            }
+            var view = Build(context, element, root);
+            if (root == null)
+            {
+                return view;
+            }
+            root.AddView(view);
+            return root;
+        }
+
+        private static View Build(Context context, XElement element, ViewGroup parent)
+        {
+            string name = element.Name.LocalName;
+            Type type = name.Contains('.')
+                ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+                : typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name);
+            if (type == null)
+            {
+                throw new InvalidOperationException("Unknown view class " + name);
+            }
+            var attrs = new Attributes(element);
+            var view = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) != null
+                ? (View)Activator.CreateInstance(type, context, attrs)
+                : (View)Activator.CreateInstance(type, context);
+            string id = Value(element, "id");
+            if (id != null)
+            {
+                view.Id = context.Resources.GetIdentifier(id.Substring(id.IndexOf('/') + 1), "id", context.PackageName);
+            }
+            int width = Size(Value(element, "layout_width")), height = Size(Value(element, "layout_height"));
+            view.LayoutParameters = parent is LinearLayout ? new LinearLayout.LayoutParams(width, height)
+                : parent is RelativeLayout ? new RelativeLayout.LayoutParams(width, height)
+                : new ViewGroup.MarginLayoutParams(width, height);
+            if (view is TextView text && Value(element, "text") != null)
+            {
+                text.Text = Value(element, "text");
+            }
+            if (view is LinearLayout linear && Value(element, "orientation") == "vertical")
+            {
+                linear.Orientation = Orientation.Vertical;
+            }
+            if (view is ImageView image && Value(element, "src") != null)
+            {
+                image.SetImageResource(Reference(context, Value(element, "src")));
+            }
+            if (view is ViewGroup group)
+            {
+                foreach (var child in element.Elements())
+                {
+                    group.AddView(Build(context, child, group));
+                }
+            }
+            return view;
+        }
+
+        private static string Value(XElement element, string name)
+        {
+            return (string)element.Attribute(Ns + name);
+        }
+
+        private static int Reference(Context context, string value)
+        {
+            int slash = value.IndexOf('/');
+            return context.Resources.GetIdentifier(value.Substring(slash + 1), value.Substring(1, slash - 1), context.PackageName);
+        }
+
+        private static int Size(string value)
+        {
+            if (value == null || value == "wrap_content")
+            {
+                return ViewGroup.LayoutParams.WrapContent;
+            }
+            if (value == "match_parent" || value == "fill_parent")
+            {
+                return ViewGroup.LayoutParams.MatchParent;
+            }
+            return (int)float.Parse(new string(value.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private class Attributes : IAttributeSet
+        {
+            private readonly XElement mElement;
+
+            public Attributes(XElement element)
+            {
+                mElement = element;
+            }
+
+            public int AttributeCount => mElement.Attributes().Count();
+
+            public string GetAttributeValue(string namespaceUri, string name)
+            {
+                return (string)mElement.Attribute(XName.Get(name, namespaceUri ?? ""));
+            }
+        }
+    }
+}
