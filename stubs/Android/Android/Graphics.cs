@@ -530,7 +530,7 @@ namespace Android.Graphics
         All = 31
     }
 
-    /// <summary>Draws nothing; keeps the bitmap it was made for and its save count.</summary>
+    /// <summary>Draws nothing (a subclass may watch the draw calls); keeps its bitmap and save count.</summary>
     public class Canvas : Java.Lang.Object
     {
         private int mSaveCount = 1;
@@ -582,23 +582,23 @@ namespace Android.Graphics
         public bool ClipRect(Rect rect) => true;
         public bool ClipRect(RectF rect) => true;
         public bool ClipRect(float left, float top, float right, float bottom) => true;
-        public void Rotate(float degrees) { }
-        public void Rotate(float degrees, float px, float py) { }
-        public void Translate(float dx, float dy) { }
-        public void DrawColor(Color color) { }
-        public void DrawColor(Color color, PorterDuff.Mode mode) { }
-        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }
-        public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
-        public void DrawPath(Path path, Paint paint) { }
-        public void DrawRect(Rect rect, Paint paint) { }
-        public void DrawRect(RectF rect, Paint paint) { }
-        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
-        public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
-        public void DrawText(string text, float x, float y, Paint paint) { }
-        public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
-        public void DrawOval(RectF oval, Paint paint) { }
+        public virtual void Rotate(float degrees) { }
+        public virtual void Rotate(float degrees, float px, float py) { }
+        public virtual void Translate(float dx, float dy) { }
+        public virtual void DrawColor(Color color) { }
+        public virtual void DrawColor(Color color, PorterDuff.Mode mode) { }
+        public virtual void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+        public virtual void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint) { }
+        public virtual void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
+        public virtual void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }
+        public virtual void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        public virtual void DrawPath(Path path, Paint paint) { }
+        public virtual void DrawRect(Rect rect, Paint paint) { }
+        public virtual void DrawRect(RectF rect, Paint paint) { }
+        public virtual void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
+        public virtual void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
+        public virtual void DrawText(string text, float x, float y, Paint paint) { }
+        public virtual void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
+        public virtual void DrawOval(RectF oval, Paint paint) { }
     }
 }
