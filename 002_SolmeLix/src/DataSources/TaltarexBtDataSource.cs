@@ -428,6 +428,8 @@ namespace SolmeLix.DataSources
                 
                 property.ManuName = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_MF_STR");
 
+                property.ModelName = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_MODEL_NUMBER_STRING");
+
                 property.SerialNumber = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_SERIAL_NUMBER_STRING");
 
                 property.SensorType = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_HARDWARE_REVISION_STRING");

@@ -353,7 +353,7 @@ namespace SolmeLix.Utils.TaltarexBt
                             // this is a checksum
                             mChecksum = chunk[i];
                             SolmeLix.Frames.BtFrame f = new SolmeLix.Frames.BtFrame(mLength, mFrameNumber, mId, mFlags, mData, mOriginalData, mChecksum, false);
-                            mOutputQueue.Add(f);
+                            mOutputQueue.Add(f.ValidChecksum ? f : new SolmeLix.Frames.BtFrame(0, mFrameNumber, mId, mFlags, null, null, 0, true));
                         }
                         else
                         {
