@@ -103,12 +103,12 @@ namespace SolmeLix
                             // So we collect for xx frames, check for disconnect sensor
                             foreach (var status in statusPerComponents.Where(status => !(status.Value == SelectionState.Allocated)))
                             {
-                                for (var i = 0; i < framesPerChunk; i++)
+                                for (var i = 0; i < mFrameThroughput; i++)
                                 {
                                     // Pads a non-allocated component with frames flagged as
                                     // dropped so its block lines up with the others. For example,
                                     // if the count and target are both 4, the padding frames are
-                                    // numbered -2 and -3.
+                                    // numbered 0 and -1.
                                     dataBlockPerComponent[status.Key].Add(new BtFrame(0, incomingFrameNumbers[status.Key] - framesPerChunk - i, status.Key, 0, null,null,0,true));
                                 }
                             }

@@ -85,16 +85,14 @@ namespace SolmeLix.DataSources
                 if(i>0) mSignalGenerator.Values.ToList()[i].Synchronize(mSignalGenerator.Values.ToList()[0]);
             }
 
+            mBridge = new BlockingCollection<Tuple<Guid, double>>();
             foreach(var component in ComponentRegistry)
             {
-                // Add throws if a builder for that Id already exists, so UnconfigureComponents or
-                // Destroy must run before a second ReadFrames.
                 FrameProcessors.Add(component.Key,new SimFrameBuilder(component.Key,outputQueue,mInterval));
             }
             
             mTimer = new Timer(OnFoobared,mElapsed,mLength,mInterval);
-            // Blocks this task until mBridge is completed; stopping the timer alone does not end
-            // this loop.
+            // Blocks this task until StopReadFrames completes mBridge.
             foreach (var val in mBridge.GetConsumingEnumerable())
             {
                 FrameProcessors[val.Item1].ProcessFrame(val.Item2);
@@ -104,9 +102,11 @@ namespace SolmeLix.DataSources
 
         internal override async Task StopReadFrames()
         {
-            // Cancels the tick loop. Throws NullReferenceException if ReadFrames never created the
-            // timer.
+            // Cancels the tick loop and ends ReadFrames. Throws NullReferenceException if
+            // ReadFrames never created the timer.
             mTimer.Dispose();
+            mBridge.CompleteAdding();
+            FrameProcessors.Clear();
         }
 
         internal override void SetConfiguration(DataSourceConfig dsconfig)
@@ -118,10 +118,11 @@ namespace SolmeLix.DataSources
         {
             var config = DsConfig as SimDsConfig;
             mInterval = config.Interval;
-            // Adds NumberOfSensors - 1 sensors, the same count as a Scan; example: 4 gives 3.
+            // Adds NumberOfSensors - 1 sensors to the one a Scan gives, each configured as that
+            // one; example: 4 gives 3.
             for (int i = 0; i < config.NumberOfSensors - 1; i++)
             {
-                var sens2 = new SensorSim(Guid.NewGuid());
+                var sens2 = new SensorSim(Guid.NewGuid()) { Configuration = Components[0].Configuration };
                 AddPhysicalComponent(sens2);
             }
         }

@@ -273,7 +273,7 @@ namespace SolmeLix.Pipelines
 
             // The configuration is applied before the transition, because the entry actions of
             // InputsConfigured read it.
-            mDataSource.SetConfiguration(dsConfig);
+            SetInputConfiguration(dsConfig);
 
             mPipelineState.Fire(Command.ArmInputConfig);
             return true;

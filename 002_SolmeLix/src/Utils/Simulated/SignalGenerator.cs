@@ -42,12 +42,11 @@ namespace SolmeLix.Utils.Simulated
         }
 
         /// <summary>
-        /// Takes over the reference's frequency and phase, so both give the same wave at the same
-        /// time.
+        /// Takes over the reference's phase, so both start their cycles together; each keeps its
+        /// own frequency.
         /// </summary>
         public void Synchronize(SignalGenerator reference)
         {
-            Frequency = reference.Frequency;
             Phase = reference.Phase;
         }
 

@@ -44,7 +44,7 @@ namespace SolmeLix.Utils.Simulated
             this.mId = id;
             this.mOutputQueue = queue;
             this.mInterval = interval;
-            // One buffer of mInterval samples is reused for every frame.
+            // One buffer of mInterval samples; each frame takes a copy of it.
             this.mFrameList = new double[mInterval];
             // Frame numbers start at 1.
             this.mFrameNumber = 1;
@@ -60,7 +60,7 @@ namespace SolmeLix.Utils.Simulated
             // sample queues frame 1 and then lands at index 0.
             if (this.samplesProcessed == this.mInterval)
             {
-                this.mOutputQueue.Add(new SolmeLix.Frames.SimFrame(this.mId, this.mFrameNumber, this.mFrameList));
+                this.mOutputQueue.Add(new SolmeLix.Frames.SimFrame(this.mId, this.mFrameNumber, (double[])this.mFrameList.Clone()));
                 this.samplesProcessed = 0;
                 this.mFrameNumber++;
             }
