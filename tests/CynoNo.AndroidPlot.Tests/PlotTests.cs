@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Graphics;
 using Android.Views;
+using CynoNo.AndroidPlot.Abstraction;
 using CynoNo.AndroidPlot.Global;
+using CynoNo.AndroidPlot.Kinetics;
 using CynoNo.AndroidPlot.Model;
 using CynoNo.AndroidPlot.PlotView;
 using Xunit;
@@ -111,6 +113,53 @@ namespace CynoNo.AndroidPlot.Tests
             float expected = (2f * 0.5f + (model.Y_Max_Default - model.Y_Min_Default) / 10) / 2f;
             Assert.Equal(expected, series.TargetRatio, 3);
             Assert.Equal(expected, changes.Last(), 3);
+        }
+
+        [Fact]
+        public void KineticsCircleAndPieDrawTheirModelsValues()
+        {
+            // Four channels at 50%, 100%, 25% and 75% of the 0..10 target range.
+            var values = new[] { 5f, 10f, 2.5f, 7.5f };
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.EMG_mV, "Kinetics", 0f, 10f, ChartType.Line, false);
+            foreach (var value in values)
+            {
+                var series = new LineSeries(Guid.NewGuid(), model.SensorID, "ch", 100f) { RMS = value };
+                model.AddSeries(series.SeriesKey, series);
+                series.ReadData(new[] { new DataPoint(0f, value) });
+            }
+            var circle = Host.Show(new KineticsCircleView(Host.Context, model, 0, 5), 1000, 1000);
+            var pie = Host.Show(new KineticsPieView(Host.Context, model, 0, 5), 1000, 1000);
+            circle.InvalidateDataOnly(0);
+            pie.InvalidateDataOnly(0);
+            var circleCanvas = new RecordingCanvas();
+            var pieCanvas = new RecordingCanvas();
+            circle.Draw(circleCanvas);
+            pie.Draw(pieCanvas);
+
+            // Radius 1000 * 0.9 / 2 - 50 = 400 around (500, 500): right 50%, down 100%, left 25%, up 75%.
+            var outline = circleCanvas.Paths.Single();
+            Assert.Equal(new[] { 400f, 200f, 700f, 900f }, new[] { outline.Left, outline.Top, outline.Right, outline.Bottom }.Select(v => (float)Math.Round(v)));
+            Assert.Equal(new[] { 200f, 400f, 100f, 300f }, pieCanvas.Paths.Select(slice => (float)Math.Round(slice.Width())));
+        }
+
+        class Observer : IFreezeScreenObserver
+        {
+            public readonly List<string> Notices = new List<string>();
+            public void OnReceiveFreezeScreen() => Notices.Add("freeze");
+            public void OnReleaseFreezeScreen() => Notices.Add("release");
+        }
+
+        [Fact]
+        public void TouchingABarPanelFreezesAndReleasesTheScreenForObservers()
+        {
+            var (container, _, _) = Plot(ChartType.Bar);
+            var observer = new Observer();
+            GlobalMessageCenter.MessageSubject.Subscribe(observer);
+            var bar = Host.Origin(Host.Find<BarAreaView>(container));
+            Host.Touch(container, 0, MotionEventActions.Down, bar.X + 50, bar.Y + 50);
+            Host.Touch(container, 10, MotionEventActions.Up, bar.X + 50, bar.Y + 50);
+            GlobalMessageCenter.MessageSubject.Unsubscribe(observer);
+            Assert.Equal(new[] { "freeze", "release" }, observer.Notices);
         }
     }
 }

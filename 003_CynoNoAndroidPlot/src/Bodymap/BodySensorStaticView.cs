@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 
 using CynoNo.AndroidPlot.Global;
 using CynoNo.AndroidPlot.Abstraction;

@@ -289,10 +289,7 @@ namespace CynoNo.AndroidPlot.Bodymap
             BodySensorStaticView tempSensorView = new BodySensorStaticView(mContext, mPlotModelDictionary[_DragView.SensorID], tempMatrix, e.DraggedPoint.X, e.DraggedPoint.Y, _DragView.SensorID, _DragView.SensorName, e.Name, _DragView.SensorIndex, mBodymapImageView.GetCurrentImageID(), _IsAnimation);            
             tempSensorView.LayoutParameters = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
 
-            // The event carries the selected strip item's ID, not the dragged item's, and the last
-            // drop location, not this drag point; with no selection, reading SensorID throws a
-            // NullReferenceException.
-            SensorViewCreateEvent?.Invoke(this, new BodySensorViewCreateEventArgs(string.Empty, _CurrentSensorToDragView.SensorID, tempMatrix, _Location, e.Name, e.BodymapTag));
+            SensorViewCreateEvent?.Invoke(this, new BodySensorViewCreateEventArgs(string.Empty, _DragView.SensorID, tempMatrix, e.DraggedPoint, e.Name, e.BodymapTag));
                        
             AddBodySensorImageView(_DragView, tempSensorView);
         }
@@ -354,8 +351,7 @@ namespace CynoNo.AndroidPlot.Bodymap
             // A drop does nothing until a strip item has been selected by tapping it.
             if (_CurrentSensorToDragView != null)
             {
-                // Saved so the create event can report the location; the drag path reuses this
-                // value.
+                // Saved so the create event can report the location.
                 _Location = new PointF(e.TouchPoint.X, e.TouchPoint.Y);
                 Matrix tempMatrix = mBodymapImageView.ImageMatrix;
                 // Drops always pass index 0, while drags pass the strip item's index.

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Graphics;
 using CynoNo.AndroidPlot.Abstraction;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using CynoNo.AndroidPlot.Listeners;
 using CynoNo.AndroidPlot.Events;
 using CynoNo.AndroidPlot.Global;

@@ -21,11 +21,6 @@ namespace Android.Content
         }
 
         public virtual string PackageName { get; set; } = "app";
-
-        public virtual Context ApplicationContext
-        {
-            get { return this; }
-        }
     }
 }
 
@@ -125,11 +120,6 @@ namespace Android.Content.Res
             throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
         }
 
-        public virtual Color GetColor(int id, Theme theme)
-        {
-            return GetColor(id);
-        }
-
         public virtual Drawable GetDrawable(int id)
         {
             string file = FileOf(id);
@@ -150,10 +140,6 @@ namespace Android.Content.Res
             }
             int slash = name.IndexOf('/');
             return FindFile(name.Substring(0, slash), name.Substring(slash + 1));
-        }
-
-        public class Theme : Java.Lang.Object
-        {
         }
 
         private static string FindFile(string type, string name)

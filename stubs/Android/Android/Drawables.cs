@@ -35,20 +35,5 @@ namespace Android.Graphics.Drawables
 
     public class ShapeDrawable : Drawable
     {
-        public ShapeDrawable(Shapes.Shape shape)
-        {
-            Shape = shape;
-            Paint = new Paint();
-        }
-
-        public Shapes.Shape Shape { get; }
-        public Paint Paint { get; }
-    }
-}
-
-namespace Android.Graphics.Drawables.Shapes
-{
-    public class Shape : Java.Lang.Object
-    {
     }
 }

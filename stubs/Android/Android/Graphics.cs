@@ -30,11 +30,6 @@ namespace Android.Graphics
         public byte G => (byte)(mArgb >> 8);
         public byte B => (byte)mArgb;
 
-        public int ToArgb()
-        {
-            return mArgb;
-        }
-
         public static implicit operator int(Color c)
         {
             return c.mArgb;
@@ -136,15 +131,9 @@ namespace Android.Graphics
 
         public int Width() => Right - Left;
         public int Height() => Bottom - Top;
-        public int CenterX() => (Left + Right) / 2;
-        public int CenterY() => (Top + Bottom) / 2;
         public float ExactCenterX() => (Left + Right) * 0.5f;
         public float ExactCenterY() => (Top + Bottom) * 0.5f;
 
-        public bool Contains(int x, int y)
-        {
-            return Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
-        }
     }
 
     public class RectF : Java.Lang.Object
@@ -181,11 +170,7 @@ namespace Android.Graphics
     public class Matrix : Java.Lang.Object
     {
         public const int MscaleX = 0;
-        public const int MskewX = 1;
-        public const int MtransX = 2;
-        public const int MskewY = 3;
         public const int MscaleY = 4;
-        public const int MtransY = 5;
 
         private float[] v = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
 
@@ -215,8 +200,6 @@ namespace Android.Graphics
             }
         }
 
-        public bool IsIdentity => v[0] == 1 && v[1] == 0 && v[2] == 0 && v[3] == 0 && v[4] == 1 && v[5] == 0;
-
         public void GetValues(float[] values)
         {
             Array.Copy(v, values, 9);
@@ -225,11 +208,6 @@ namespace Android.Graphics
         public void SetScale(float sx, float sy)
         {
             v = new float[] { sx, 0, 0, 0, sy, 0, 0, 0, 1 };
-        }
-
-        public void SetTranslate(float dx, float dy)
-        {
-            v = new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 };
         }
 
         public bool PostTranslate(float dx, float dy)
@@ -294,7 +272,7 @@ namespace Android.Graphics
         }
     }
 
-    /// <summary>Keeps its points (MoveTo/LineTo and the corners of added shapes) for ComputeBounds.</summary>
+    /// <summary>Keeps its points (MoveTo/LineTo, arc ends, circles' corners) for ComputeBounds.</summary>
     public class Path : Java.Lang.Object
     {
         private readonly List<PointF> mPoints = new List<PointF>();
@@ -334,23 +312,11 @@ namespace Android.Graphics
             }
         }
 
-        public void AddRect(float left, float top, float right, float bottom, Direction dir)
-        {
-            MoveTo(left, top);
-            LineTo(right, bottom);
-        }
-
-        public void AddRect(RectF rect, Direction dir)
-        {
-            AddRect(rect.Left, rect.Top, rect.Right, rect.Bottom, dir);
-        }
-
         public void AddCircle(float x, float y, float radius, Direction dir)
         {
-            AddRect(x - radius, y - radius, x + radius, y + radius, dir);
+            MoveTo(x - radius, y - radius);
+            LineTo(x + radius, y + radius);
         }
-
-        public bool IsEmpty => mPoints.Count == 0;
 
         public void ComputeBounds(RectF bounds, bool exact)
         {
@@ -374,12 +340,7 @@ namespace Android.Graphics
     {
         public DashPathEffect(float[] intervals, float phase)
         {
-            Intervals = intervals;
-            Phase = phase;
         }
-
-        public float[] Intervals { get; }
-        public float Phase { get; }
     }
 
     public class Shader : Java.Lang.Object
@@ -396,23 +357,12 @@ namespace Android.Graphics
     {
         public RadialGradient(float centerX, float centerY, float radius, int[] colors, float[] stops, TileMode tileMode)
         {
-            CenterX = centerX;
-            CenterY = centerY;
-            Radius = radius;
-            Colors = colors;
-            Stops = stops;
         }
 
         public RadialGradient(float centerX, float centerY, float radius, int centerColor, int edgeColor, TileMode tileMode)
             : this(centerX, centerY, radius, new[] { centerColor, edgeColor }, null, tileMode)
         {
         }
-
-        public float CenterX { get; }
-        public float CenterY { get; }
-        public float Radius { get; }
-        public int[] Colors { get; }
-        public float[] Stops { get; }
     }
 
     public class PorterDuff : Java.Lang.Object
@@ -435,10 +385,7 @@ namespace Android.Graphics
     {
         public PorterDuffXfermode(PorterDuff.Mode mode)
         {
-            Mode = mode;
         }
-
-        public PorterDuff.Mode Mode { get; }
     }
 
     /// <summary>Keeps its settings; text is measured at half the text size per character.</summary>
@@ -584,7 +531,6 @@ namespace Android.Graphics
         public bool ClipRect(float left, float top, float right, float bottom) => true;
         public virtual void Rotate(float degrees) { }
         public virtual void Rotate(float degrees, float px, float py) { }
-        public virtual void Translate(float dx, float dy) { }
         public virtual void DrawColor(Color color) { }
         public virtual void DrawColor(Color color, PorterDuff.Mode mode) { }
         public virtual void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
@@ -596,9 +542,6 @@ namespace Android.Graphics
         public virtual void DrawRect(Rect rect, Paint paint) { }
         public virtual void DrawRect(RectF rect, Paint paint) { }
         public virtual void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
-        public virtual void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
         public virtual void DrawText(string text, float x, float y, Paint paint) { }
-        public virtual void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
-        public virtual void DrawOval(RectF oval, Paint paint) { }
     }
 }

@@ -29,28 +29,16 @@ namespace Android.Views.Animations
 {
     public class Animation : Java.Lang.Object
     {
-        public bool HasStarted { get; private set; }
-
-        public void Start()
-        {
-            HasStarted = true;
-        }
-
         public void Cancel()
         {
-            HasStarted = false;
         }
 
         public void Reset()
         {
-            HasStarted = false;
         }
     }
 
     public class RotateAnimation : Animation
     {
-        public RotateAnimation(float fromDegrees, float toDegrees, float pivotX, float pivotY)
-        {
-        }
     }
 }

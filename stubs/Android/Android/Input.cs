@@ -19,12 +19,6 @@ namespace Android.Views
         PointerIndexShift = 8
     }
 
-    [Flags]
-    public enum MetaKeyStates
-    {
-        None = 0
-    }
-
     /// <summary>A touch event with one or more pointers (ids 0, 1, ... in index order).</summary>
     public sealed class MotionEvent : Java.Lang.Object
     {
@@ -40,11 +34,6 @@ namespace Android.Views
             mY = y;
         }
 
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
-        {
-            return new MotionEvent(downTime, eventTime, action, new[] { x }, new[] { y });
-        }
-
         /// <summary>
         /// Several pointers at (x[i], y[i]); for PointerDown/PointerUp the action carries the
         /// index of the pointer that went down or up (action | index &lt;&lt; 8).
@@ -58,20 +47,12 @@ namespace Android.Views
         public long EventTime { get; }
         public MotionEventActions Action { get; }
         public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
-        public int ActionIndex => ((int)Action & (int)MotionEventActions.PointerIndexMask) >> 8;
         public int PointerCount => mX.Length;
-        public float RawX => mX[0];
-        public float RawY => mY[0];
 
         public float GetX() => mX[0];
         public float GetY() => mY[0];
         public float GetX(int pointerIndex) => mX[pointerIndex];
         public float GetY(int pointerIndex) => mY[pointerIndex];
-        public int GetPointerId(int pointerIndex) => pointerIndex;
-
-        public void Recycle()
-        {
-        }
 
         internal MotionEvent Offset(float dx, float dy, MotionEventActions? action = null)
         {
@@ -147,8 +128,6 @@ namespace Android.Views
 
         public interface IOnGestureListener
         {
-            bool OnDown(MotionEvent e);
-            bool OnSingleTapUp(MotionEvent e);
         }
 
         public interface IOnDoubleTapListener
@@ -158,8 +137,6 @@ namespace Android.Views
 
         public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener, IOnDoubleTapListener
         {
-            public virtual bool OnDown(MotionEvent e) => false;
-            public virtual bool OnSingleTapUp(MotionEvent e) => false;
             public virtual bool OnDoubleTap(MotionEvent e) => false;
         }
 
@@ -182,10 +159,10 @@ namespace Android.Views
                         mPreviousUp = null;
                     }
                     mPreviousDown = e;
-                    return mListener.OnDown(e) | handled;
+                    return handled;
                 case MotionEventActions.Up:
                     mPreviousUp = e;
-                    return mListener.OnSingleTapUp(e);
+                    break;
             }
             return false;
         }
@@ -217,10 +194,9 @@ namespace Android.Views
             mListener = listener;
         }
 
-        public bool IsInProgress { get; private set; }
+        private bool IsInProgress;
         public float CurrentSpanX { get; private set; }
         public float CurrentSpanY { get; private set; }
-        public float CurrentSpan => mCurrentSpan;
         public float ScaleFactor => mPreviousSpan > 0 ? mCurrentSpan / mPreviousSpan : 1f;
 
         public bool OnTouchEvent(MotionEvent e)
@@ -262,7 +238,6 @@ namespace Android.Content
 
         public ClipData(string label, Item item)
         {
-            Label = label;
             mItems.Add(item);
         }
 
@@ -275,9 +250,6 @@ namespace Android.Content
 
             public string Text { get; }
         }
-
-        public string Label { get; }
-        public int ItemCount => mItems.Count;
 
         public static ClipData NewPlainText(string label, string text)
         {

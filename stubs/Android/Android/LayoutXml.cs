@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using Android.Content;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -50,10 +49,7 @@ namespace Android.Views
             {
                 throw new InvalidOperationException("Unknown view class " + name);
             }
-            var attrs = new Attributes(element);
-            var view = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) != null
-                ? (View)Activator.CreateInstance(type, context, attrs)
-                : (View)Activator.CreateInstance(type, context);
+            var view = (View)Activator.CreateInstance(type, context);
             string id = Value(element, "id");
             if (id != null)
             {
@@ -107,23 +103,6 @@ namespace Android.Views
                 return ViewGroup.LayoutParams.MatchParent;
             }
             return (int)float.Parse(new string(value.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        private class Attributes : IAttributeSet
-        {
-            private readonly XElement mElement;
-
-            public Attributes(XElement element)
-            {
-                mElement = element;
-            }
-
-            public int AttributeCount => mElement.Attributes().Count();
-
-            public string GetAttributeValue(string namespaceUri, string name)
-            {
-                return (string)mElement.Attribute(XName.Get(name, namespaceUri ?? ""));
-            }
         }
     }
 }

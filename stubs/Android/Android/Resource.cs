@@ -9,11 +9,6 @@ namespace Android
             public const int SimpleSpinnerDropDownItem = 17367049;
         }
 
-        public static class Id
-        {
-            public const int Text1 = 16908308;
-        }
-
         public static class Drawable
         {
             public const int BtnDropdown = 17301510;

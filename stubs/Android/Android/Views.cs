@@ -66,7 +66,6 @@ namespace Android.Views
         public IViewParent Parent { get; internal set; }
         public virtual ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; } = true;
-        public bool Clickable { get; set; }
         public int Left { get; private set; }
         public int Top { get; private set; }
         public int Right { get; private set; }
@@ -197,11 +196,6 @@ namespace Android.Views
             return FindViewTraversal(id) as T;
         }
 
-        public View FindViewById(int id)
-        {
-            return FindViewTraversal(id);
-        }
-
         internal virtual View FindViewTraversal(int id)
         {
             return Id == id ? this : null;
@@ -286,15 +280,14 @@ namespace Android.Views
             return Enabled && OnTouchEvent(e);
         }
 
-        /// <summary>A clickable view (or one with a Click handler) clicks on Up.</summary>
+        /// <summary>A view with a Click handler clicks on Up.</summary>
         public virtual bool OnTouchEvent(MotionEvent e)
         {
-            bool clickable = Clickable || Click != null;
-            if (clickable && e.ActionMasked == MotionEventActions.Up)
+            if (Click != null && e.ActionMasked == MotionEventActions.Up)
             {
                 PerformClick();
             }
-            return clickable;
+            return Click != null;
         }
 
         // Drag and drop: StartDrag begins a drag session; the host dispatches DragEvents to the root.
@@ -308,17 +301,8 @@ namespace Android.Views
         public virtual bool DispatchDragEvent(DragEvent e)
         {
             var args = new DragEventArgs(false, e);
-            if (Drag != null)
-            {
-                Drag(this, args);
-                return args.Handled;
-            }
-            return OnDragEvent(e);
-        }
-
-        public virtual bool OnDragEvent(DragEvent e)
-        {
-            return false;
+            Drag?.Invoke(this, args);
+            return args.Handled;
         }
 
         internal bool Contains(float x, float y)
@@ -389,11 +373,6 @@ namespace Android.Views
 
         public virtual void AddView(View child)
         {
-            AddView(child, -1);
-        }
-
-        public virtual void AddView(View child, int index)
-        {
             if (child.Parent != null)
             {
                 throw new InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
@@ -403,21 +382,8 @@ namespace Android.Views
             {
                 child.LayoutParameters = GenerateDefaultLayoutParams();
             }
-            if (index < 0)
-            {
-                mChildren.Add(child);
-            }
-            else
-            {
-                mChildren.Insert(index, child);
-            }
+            mChildren.Add(child);
             RequestLayout();
-        }
-
-        public virtual void AddView(View child, LayoutParams layoutParams)
-        {
-            child.LayoutParameters = layoutParams;
-            AddView(child);
         }
 
         public virtual void RemoveView(View view)

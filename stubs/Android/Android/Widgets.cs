@@ -242,8 +242,6 @@ namespace Android.Widget
         {
         }
 
-        public int ColumnCount { get; set; }
-        public int RowCount { get; set; }
     }
 
     public class ImageView : View
@@ -357,18 +355,15 @@ namespace Android.Widget
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 
-        public int Max { get; set; } = 100;
-
         public int Progress
         {
             get { return mProgress; }
             set
             {
-                int progress = Math.Max(0, Math.Min(Max, value));
-                if (progress != mProgress)
+                if (value != mProgress)
                 {
-                    mProgress = progress;
-                    ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, false));
+                    mProgress = value;
+                    ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
                 }
             }
         }
@@ -453,7 +448,7 @@ namespace Android.Widget
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
         public BaseAdapter Adapter { get; set; }
-        public int SelectedItemPosition { get; private set; } = -1;
+        private int SelectedItemPosition = -1;
 
         public Java.Lang.Object GetItemAtPosition(int position)
         {

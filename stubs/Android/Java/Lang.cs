@@ -7,8 +7,6 @@ namespace Java.Lang
     /// <summary>Base of every host object (views, drawables, adapters' items).</summary>
     public class Object : IDisposable
     {
-        public IntPtr Handle => IntPtr.Zero;
-
         public void Dispose()
         {
             Dispose(true);
@@ -24,11 +22,6 @@ namespace Java.Lang
         public static long NanoTime()
         {
             return Stopwatch.GetTimestamp() * (1000000000L / Stopwatch.Frequency);
-        }
-
-        public static long CurrentTimeMillis()
-        {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
     }
 }
