@@ -121,7 +121,7 @@ namespace Android.Graphics
 
         public static Bitmap DecodeResource(Resources res, int id, Options opts)
         {
-            string file = res.FileOf(id);
+            string file = res.FileOf(id, "drawable");
             Bitmap bitmap = file != null && file.EndsWith(".png") ? ReadPng(file) : Bitmap.CreateBitmap(100, 100, Bitmap.Config.Argb8888);
             int sample = opts == null ? 1 : Math.Max(1, opts.InSampleSize);
             if (sample > 1)

@@ -73,32 +73,26 @@ namespace Android.Content.Res
             }
         }
 
-        /// <summary>The type ("drawable", "color", ...) and name of an id, or null.</summary>
-        public virtual string GetResourceName(int id)
+        /// <summary>The name of an id of the given type ("drawable", "color", ...), or null.</summary>
+        private static string NameOf(int id, string defType)
         {
             lock (sFileIds)
             {
                 foreach (var item in sFileIds)
                 {
-                    if (item.Value == id)
+                    if (item.Value == id && item.Key.StartsWith(defType + "/"))
                     {
-                        return item.Key;
+                        return item.Key.Substring(defType.Length + 1);
                     }
                 }
             }
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (var cls in ResourceClasses(defType))
             {
-                foreach (var type in ResourceTypes(asm))
+                foreach (var field in cls.GetFields(BindingFlags.Public | BindingFlags.Static))
                 {
-                    foreach (var cls in type.GetNestedTypes())
+                    if (field.FieldType == typeof(int) && (int)field.GetValue(null) == id)
                     {
-                        foreach (var field in cls.GetFields(BindingFlags.Public | BindingFlags.Static))
-                        {
-                            if (field.FieldType == typeof(int) && (int)field.GetValue(null) == id)
-                            {
-                                return TypeName(cls.Name) + "/" + field.Name;
-                            }
-                        }
+                        return field.Name;
                     }
                 }
             }
@@ -107,11 +101,11 @@ namespace Android.Content.Res
 
         public virtual Color GetColor(int id)
         {
-            string name = GetResourceName(id);
+            string name = NameOf(id, "color");
             foreach (var file in ValueFiles())
             {
                 var element = XDocument.Load(file).Root.Elements("color")
-                    .FirstOrDefault(x => "color/" + (string)x.Attribute("name") == name);
+                    .FirstOrDefault(x => (string)x.Attribute("name") == name);
                 if (element != null)
                 {
                     return Color.ParseColor(element.Value.Trim());
@@ -122,7 +116,7 @@ namespace Android.Content.Res
 
         public virtual Drawable GetDrawable(int id)
         {
-            string file = FileOf(id);
+            string file = FileOf(id, "drawable");
             if (file != null && file.EndsWith(".xml") && XDocument.Load(file).Root.Name.LocalName == "animation-list")
             {
                 return new AnimationDrawable();
@@ -130,16 +124,11 @@ namespace Android.Content.Res
             return new BitmapDrawable(this, BitmapFactory.DecodeResource(this, id));
         }
 
-        /// <summary>The file of a drawable or layout id beside the assemblies, or null.</summary>
-        public string FileOf(int id)
+        /// <summary>The file of an id of the given type ("drawable", "layout") beside the assemblies, or null.</summary>
+        public string FileOf(int id, string defType)
         {
-            string name = GetResourceName(id);
-            if (name == null)
-            {
-                return null;
-            }
-            int slash = name.IndexOf('/');
-            return FindFile(name.Substring(0, slash), name.Substring(slash + 1));
+            string name = NameOf(id, defType);
+            return name == null ? null : FindFile(defType, name);
         }
 
         private static string FindFile(string type, string name)
@@ -172,11 +161,6 @@ namespace Android.Content.Res
                     }
                 }
             }
-        }
-
-        private static string TypeName(string className)
-        {
-            return className == "Animation" ? "anim" : className == "Attribute" ? "attr" : className.ToLowerInvariant();
         }
 
         private static readonly Dictionary<Assembly, Type[]> sResourceTypes = new Dictionary<Assembly, Type[]>();

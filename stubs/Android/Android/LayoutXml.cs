@@ -20,7 +20,7 @@ namespace Android.Views
 
         public static View Inflate(Context context, int resource, ViewGroup root)
         {
-            string file = context.Resources.FileOf(resource) ?? throw new InvalidOperationException("No layout file for resource id " + resource);
+            string file = context.Resources.FileOf(resource, "layout") ?? throw new InvalidOperationException("No layout file for resource id " + resource);
             var element = XDocument.Load(file).Root;
             if (element.Name.LocalName == "merge")
             {
