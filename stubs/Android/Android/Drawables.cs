@@ -5,6 +5,17 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object
     {
+        public int Alpha { get; set; } = 255;
+    }
+
+    public class ColorDrawable : Drawable
+    {
+        public ColorDrawable(Color color)
+        {
+            Color = color;
+        }
+
+        public Color Color { get; }
     }
 
     public class BitmapDrawable : Drawable

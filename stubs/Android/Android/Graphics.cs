@@ -68,6 +68,8 @@ namespace Android.Graphics
 
         private static Color Rgb(uint argb) => new Color(unchecked((int)argb));
 
+        public static Color Rgb(int red, int green, int blue) => new Color(red, green, blue);
+
         public static Color Transparent => Rgb(0x00000000);
         public static Color Black => Rgb(0xff000000);
         public static Color White => Rgb(0xffffffff);
@@ -81,6 +83,19 @@ namespace Android.Graphics
         public static Color OrangeRed => Rgb(0xffff4500);
         public static Color Ivory => Rgb(0xfffffff0);
         public static Color DodgerBlue => Rgb(0xff1e90ff);
+    }
+
+    public enum TypefaceStyle
+    {
+        Normal = 0,
+        Bold = 1,
+        Italic = 2
+    }
+
+    public class Typeface : Java.Lang.Object
+    {
+        public static readonly Typeface Default = new Typeface();
+        public static readonly Typeface DefaultBold = new Typeface();
     }
 
     public class PointF : Java.Lang.Object

@@ -1,34 +1,195 @@
-// Stand-in for the Android host (not the real API): the host's app-level types, plain for now.
+// Stand-in for the Android host (not the real API): the host itself - it starts activities from
+// intents and runs their lifecycle, runs services, runs the UI thread's queue, and is the screen:
+// what is shown is printed as one line each to standard output and kept in Screen.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using Android.Content;
+using Android.OS;
+
 namespace Android.App
 {
-    /// <summary>A screen of the app; the host part that runs activities is not built yet.</summary>
-    public class Activity : Content.Context
+    public static class Host
     {
-    }
-}
+        private static readonly List<Activity> sActivities = new List<Activity>();
+        private static readonly Dictionary<Type, Service> sServices = new Dictionary<Type, Service>();
+        private static readonly List<string> sScreen = new List<string>();
+        private static readonly List<Intent> sIntents = new List<Intent>();
+        private static Application sApplication;
+        private static int sStartId;
 
-namespace Android.OS
-{
-    /// <summary>Saved state handed to a screen.</summary>
-    public class Bundle : Java.Lang.Object
-    {
-    }
-}
+        /// <summary>The app's application context.</summary>
+        public static Application Application => sApplication ??= new Application();
 
-namespace Android.Content.PM
-{
-    public enum ScreenOrientation
-    {
-        Unspecified = -1,
-        Landscape = 0,
-        Portrait = 1
+        /// <summary>Every line shown so far (toasts, dialogs, snackbars, menus, notifications).</summary>
+        public static IReadOnlyList<string> Screen
+        {
+            get { lock (sScreen) { return sScreen.ToList(); } }
+        }
+
+        /// <summary>The running activities, the one in front last.</summary>
+        public static IReadOnlyList<Activity> Activities => sActivities.ToList();
+
+        public static Activity CurrentActivity => sActivities.LastOrDefault();
+
+        /// <summary>Intents no activity of the app handles (share, view, enable Bluetooth ...), as sent.</summary>
+        public static IReadOnlyList<Intent> OtherIntents => sIntents.ToList();
+
+        public static IReadOnlyCollection<Service> Services => sServices.Values.ToList();
+
+        /// <summary>Makes the calling thread the UI thread and starts the activity of the type given.</summary>
+        public static T Start<T>() where T : Activity => (T)Start(new Intent(Application, typeof(T)));
+
+        /// <summary>Makes the calling thread the UI thread and starts the intent's activity: created, started, resumed.</summary>
+        public static Activity Start(Intent intent)
+        {
+            Looper.PrepareMainLooper();
+            return StartActivity(intent, null, -1);
+        }
+
+        public static void Print(string line)
+        {
+            lock (sScreen)
+            {
+                sScreen.Add(line);
+            }
+            Console.WriteLine(line);
+        }
+
+        /// <summary>Runs the UI thread's messages that are due (and device callbacks) until none is left.</summary>
+        public static int RunUntilIdle()
+        {
+            int count = 0;
+            while (true)
+            {
+                int n = Looper.MainLooper.RunDue() + DeviceThread.WaitIdle();
+                if (n == 0 && !DeviceThread.Busy)
+                {
+                    return count;
+                }
+                count += n;
+            }
+        }
+
+        /// <summary>Runs the UI thread until the condition holds (true) or the time is up (false).</summary>
+        public static bool RunUntil(Func<bool> condition, int timeoutMillis = 5000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (true)
+            {
+                RunUntilIdle();
+                if (condition())
+                {
+                    return true;
+                }
+                long left = timeoutMillis - watch.ElapsedMilliseconds;
+                if (left <= 0)
+                {
+                    return false;
+                }
+                Looper.MainLooper.WaitForMessage((int)Math.Min(left, 20));
+            }
+        }
+
+        /// <summary>Runs the UI thread for the time given, delayed messages included.</summary>
+        public static void RunFor(int millis)
+        {
+            RunUntil(() => false, millis);
+        }
+
+        internal static Activity StartActivity(Intent intent, Activity caller, int requestCode, Fragment resultFragment = null)
+        {
+            var type = intent.ComponentType;
+            if (type == null || !typeof(Activity).IsAssignableFrom(type))
+            {
+                sIntents.Add(intent);
+                Print("[Intent] " + intent);
+                return null;
+            }
+            var previous = CurrentActivity;
+            previous?.PerformPause();
+            var activity = (Activity)Activator.CreateInstance(type);
+            activity.Intent = intent;
+            activity.Caller = caller;
+            activity.RequestCode = requestCode;
+            activity.ResultFragment = resultFragment;
+            var attribute = (ActivityAttribute)Attribute.GetCustomAttribute(type, typeof(ActivityAttribute));
+            activity.Title = attribute?.Label;
+            sActivities.Add(activity);
+            activity.PerformCreate(null);
+            activity.PerformStart(false);
+            activity.PerformResume();
+            previous?.PerformStop();
+            return activity;
+        }
+
+        /// <summary>Pause, stop, destroy; the activity below comes back (restart, start, resume).</summary>
+        internal static void Finish(Activity activity)
+        {
+            bool front = activity == CurrentActivity;
+            if (activity.State == ActivityState.Resumed)
+            {
+                activity.PerformPause();
+            }
+            sActivities.Remove(activity);
+            var below = front ? CurrentActivity : null;
+            if (below != null)
+            {
+                if (activity.Caller == below && activity.RequestCode >= 0)
+                {
+                    if (activity.ResultFragment != null)
+                    {
+                        activity.ResultFragment.OnActivityResult(activity.RequestCode, activity.ResultCode, null);
+                    }
+                    else
+                    {
+                        below.DispatchActivityResult(activity.RequestCode, activity.ResultCode, null);
+                    }
+                }
+                below.PerformStart(true);
+                below.PerformResume();
+            }
+            if (activity.State != ActivityState.Stopped)
+            {
+                activity.PerformStop();
+            }
+            activity.PerformDestroy();
+        }
+
+        internal static ComponentName StartService(Intent intent)
+        {
+            var type = intent.ComponentType ?? throw new ArgumentException("Service Intent must be explicit: " + intent);
+            if (!sServices.TryGetValue(type, out Service service))
+            {
+                service = (Service)Activator.CreateInstance(type, true);
+                sServices.Add(type, service);
+                service.OnCreate();
+            }
+            service.OnStartCommand(intent, 0, ++sStartId);
+            return new ComponentName(Application, type);
+        }
+
+        internal static bool StopService(Type type)
+        {
+            if (type == null || !sServices.Remove(type, out Service service))
+            {
+                return false;
+            }
+            service.OnDestroy();
+            return true;
+        }
     }
 }
 
 namespace Android.Views.Animations
 {
+    /// <summary>An animation from res/anim; views keep the one started on them.</summary>
     public class Animation : Java.Lang.Object
     {
+        public IInterpolator Interpolator { get; set; }
+        public long Duration { get; set; }
+
         public void Cancel()
         {
         }
@@ -40,5 +201,26 @@ namespace Android.Views.Animations
 
     public class RotateAnimation : Animation
     {
+    }
+
+    public interface IInterpolator
+    {
+    }
+
+    public class BounceInterpolator : Java.Lang.Object, IInterpolator
+    {
+    }
+
+    public static class AnimationUtils
+    {
+        /// <summary>The animation of res/anim/&lt;name&gt;.xml; Resources.NotFoundException when there is none.</summary>
+        public static Animation LoadAnimation(Content.Context context, int id)
+        {
+            if (context.Resources.FileOf(id, "anim") == null)
+            {
+                throw new Content.Res.Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
+            }
+            return new Animation();
+        }
     }
 }

@@ -3,6 +3,18 @@ using System;
 
 namespace Android.Runtime
 {
+    /// <summary>Marks a parameter whose int values the binding turned into an enum.</summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1
+    }
+
     /// <summary>The host assigns no ids at run time here: the ids in the Resource classes stay as generated.</summary>
     public static class ResourceIdManager
     {

@@ -60,12 +60,20 @@ namespace Android.Views
         {
         }
 
+        protected View(IntPtr javaReference, Runtime.JniHandleOwnership transfer)
+        {
+        }
+
         public Context Context { get; }
         public Resources Resources => Context.Resources;
         public virtual int Id { get; set; }
         public IViewParent Parent { get; internal set; }
         public virtual ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; } = true;
+        public bool Clickable { get; set; }
+        public bool Selected { get; set; }
+        public Java.Lang.Object Tag { get; set; }
+        public Animations.Animation Animation { get; private set; }
         public int Left { get; private set; }
         public int Top { get; private set; }
         public int Right { get; private set; }
@@ -171,6 +179,23 @@ namespace Android.Views
 
         public void ClearAnimation()
         {
+            Animation = null;
+        }
+
+        public void StartAnimation(Animations.Animation animation)
+        {
+            Animation = animation;
+        }
+
+        public void RefreshDrawableState()
+        {
+        }
+
+        /// <summary>Runs the action on the UI thread's queue.</summary>
+        public bool Post(Action action)
+        {
+            OS.Looper.MainLooper.Enqueue(action, 0, this);
+            return true;
         }
 
         public virtual void RequestLayout()
@@ -194,6 +219,11 @@ namespace Android.Views
         public T FindViewById<T>(int id) where T : View
         {
             return FindViewTraversal(id) as T;
+        }
+
+        public View FindViewById(int id)
+        {
+            return FindViewTraversal(id);
         }
 
         internal virtual View FindViewTraversal(int id)
@@ -369,6 +399,22 @@ namespace Android.Views
         public View GetChildAt(int index)
         {
             return index >= 0 && index < mChildren.Count ? mChildren[index] : null;
+        }
+
+        public virtual void AddView(View child, LayoutParams layoutParams)
+        {
+            child.LayoutParameters = layoutParams;
+            AddView(child);
+        }
+
+        public virtual void AddView(View child, int index)
+        {
+            AddView(child);
+            if (index >= 0 && index < mChildren.Count - 1)
+            {
+                mChildren.Remove(child);
+                mChildren.Insert(index, child);
+            }
         }
 
         public virtual void AddView(View child)

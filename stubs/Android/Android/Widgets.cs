@@ -242,6 +242,8 @@ namespace Android.Widget
         {
         }
 
+        public int ColumnCount { get; set; }
+        public int RowCount { get; set; }
     }
 
     public class ImageView : View
@@ -301,6 +303,8 @@ namespace Android.Widget
 
     public class TextView : View
     {
+        private string mText = "";
+
         public TextView(Context context) : base(context)
         {
         }
@@ -309,14 +313,60 @@ namespace Android.Widget
         {
         }
 
-        public string Text { get; set; } = "";
+        protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2
+        }
+
+        public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
+
+        /// <summary>A change raises TextChanged.</summary>
+        public string Text
+        {
+            get { return mText; }
+            set
+            {
+                string old = mText;
+                mText = value ?? "";
+                if (old != mText)
+                {
+                    TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(mText, 0, old.Length, mText.Length));
+                }
+            }
+        }
+
+        public string Hint { get; set; }
         public float TextSize { get; set; } = 14;
         public GravityFlags Gravity { get; set; }
         public Color CurrentTextColor { get; private set; } = Color.Black;
+        public Android.Text.TextUtils.TruncateAt Ellipsize { get; set; }
+        public bool SingleLine { get; private set; }
+        public Typeface Typeface { get; private set; }
+        public TypefaceStyle TypefaceStyle { get; private set; }
+
+        public void SetText(string text, BufferType type) => Text = text;
+
+        public void SetText(int resid) => Text = Resources.GetString(resid);
 
         public void SetTextColor(Color color)
         {
             CurrentTextColor = color;
+        }
+
+        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+
+        public void SetSingleLine(bool singleLine) => SingleLine = singleLine;
+
+        public void SetTypeface(Typeface tf, TypefaceStyle style)
+        {
+            Typeface = tf;
+            TypefaceStyle = style;
         }
     }
 
@@ -327,6 +377,14 @@ namespace Android.Widget
         }
 
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
+        {
+        }
+
+        protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }
@@ -366,131 +424,6 @@ namespace Android.Widget
                     ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
                 }
             }
-        }
-    }
-
-    public abstract class BaseAdapter : Java.Lang.Object
-    {
-        public abstract int Count { get; }
-        public abstract Java.Lang.Object GetItem(int position);
-        public abstract View GetView(int position, View convertView, ViewGroup parent);
-
-        public virtual View GetDropDownView(int position, View convertView, ViewGroup parent)
-        {
-            return GetView(position, convertView, parent);
-        }
-    }
-
-    /// <summary>Items shown as text views of their ToString(); GetItem wraps a plain item in a JavaObject.</summary>
-    public class ArrayAdapter : BaseAdapter
-    {
-        private readonly Context mContext;
-        private readonly IList mObjects;
-
-        public ArrayAdapter(Context context, int textViewResourceId, IList objects)
-        {
-            mContext = context;
-            mObjects = objects;
-        }
-
-        public int DropDownViewResource { get; private set; }
-        public override int Count => mObjects.Count;
-
-        public void SetDropDownViewResource(int resource)
-        {
-            DropDownViewResource = resource;
-        }
-
-        public override Java.Lang.Object GetItem(int position)
-        {
-            var item = mObjects[position];
-            return item as Java.Lang.Object ?? new JavaObject(item);
-        }
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            var view = convertView as TextView ?? new TextView(mContext);
-            view.Text = mObjects[position]?.ToString();
-            return view;
-        }
-    }
-
-    public abstract class AdapterView : ViewGroup
-    {
-        protected AdapterView(Context context) : base(context)
-        {
-        }
-
-        public class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
-        }
-    }
-
-    /// <summary>Raises ItemSelected when the selection changes.</summary>
-    public class Spinner : AdapterView
-    {
-        public Spinner(Context context) : base(context)
-        {
-        }
-
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public BaseAdapter Adapter { get; set; }
-        private int SelectedItemPosition = -1;
-
-        public Java.Lang.Object GetItemAtPosition(int position)
-        {
-            return Adapter?.GetItem(position);
-        }
-
-        public void SetSelection(int position)
-        {
-            if (position != SelectedItemPosition)
-            {
-                SelectedItemPosition = position;
-                ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
-            }
-        }
-
-        public void SetSelection(int position, bool animate)
-        {
-            SetSelection(position);
-        }
-    }
-
-    /// <summary>Shown toasts print one line to standard output; the last text is kept.</summary>
-    public class Toast : Java.Lang.Object
-    {
-        private readonly string mText;
-
-        private Toast(string text)
-        {
-            mText = text;
-        }
-
-        public static string LastText { get; private set; }
-
-        public static Toast MakeText(Context context, string text, ToastLength duration)
-        {
-            return new Toast(text);
-        }
-
-        public void Show()
-        {
-            LastText = mText;
-            Console.WriteLine("[Toast] " + mText);
         }
     }
 }
