@@ -18,8 +18,13 @@ namespace Android.Views
     {
         private static readonly XNamespace Ns = "http://schemas.android.com/apk/res/android";
 
-        public static View Inflate(Context context, int resource, ViewGroup root)
+        public static View Inflate(Context context, int resource, ViewGroup root, bool attachToRoot)
         {
+            var framework = Framework(context, resource);
+            if (framework != null)
+            {
+                return framework;
+            }
             string file = context.Resources.FileOf(resource, "layout") ?? throw new InvalidOperationException("No layout file for resource id " + resource);
             var element = XDocument.Load(file).Root;
             if (element.Name.LocalName == "merge")
@@ -31,7 +36,7 @@ namespace Android.Views
                 return root;
             }
             var view = Build(context, element, root);
-            if (root == null)
+            if (root == null || !attachToRoot)
             {
                 return view;
             }
@@ -43,7 +48,7 @@ namespace Android.Views
         {
             string name = element.Name.LocalName;
             Type type = name.Contains('.')
-                ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+                ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false, true)).FirstOrDefault(t => t != null)
                 : typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name);
             if (type == null)
             {
@@ -53,15 +58,30 @@ namespace Android.Views
             string id = Value(element, "id");
             if (id != null)
             {
-                view.Id = context.Resources.GetIdentifier(id.Substring(id.IndexOf('/') + 1), "id", context.PackageName);
+                string idName = id.Substring(id.IndexOf('/') + 1);
+                view.Id = id.StartsWith("@android:") ? (int)typeof(Android.Resource.Id).GetFields().First(f => f.Name.Equals(idName, StringComparison.OrdinalIgnoreCase)).GetValue(null)
+                    : context.Resources.GetIdentifier(idName, "id", context.PackageName);
             }
             int width = Size(Value(element, "layout_width")), height = Size(Value(element, "layout_height"));
-            view.LayoutParameters = parent is LinearLayout ? new LinearLayout.LayoutParams(width, height)
+            view.LayoutParameters = parent is LinearLayout ? new LinearLayout.LayoutParams(width, height, float.Parse(Value(element, "layout_weight") ?? "0", System.Globalization.CultureInfo.InvariantCulture))
                 : parent is RelativeLayout ? new RelativeLayout.LayoutParams(width, height)
                 : new ViewGroup.MarginLayoutParams(width, height);
-            if (view is TextView text && Value(element, "text") != null)
+            view.Visibility = Value(element, "visibility") == "gone" ? ViewStates.Gone : Value(element, "visibility") == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+            view.Enabled = Value(element, "enabled") != "false";
+            view.Clickable = Value(element, "clickable") == "true";
+            string textValue = Value(element, "text");
+            if (view is TextView text && textValue != null)
             {
-                text.Text = Value(element, "text");
+                text.Text = textValue.StartsWith("@string/") ? context.Resources.GetString(Reference(context, textValue)) : textValue;
+            }
+            if (view is GridLayout grid)
+            {
+                grid.ColumnCount = int.Parse(Value(element, "columnCount") ?? "0");
+                grid.RowCount = int.Parse(Value(element, "rowCount") ?? "0");
+            }
+            if (view is ProgressBar bar && Value(element, "max") != null)
+            {
+                bar.Max = int.Parse(Value(element, "max"));
             }
             if (view is LinearLayout linear && Value(element, "orientation") == "vertical")
             {
@@ -79,6 +99,26 @@ namespace Android.Views
                 }
             }
             return view;
+        }
+
+        /// <summary>The host's own list item and spinner item layouts: text views with ids Text1 (and Text2).</summary>
+        private static View Framework(Context context, int resource)
+        {
+            switch (resource)
+            {
+                case Android.Resource.Layout.SimpleListItem1:
+                case Android.Resource.Layout.SimpleSpinnerItem:
+                case Android.Resource.Layout.SimpleSpinnerDropDownItem:
+                case Android.Resource.Layout.SimpleExpandableListItem1:
+                    return new TextView(context) { Id = Android.Resource.Id.Text1 };
+                case Android.Resource.Layout.SimpleListItem2:
+                    var two = new LinearLayout(context) { Orientation = Orientation.Vertical };
+                    two.AddView(new TextView(context) { Id = Android.Resource.Id.Text1 });
+                    two.AddView(new TextView(context) { Id = Android.Resource.Id.Text2 });
+                    return two;
+                default:
+                    return null;
+            }
         }
 
         private static string Value(XElement element, string name)

@@ -635,7 +635,12 @@ namespace Android.Views
         /// <summary>Builds the views of a layout (LayoutXml) and adds them to root.</summary>
         public virtual View Inflate(int resource, ViewGroup root)
         {
-            return LayoutXml.Inflate(mContext, resource, root);
+            return LayoutXml.Inflate(mContext, resource, root, root != null);
+        }
+
+        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            return LayoutXml.Inflate(mContext, resource, root, attachToRoot);
         }
     }
 }
