@@ -150,9 +150,24 @@ namespace Android.Graphics
             return Task.FromResult(DecodeResource(res, id, opts));
         }
 
-        private static Bitmap ReadPng(string file)
+        /// <summary>A PNG read from the stream, or null when it holds none this host decodes.</summary>
+        public static Bitmap DecodeStream(Stream stream)
         {
-            using var reader = new BinaryReader(File.OpenRead(file));
+            try
+            {
+                return ReadPng(stream, "stream");
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        private static Bitmap ReadPng(string file) => ReadPng(File.OpenRead(file), file);
+
+        private static Bitmap ReadPng(Stream stream, string file)
+        {
+            using var reader = new BinaryReader(stream);
             reader.ReadBytes(8);
             int width = 0, height = 0, colorType = 0;
             byte[] palette = null, alpha = null;

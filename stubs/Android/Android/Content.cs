@@ -22,6 +22,8 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string VibratorService = "vibrator";
         public const string WindowService = "window";
+        public const string ActivityService = "activity";
+        public const string ConnectivityService = "connectivity";
 
         private Res.Resources mResources;
 
@@ -52,6 +54,8 @@ namespace Android.Content
                 case LayoutInflaterService: return Views.LayoutInflater.From(this);
                 case NotificationService: return new App.NotificationManager();
                 case VibratorService: return new OS.Vibrator();
+                case ActivityService: return new App.ActivityManager();
+                case ConnectivityService: return new Net.ConnectivityManager();
                 default: return null;
             }
         }
@@ -74,6 +78,13 @@ namespace Android.Content
     {
     }
 
+    public class ActivityNotFoundException : Exception
+    {
+        public ActivityNotFoundException(string message) : base(message)
+        {
+        }
+    }
+
     public class ComponentName : Java.Lang.Object
     {
         public ComponentName(Context context, Type type)
@@ -89,6 +100,8 @@ namespace Android.Content
     {
         GrantReadUriPermission = 1,
         GrantWriteUriPermission = 2,
+        TaskOnHome = 16384,
+        NoHistory = 1073741824,
         NewTask = 268435456,
         ClearTop = 67108864
     }

@@ -87,3 +87,64 @@ namespace Android.OS
         }
     }
 }
+
+namespace Android.OS
+{
+    /// <summary>Sizes of the file system that holds a path (System.IO.DriveInfo), in 4096-byte blocks.</summary>
+    public class StatFs : Java.Lang.Object
+    {
+        private readonly System.IO.DriveInfo mDrive;
+
+        public StatFs(string path)
+        {
+            mDrive = new System.IO.DriveInfo(System.IO.Path.GetFullPath(path));
+        }
+
+        public long BlockSizeLong => 4096;
+        public long BlockCountLong => mDrive.TotalSize / BlockSizeLong;
+        public long AvailableBlocksLong => mDrive.AvailableFreeSpace / BlockSizeLong;
+        public long FreeBlocksLong => mDrive.TotalFreeSpace / BlockSizeLong;
+        public int BlockSize => (int)BlockSizeLong;
+        public int BlockCount => (int)Math.Min(int.MaxValue, BlockCountLong);
+        public int AvailableBlocks => (int)Math.Min(int.MaxValue, AvailableBlocksLong);
+        public int FreeBlocks => (int)Math.Min(int.MaxValue, FreeBlocksLong);
+    }
+}
+
+namespace Android.App
+{
+    /// <summary>The memory of this process's machine (the runtime's view of it).</summary>
+    public class ActivityManager : Java.Lang.Object
+    {
+        public class MemoryInfo : Java.Lang.Object
+        {
+            public long AvailMem { get; set; }
+            public long TotalMem { get; set; }
+            public long Threshold { get; set; }
+            public bool LowMemory { get; set; }
+        }
+
+        public void GetMemoryInfo(MemoryInfo outInfo)
+        {
+            var info = GC.GetGCMemoryInfo();
+            outInfo.TotalMem = info.TotalAvailableMemoryBytes;
+            outInfo.AvailMem = Math.Max(0, info.TotalAvailableMemoryBytes - info.MemoryLoadBytes);
+            outInfo.Threshold = outInfo.TotalMem / 10;
+            outInfo.LowMemory = outInfo.AvailMem < outInfo.Threshold;
+        }
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>The host's network: connected when the machine has a network interface up.</summary>
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public NetworkInfo ActiveNetworkInfo => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? new NetworkInfo() : null;
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public bool IsConnected => true;
+    }
+}

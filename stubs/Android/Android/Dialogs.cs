@@ -334,8 +334,11 @@ namespace Android.Support.V7.App
             public Builder SetMessage(int messageId) => SetMessage(mContext.GetString(messageId));
             public Builder SetView(View view) { mContent.View = view; return this; }
             public Builder SetCancelable(bool cancelable) { mContent.Cancelable = cancelable; return this; }
+            public Builder SetIcon(int iconId) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Positive, text, handler);
+            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Positive, mContext.GetString(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Negative, text, handler);
+            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Negative, mContext.GetString(textId), handler);
 
             public AlertDialog Create()
             {

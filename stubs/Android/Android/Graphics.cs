@@ -83,6 +83,7 @@ namespace Android.Graphics
         public static Color OrangeRed => Rgb(0xffff4500);
         public static Color Ivory => Rgb(0xfffffff0);
         public static Color DodgerBlue => Rgb(0xff1e90ff);
+        public static Color LightBlue => Rgb(0xffadd8e6);
     }
 
     public enum TypefaceStyle

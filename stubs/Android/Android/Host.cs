@@ -103,6 +103,10 @@ namespace Android.App
             var type = intent.ComponentType;
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
             {
+                if (intent.Action != Intent.ActionChooser && intent.Action != Bluetooth.BluetoothAdapter.ActionRequestEnable)
+                {
+                    throw new ActivityNotFoundException("No Activity found to handle " + intent);
+                }
                 sIntents.Add(intent);
                 Print("[Intent] " + intent);
                 return null;

@@ -9,6 +9,11 @@ namespace Android.Runtime
     {
     }
 
+    public static class Extensions
+    {
+        public static TResult JavaCast<TResult>(this Java.Lang.Object instance) where TResult : class => (TResult)(object)instance;
+    }
+
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,

@@ -97,7 +97,7 @@ namespace Android.Content
 
 namespace Android.Net
 {
-    public class Uri : Java.Lang.Object
+    public class Uri : Java.Lang.Object, OS.IParcelable
     {
         private readonly string mText;
 
@@ -220,6 +220,11 @@ namespace Android.Support.V4.Widget
         public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
         }
+
+        /// <summary>No drawer is ever opened here.</summary>
+        public bool IsDrawerOpen(int drawerGravity) => false;
+
+        public bool IsDrawerVisible(int drawerGravity) => false;
     }
 }
 

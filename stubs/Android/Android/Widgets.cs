@@ -242,8 +242,48 @@ namespace Android.Widget
         {
         }
 
+        public const int Undefined = int.MinValue;
+
         public int ColumnCount { get; set; }
         public int RowCount { get; set; }
+
+        public static readonly Alignment Fill = new Alignment();
+
+        public class Alignment : Java.Lang.Object
+        {
+        }
+
+        /// <summary>A row or column span: start (Undefined for the next free cell), alignment and weight.</summary>
+        public class Spec : Java.Lang.Object
+        {
+            internal Spec(int start, Alignment alignment, float weight)
+            {
+                Start = start;
+                Alignment = alignment;
+                Weight = weight;
+            }
+
+            public int Start { get; }
+            public Alignment Alignment { get; }
+            public float Weight { get; }
+        }
+
+        public static Spec InvokeSpec(int start, Alignment alignment, float weight) => new Spec(start, alignment, weight);
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(Spec rowSpec, Spec columnSpec) : base(WrapContent, WrapContent)
+            {
+                RowSpec = rowSpec;
+                ColumnSpec = columnSpec;
+            }
+
+            public Spec RowSpec { get; set; }
+            public Spec ColumnSpec { get; set; }
+            public GravityFlags Gravity { get; private set; }
+
+            public void SetGravity(GravityFlags gravity) => Gravity = gravity;
+        }
     }
 
     public class ImageView : View
@@ -266,6 +306,7 @@ namespace Android.Widget
         {
             public static readonly ScaleType Matrix = new ScaleType();
             public static readonly ScaleType FitCenter = new ScaleType();
+            public static readonly ScaleType FitXy = new ScaleType();
         }
 
         public Drawable Drawable { get; private set; }
@@ -353,6 +394,8 @@ namespace Android.Widget
         public void SetText(string text, BufferType type) => Text = text;
 
         public void SetText(int resid) => Text = Resources.GetString(resid);
+
+        public void SetText(int resid, BufferType type) => Text = Resources.GetString(resid);
 
         public void SetTextColor(Color color)
         {

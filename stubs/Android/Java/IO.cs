@@ -36,6 +36,19 @@ namespace Java.IO
 
         public long Length() => IsFile ? new FileInfo(Path).Length : 0;
 
+        public bool SetReadable(bool readable) => Exists();
+
+        /// <summary>This folder, when its parent exists and it does not.</summary>
+        public bool Mkdir()
+        {
+            if (Exists() || !Directory.Exists(System.IO.Path.GetDirectoryName(AbsolutePath.TrimEnd('/'))))
+            {
+                return false;
+            }
+            Directory.CreateDirectory(Path);
+            return true;
+        }
+
         public bool Mkdirs()
         {
             if (Exists())

@@ -54,6 +54,13 @@ namespace Java.Util
         }
 
         public long Time { get; set; }
+
+        /// <summary>Minutes to add to local time to get UTC at this moment.</summary>
+        public int TimezoneOffset => -(int)TimeZoneInfo.Local.GetUtcOffset(DateTimeOffset.FromUnixTimeMilliseconds(Time)).TotalMinutes;
+
+        public bool After(Date when) => Time > when.Time;
+
+        public bool Before(Date when) => Time < when.Time;
     }
 
     /// <summary>A calendar in the local time zone, set to now when made.</summary>

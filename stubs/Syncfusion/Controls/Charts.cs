@@ -41,6 +41,35 @@ namespace Com.Syncfusion.Charts
         Wrap
     }
 
+    public enum DateTimeIntervalType
+    {
+        Auto,
+        Milliseconds,
+        Seconds,
+        Minutes,
+        Hours,
+        Days,
+        Months,
+        Years
+    }
+
+    public enum DateTimeRangePadding
+    {
+        Auto,
+        None,
+        Round,
+        Additional
+    }
+
+    public enum NumericalPadding
+    {
+        Auto,
+        None,
+        Round,
+        Additional,
+        Normal
+    }
+
     public enum ChartLegendIcon
     {
         None,
@@ -82,6 +111,8 @@ namespace Com.Syncfusion.Charts
         public float MarginTop { get; set; }
         public float MarginRight { get; set; }
         public float MarginBottom { get; set; }
+
+        public void SetTextColor(Color color) => TextColor = color;
     }
 
     public class ChartAxisTitle : ChartTitle
@@ -125,11 +156,15 @@ namespace Com.Syncfusion.Charts
         public double Minimum { get; set; }
         public double Maximum { get; set; }
         public double Interval { get; set; }
+        public NumericalPadding RangePadding { get; set; }
         public NumericalStripLinesCollection StripLines { get; set; }
     }
 
     public class DateTimeAxis : RangeAxisBase
     {
+        public double Interval { get; set; }
+        public DateTimeIntervalType IntervalType { get; set; }
+        public DateTimeRangePadding RangePadding { get; set; }
     }
 
     public class NumericalStripLine : Java.Lang.Object
@@ -185,6 +220,7 @@ namespace Com.Syncfusion.Charts
     {
         public bool SelectionZoomingEnabled { get; set; }
         public float MaximumZoomLevel { get; set; }
+        public float SelectionRectStrokeWidth { get; set; }
 
         public void ZoomByRange(ChartAxis axis, double start, double end)
         {
