@@ -349,6 +349,9 @@ namespace Android.Content.Res
             }
         }
 
+        /// <summary>The name of a view id (Resource.Id).</summary>
+        public string GetResourceEntryName(int resid) => NameOf(resid, "id") ?? throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
+
         /// <summary>The name of an id of the given type ("drawable", "color", ...), or null.</summary>
         private static string NameOf(int id, string defType)
         {

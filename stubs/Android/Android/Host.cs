@@ -48,6 +48,43 @@ namespace Android.App
             return StartActivity(intent, null, -1);
         }
 
+        /// <summary>
+        /// Carries an activity on to resumed from where its start stopped (started, resumed): for a
+        /// test that did by hand what an OnCreate that threw left undone.
+        /// </summary>
+        public static void Resume(Activity activity)
+        {
+            if (activity.State < ActivityState.Started)
+            {
+                activity.PerformStart(false);
+            }
+            if (activity.State != ActivityState.Resumed)
+            {
+                activity.PerformResume();
+            }
+        }
+
+        /// <summary>A tap on a menu item (options menu or popup menu): it goes to the menu's owner.</summary>
+        public static bool Tap(Views.IMenuItem item) => Views.MenuImpl.Of(item).Tap(item);
+
+        /// <summary>The options menu of the activity in front, once the host made it (after its first resume).</summary>
+        public static Views.IMenu OptionsMenu => CurrentActivity?.OptionsMenu;
+
+        /// <summary>The back key: the dialog in front is cancelled when it may be, else the activity in front hears OnBackPressed.</summary>
+        public static void PressBack()
+        {
+            var dialog = Dialog.Showing.LastOrDefault();
+            if (dialog != null)
+            {
+                if (dialog.Cancelable)
+                {
+                    dialog.Cancel();
+                }
+                return;
+            }
+            CurrentActivity?.OnBackPressed();
+        }
+
         public static void Print(string line)
         {
             lock (sScreen)

@@ -221,11 +221,12 @@ namespace Android.Widget
         Multiple = 2
     }
 
-    /// <summary>One row view per adapter item, made again when the adapter's data changes.</summary>
+    /// <summary>One row view per adapter item, made again (on the UI thread) when the adapter or its data changes.</summary>
     public class ListView : AdapterView
     {
         private IListAdapter mAdapter;
         private readonly HashSet<int> mChecked = new HashSet<int>();
+        private bool mLayoutPosted;
 
         public ListView(Context context) : base(context)
         {
@@ -273,13 +274,23 @@ namespace Android.Widget
 
         public bool IsItemChecked(int position) => mChecked.Contains(position);
 
+        /// <summary>The rows are made again on the UI thread's next pass, as the host's layout does.</summary>
         private void OnChanged(object sender, EventArgs e)
         {
-            RemoveAllViews();
-            for (int i = 0; i < (mAdapter?.Count ?? 0); i++)
+            if (mLayoutPosted)
             {
-                AddView(mAdapter.GetView(i, null, this));
+                return;
             }
+            mLayoutPosted = true;
+            Post(() =>
+            {
+                mLayoutPosted = false;
+                RemoveAllViews();
+                for (int i = 0; i < (mAdapter?.Count ?? 0); i++)
+                {
+                    AddView(mAdapter.GetView(i, null, this));
+                }
+            });
         }
     }
 
