@@ -135,7 +135,12 @@ namespace Android.App
 
         public void SetContentView(View view)
         {
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, false);
+            }
             ContentView = view;
+            View.SetWindowRoot(view, true);
             mWindow.ContentSet = true;
         }
 
@@ -178,6 +183,7 @@ namespace Android.App
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             var granted = permissions.Select(p => Permission.Granted).ToArray();
+            Host.Print("[Permissions] " + string.Join(", ", permissions.Select(p => p.Substring(p.LastIndexOf('.') + 1))) + ": granted");
             Looper.MainLooper.Enqueue(() => OnRequestPermissionsResult(requestCode, permissions, granted), 0, this);
         }
 
@@ -235,6 +241,10 @@ namespace Android.App
             FragmentManager.MoveTo(FragmentState.None);
             OnDestroy();
             State = ActivityState.Destroyed;
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, false);
+            }
         }
 
         internal void DispatchActivityResult(int requestCode, Result resultCode, Intent data)

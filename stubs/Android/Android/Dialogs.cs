@@ -105,6 +105,10 @@ namespace Android.App
                 return;
             }
             IsShowing = true;
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, true);
+            }
             lock (sShowing)
             {
                 sShowing.Add(this);
@@ -116,6 +120,10 @@ namespace Android.App
         public void Hide()
         {
             IsShowing = false;
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, false);
+            }
         }
 
         public void Dismiss()
@@ -125,7 +133,7 @@ namespace Android.App
             {
                 showing = sShowing.Remove(this);
             }
-            IsShowing = false;
+            Hide();
             if (showing)
             {
                 DismissEvent?.Invoke(this, EventArgs.Empty);

@@ -45,7 +45,7 @@ namespace Android.App
         public static Activity Start(Intent intent)
         {
             Looper.PrepareMainLooper();
-            return StartActivity(intent, null, -1);
+            return Looper.OnUi(() => StartActivity(intent, null, -1));
         }
 
         /// <summary>
@@ -54,24 +54,59 @@ namespace Android.App
         /// </summary>
         public static void Resume(Activity activity)
         {
-            if (activity.State < ActivityState.Started)
+            Looper.OnUi(() =>
             {
-                activity.PerformStart(false);
-            }
-            if (activity.State != ActivityState.Resumed)
+                if (activity.State < ActivityState.Started)
+                {
+                    activity.PerformStart(false);
+                }
+                if (activity.State != ActivityState.Resumed)
+                {
+                    activity.PerformResume();
+                }
+                return 0;
+            });
+        }
+
+        /// <summary>For the next test: finishes every activity, stops every service, empties the UI queue and the screen.</summary>
+        public static void Reset()
+        {
+            Looper.PrepareMainLooper();
+            foreach (var activity in Enumerable.Reverse(sActivities.ToList()))
             {
-                activity.PerformResume();
+                try
+                {
+                    activity.Finish();
+                }
+                catch (Exception)
+                {
+                }
             }
+            sActivities.Clear();
+            foreach (var type in sServices.Keys.ToList())
+            {
+                StopService(type);
+            }
+            foreach (var dialog in Dialog.Showing)
+            {
+                dialog.Dismiss();
+            }
+            Looper.MainLooper.Clear();
+            lock (sScreen)
+            {
+                sScreen.Clear();
+            }
+            sIntents.Clear();
         }
 
         /// <summary>A tap on a menu item (options menu or popup menu): it goes to the menu's owner.</summary>
-        public static bool Tap(Views.IMenuItem item) => Views.MenuImpl.Of(item).Tap(item);
+        public static bool Tap(Views.IMenuItem item) => Looper.OnUi(() => Views.MenuImpl.Of(item).Tap(item));
 
         /// <summary>The options menu of the activity in front, once the host made it (after its first resume).</summary>
         public static Views.IMenu OptionsMenu => CurrentActivity?.OptionsMenu;
 
         /// <summary>The back key: the dialog in front is cancelled when it may be, else the activity in front hears OnBackPressed.</summary>
-        public static void PressBack()
+        public static void PressBack() => Looper.OnUi(() =>
         {
             var dialog = Dialog.Showing.LastOrDefault();
             if (dialog != null)
@@ -80,10 +115,11 @@ namespace Android.App
                 {
                     dialog.Cancel();
                 }
-                return;
+                return 0;
             }
             CurrentActivity?.OnBackPressed();
-        }
+            return 0;
+        });
 
         public static void Print(string line)
         {

@@ -274,7 +274,7 @@ namespace Android.Widget
 
         public bool IsItemChecked(int position) => mChecked.Contains(position);
 
-        /// <summary>The rows are made again on the UI thread's next pass, as the host's layout does.</summary>
+        /// <summary>The rows are made again at the UI thread's next layout pass in which the list is shown, as the host's layout does.</summary>
         private void OnChanged(object sender, EventArgs e)
         {
             if (mLayoutPosted)
@@ -282,19 +282,24 @@ namespace Android.Widget
                 return;
             }
             mLayoutPosted = true;
-            Post(() =>
+            Looper.MainLooper.RequestLayoutPass(() =>
             {
+                if (!IsShown)
+                {
+                    return false;
+                }
                 mLayoutPosted = false;
                 RemoveAllViews();
                 for (int i = 0; i < (mAdapter?.Count ?? 0); i++)
                 {
                     AddView(mAdapter.GetView(i, null, this));
                 }
+                return true;
             });
         }
     }
 
-    /// <summary>Shows the selected item; ItemSelected follows a change of selection on the UI thread.</summary>
+    /// <summary>Shows the selected item; ItemSelected follows a change of selection at the UI thread's next layout pass in which the spinner is shown.</summary>
     public class Spinner : AdapterView
     {
         private ISpinnerAdapter mAdapter;
@@ -339,14 +344,19 @@ namespace Android.Widget
             if (!mCheckPosted)
             {
                 mCheckPosted = true;
-                Post(() =>
+                Looper.MainLooper.RequestLayoutPass(() =>
                 {
+                    if (!IsShown)
+                    {
+                        return false;
+                    }
                     mCheckPosted = false;
                     if (SelectedItemPosition != mNotified && SelectedItemPosition >= 0)
                     {
                         mNotified = SelectedItemPosition;
                         ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, mNotified, mNotified));
                     }
+                    return true;
                 });
             }
         }

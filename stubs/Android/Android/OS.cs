@@ -46,12 +46,14 @@ namespace Android.OS
 
     /// <summary>
     /// The host's UI thread: a queue of messages run in order on the thread that prepared it (the
-    /// host's, see Android.App.Host), with a SynchronizationContext there so awaits come back to it.
+    /// host's, see Android.App.Host). While the host runs the app's code there, a
+    /// SynchronizationContext is set so the app's awaits come back to the queue.
     /// </summary>
     public sealed class Looper : Java.Lang.Object
     {
         private readonly object mLock = new object();
         private readonly List<Entry> mQueue = new List<Entry>();
+        private readonly List<Func<bool>> mLayoutPasses = new List<Func<bool>>();
         private long mSequence;
 
         private sealed class Entry
@@ -78,7 +80,21 @@ namespace Android.OS
         public static void PrepareMainLooper()
         {
             MainLooper.Thread = Thread.CurrentThread;
+        }
+
+        /// <summary>Runs the action with the UI thread's SynchronizationContext set.</summary>
+        internal static T OnUi<T>(Func<T> action)
+        {
+            var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new UiContext());
+            try
+            {
+                return action();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
 
         internal static long Now => System.Environment.TickCount64;
@@ -89,6 +105,15 @@ namespace Android.OS
             {
                 mQueue.Add(new Entry { Due = Now + Math.Max(0, delayMillis), Sequence = mSequence++, Action = action, Token = token });
                 Monitor.PulseAll(mLock);
+            }
+        }
+
+        internal void Clear()
+        {
+            lock (mLock)
+            {
+                mQueue.Clear();
+                mLayoutPasses.Clear();
             }
         }
 
@@ -115,16 +140,42 @@ namespace Android.OS
             }
         }
 
-        /// <summary>Runs the messages that are due, and those they post, until none is due.</summary>
+        /// <summary>A layout pass: asked after the messages until it answers true (done).</summary>
+        internal void RequestLayoutPass(Func<bool> pass)
+        {
+            lock (mLock)
+            {
+                mLayoutPasses.Add(pass);
+            }
+        }
+
+        /// <summary>Runs the messages that are due, and those they post, then the layout passes, until nothing is left to do.</summary>
         internal int RunDue()
         {
             int count = 0;
-            for (var action = TakeDue(); action != null; action = TakeDue())
+            while (true)
             {
-                action();
-                count++;
+                for (var action = TakeDue(); action != null; action = TakeDue())
+                {
+                    OnUi(() => { action(); return 0; });
+                    count++;
+                }
+                List<Func<bool>> passes;
+                lock (mLock)
+                {
+                    passes = mLayoutPasses.ToList();
+                }
+                var done = passes.Where(pass => OnUi(pass)).ToList();
+                lock (mLock)
+                {
+                    mLayoutPasses.RemoveAll(done.Contains);
+                }
+                count += done.Count;
+                if (done.Count == 0)
+                {
+                    return count;
+                }
             }
-            return count;
         }
 
         /// <summary>Waits up to the time given for a message to be posted or come due.</summary>

@@ -74,6 +74,45 @@ namespace Android.Views
         public bool Selected { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public Animations.Animation Animation { get; private set; }
+
+        private static readonly HashSet<View> sWindowRoots = new HashSet<View>();
+
+        /// <summary>Puts a root view on screen (an activity's content, a showing dialog's) or takes it off.</summary>
+        internal static void SetWindowRoot(View root, bool attached)
+        {
+            lock (sWindowRoots)
+            {
+                if (attached)
+                {
+                    sWindowRoots.Add(root);
+                }
+                else
+                {
+                    sWindowRoots.Remove(root);
+                }
+            }
+        }
+
+        /// <summary>Visible, as every parent is, and on screen.</summary>
+        public bool IsShown
+        {
+            get
+            {
+                View view = this;
+                while (view.Visibility == ViewStates.Visible)
+                {
+                    if (!(view.Parent is View parent))
+                    {
+                        lock (sWindowRoots)
+                        {
+                            return sWindowRoots.Contains(view);
+                        }
+                    }
+                    view = parent;
+                }
+                return false;
+            }
+        }
         public int Left { get; private set; }
         public int Top { get; private set; }
         public int Right { get; private set; }
