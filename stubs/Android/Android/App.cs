@@ -518,13 +518,14 @@ namespace Android.App
             return base.GetLayoutInflater(savedInstanceState);
         }
 
-        internal override void PerformActivityCreated()
+        /// <summary>Puts the fragment's view into its dialog.</summary>
+        public override void OnActivityCreated(Bundle savedInstanceState)
         {
+            base.OnActivityCreated(savedInstanceState);
             if (View != null)
             {
                 Dialog.SetContentView(View);
             }
-            base.PerformActivityCreated();
         }
 
         internal override void PerformStart()
