@@ -50,7 +50,7 @@ namespace Android.Widget
 
         public void NotifyDataSetInvalidated() => Changed?.Invoke(this, EventArgs.Empty);
 
-        internal static object Unwrap(object item) => item is JavaObject j ? j.Instance : item is Java.Lang.Boxed<string> s ? s.Value : item;
+        internal static object Unwrap(object item) => item is JavaObject j ? j.Instance : item is Java.Lang.String s ? s.ToString() : item;
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter

@@ -29,48 +29,66 @@ namespace Java.Lang
         public static explicit operator string(Object value) => value?.ToString();
     }
 
-    /// <summary>A boxed .NET value; equal to another box of an equal value.</summary>
-    public class Boxed<T> : Object
+    /// <summary>A .NET value in a Java box: equal to another box of an equal value.</summary>
+    internal interface IBoxed
     {
-        public Boxed(T value)
-        {
-            Value = value;
-        }
-
-        public T Value { get; }
-
-        public override bool Equals(object obj) => obj is Boxed<T> other && Equals(Value, other.Value);
-        public override int GetHashCode() => Value?.GetHashCode() ?? 0;
-        public override string ToString() => Value?.ToString();
+        object Value { get; }
     }
 
     public interface ICharSequence
     {
     }
 
-    public sealed class String : Boxed<string>, ICharSequence
+    public sealed class String : Object, ICharSequence, IBoxed
     {
-        public String(string value) : base(value)
+        private readonly string mValue;
+
+        public String(string value)
         {
+            mValue = value;
         }
+
+        object IBoxed.Value => mValue;
+
+        public override bool Equals(object obj) => obj is String other && other.mValue == mValue;
+        public override int GetHashCode() => mValue?.GetHashCode() ?? 0;
+        public override string ToString() => mValue;
     }
 
-    public sealed class Boolean : Boxed<bool>
+    public sealed class Boolean : Object, IBoxed
     {
-        public Boolean(bool value) : base(value)
+        private readonly bool mValue;
+
+        public Boolean(bool value)
         {
+            mValue = value;
         }
 
         public static Class Type => new Class(typeof(bool));
+
+        object IBoxed.Value => mValue;
+
+        public override bool Equals(object obj) => obj is Boolean other && other.mValue == mValue;
+        public override int GetHashCode() => mValue.GetHashCode();
+        public override string ToString() => mValue ? "true" : "false";
     }
 
-    public sealed class Integer : Boxed<int>
+    public sealed class Integer : Object, IBoxed
     {
-        public Integer(int value) : base(value)
+        private readonly int mValue;
+
+        public Integer(int value)
         {
+            mValue = value;
         }
 
-        public static explicit operator int(Integer value) => value.Value;
+        object IBoxed.Value => mValue;
+
+        public static explicit operator int(Integer value) => value.mValue;
+
+        public override bool Equals(object obj) => obj is Integer other && other.mValue == mValue;
+        public override int GetHashCode() => mValue;
+        public override string ToString() => mValue.ToString();
     }
 
     /// <summary>A class as .NET reflection sees it; declared members are found by name, any case.</summary>
@@ -183,7 +201,7 @@ namespace Java.Lang.Reflect
         public Object Get(Object obj)
         {
             var value = mField.GetValue(obj);
-            return value as Object ?? (value == null ? null : new Boxed<object>(value));
+            return value as Object ?? (value == null ? null : new Android.Runtime.JavaObject(value));
         }
     }
 
@@ -199,9 +217,9 @@ namespace Java.Lang.Reflect
         public Object Invoke(Object obj, params Object[] args)
         {
             var parameters = mMethod.GetParameters();
-            var values = args.Select((a, i) => a is Boxed<bool> b ? b.Value : a is Boxed<int> n ? n.Value : a is Boxed<string> s ? s.Value : (object)a).ToArray();
+            var values = args.Select(a => a is IBoxed b ? b.Value : a).ToArray();
             var result = mMethod.Invoke(obj, values);
-            return result as Object ?? (result == null ? null : new Boxed<object>(result));
+            return result as Object ?? (result == null ? null : new Android.Runtime.JavaObject(result));
         }
     }
 }
