@@ -99,6 +99,16 @@ namespace Android.App
             sIntents.Clear();
         }
 
+        /// <summary>
+        /// Runs what a user does (a tap: view.PerformClick(), a pick: spinner.SetSelection(i)) as the
+        /// UI thread runs it, so the app's awaits come back to the queue; then runs the queue until idle.
+        /// </summary>
+        public static void Run(Action userAction)
+        {
+            Looper.OnUi(() => { userAction(); return 0; });
+            RunUntilIdle();
+        }
+
         /// <summary>A tap on a menu item (options menu or popup menu): it goes to the menu's owner.</summary>
         public static bool Tap(Views.IMenuItem item) => Looper.OnUi(() => Views.MenuImpl.Of(item).Tap(item));
 
