@@ -286,8 +286,6 @@ namespace Android.App
 
     public class ProgressDialog : AlertDialog
     {
-        private string mMessage;
-
         public ProgressDialog(Context context) : base(context)
         {
         }
@@ -299,11 +297,9 @@ namespace Android.App
 
         public void SetProgressStyle(ProgressDialogStyle style) => Style = style;
 
-        public new void SetMessage(string message) => mMessage = message;
-
         internal override string Kind => "ProgressDialog";
 
-        internal override string Describe() => (Title == null ? "" : Title + ": ") + mMessage;
+        internal override string Describe() => (Title == null ? "" : Title + ": ") + Message;
     }
 }
 

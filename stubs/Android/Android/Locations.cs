@@ -68,6 +68,7 @@ namespace Android.Locations
                 {
                     throw new ArgumentException("provider doesn't exist: " + provider);
                 }
+                mListeners.Remove((provider, listener));
                 mListeners.Add((provider, listener));
             }
         }
