@@ -55,7 +55,6 @@ namespace Android.App
 
         public Intent Intent { get; set; }
         public View ContentView { get; private set; }
-        public bool IsFinishing { get; private set; }
         public bool IsDestroyed => State == ActivityState.Destroyed;
         public string Title { get; set; }
         public Context BaseContext => this;
@@ -64,7 +63,6 @@ namespace Android.App
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public IWindowManager WindowManager => new WindowManagerImpl(this);
         public Window Window => mWindow;
-        public Result ResultCode { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -163,13 +161,10 @@ namespace Android.App
 
         public void SetTitle(int titleId) => Title = GetString(titleId);
 
-        public void SetResult(Result resultCode) => ResultCode = resultCode;
-
         public void Finish()
         {
-            if (!IsFinishing)
+            if (State != ActivityState.Destroyed && Host.Activities.Contains(this))
             {
-                IsFinishing = true;
                 Host.Finish(this);
             }
         }
@@ -306,11 +301,9 @@ namespace Android.App
         public string Tag { get; internal set; }
         public int Id { get; internal set; }
         public View View { get; internal set; }
-        public Bundle Arguments { get; set; }
         public bool IsAdded => Activity != null && State != FragmentState.None;
         public bool IsHidden { get; internal set; }
         public bool IsVisible => IsAdded && !IsHidden && View != null;
-        public bool IsResumed => State == FragmentState.Resumed;
         public Content.Res.Resources Resources => (Activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to Activity")).Resources;
 
         public string GetString(int resId) => Resources.GetString(resId);
@@ -336,10 +329,6 @@ namespace Android.App
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState)
-        {
-        }
-
         public virtual void OnActivityCreated(Bundle savedInstanceState)
         {
         }
@@ -360,15 +349,7 @@ namespace Android.App
         {
         }
 
-        public virtual void OnDestroyView()
-        {
-        }
-
         public virtual void OnDestroy()
-        {
-        }
-
-        public virtual void OnDetach()
         {
         }
 
@@ -450,13 +431,12 @@ namespace Android.App
     }
 
     /// <summary>A fragment shown as a dialog: its view goes into the Dialog from OnCreateDialog.</summary>
-    public class DialogFragment : Fragment, IDialogInterfaceOnDismissListener, IDialogInterfaceOnCancelListener
+    public class DialogFragment : Fragment, IDialogInterfaceOnDismissListener
     {
         private bool mDismissed;
 
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
-        public bool ShowsDialog { get; set; } = true;
 
         public void Show(FragmentManager manager, string tag)
         {
@@ -471,10 +451,6 @@ namespace Android.App
             return transaction.Commit();
         }
 
-        public void SetStyle(DialogFragmentStyle style, int theme)
-        {
-        }
-
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
         public virtual void OnDismiss(IDialogInterface dialog)
@@ -483,10 +459,6 @@ namespace Android.App
             {
                 Dismiss();
             }
-        }
-
-        public virtual void OnCancel(IDialogInterface dialog)
-        {
         }
 
         /// <summary>Closes the dialog and removes the fragment.</summary>
@@ -506,15 +478,12 @@ namespace Android.App
             }
         }
 
-        public void DismissAllowingStateLoss() => Dismiss();
-
         internal override LayoutInflater GetLayoutInflater(Bundle savedInstanceState)
         {
             mDismissed = false;
             Dialog = OnCreateDialog(savedInstanceState);
             Dialog.SetCancelable(Cancelable);
             Dialog.DismissListener = this;
-            Dialog.CancelListener = this;
             return base.GetLayoutInflater(savedInstanceState);
         }
 
@@ -544,13 +513,6 @@ namespace Android.App
         }
     }
 
-    public enum DialogFragmentStyle
-    {
-        Normal = 0,
-        NoTitle = 1,
-        NoFrame = 2
-    }
-
     /// <summary>Keeps the added fragments and the back stack; transactions run on the UI thread.</summary>
     public class FragmentManager : Java.Lang.Object
     {
@@ -572,7 +534,6 @@ namespace Android.App
             string Name { get; }
         }
 
-        public IList<Fragment> Fragments => mAdded.ToList();
         public int BackStackEntryCount => mBackStack.Count;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
@@ -580,8 +541,6 @@ namespace Android.App
         public IBackStackEntry GetBackStackEntryAt(int index) => mBackStack[index];
 
         public Fragment FindFragmentByTag(string tag) => mAdded.LastOrDefault(f => f.Tag == tag);
-
-        public Fragment FindFragmentById(int id) => mAdded.LastOrDefault(f => f.Id == id);
 
         /// <summary>Runs the committed transactions now; true when there were any.</summary>
         public bool ExecutePendingTransactions()
@@ -713,7 +672,6 @@ namespace Android.App
                         f.State = FragmentState.Created;
                         if (f.View != null)
                         {
-                            f.OnViewCreated(f.View, null);
                             f.Container?.AddView(f.View);
                             if (f.IsHidden)
                             {
@@ -745,14 +703,12 @@ namespace Android.App
                         f.PerformStop();
                         break;
                     case FragmentState.Created:
-                        f.OnDestroyView();
                         if (f.View != null && f.View.Parent is ViewGroup parent)
                         {
                             parent.RemoveView(f.View);
                         }
                         f.View = null;
                         f.OnDestroy();
-                        f.OnDetach();
                         f.State = FragmentState.None;
                         f.Activity = null;
                         break;
@@ -780,15 +736,11 @@ namespace Android.App
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op('a', fragment, containerViewId, tag);
         public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op('a', fragment, containerViewId, null);
         public FragmentTransaction Add(Fragment fragment, string tag) => Op('a', fragment, 0, tag);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op('r', fragment, containerViewId, tag);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op('r', fragment, containerViewId, null);
         public FragmentTransaction Remove(Fragment fragment) => Op('d', fragment, 0, null);
         public FragmentTransaction Hide(Fragment fragment) => Op('h', fragment, 0, null);
         public FragmentTransaction Show(Fragment fragment) => Op('s', fragment, 0, null);
 
         public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) => this;
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-        public FragmentTransaction SetTransition(FragmentTransit transit) => this;
 
         public FragmentTransaction AddToBackStack(string name)
         {
@@ -808,15 +760,11 @@ namespace Android.App
             return Id;
         }
 
-        public int CommitAllowingStateLoss() => Commit();
-
         private FragmentTransaction Op(char op, Fragment fragment, int container, string tag)
         {
             mOps.Add((op, fragment, container, tag));
             return this;
         }
-
-        private readonly List<Fragment> mReplaced = new List<Fragment>();
 
         internal void Run(bool reverse)
         {
@@ -827,22 +775,6 @@ namespace Android.App
                 {
                     case 'a':
                         mManager.Add(fragment, container, tag);
-                        break;
-                    case 'r':
-                        mReplaced.Clear();
-                        foreach (var other in mManager.Fragments.Where(f => f.Id == container && f != fragment))
-                        {
-                            mReplaced.Add(other);
-                            mManager.Remove(other);
-                        }
-                        mManager.Add(fragment, container, tag);
-                        break;
-                    case 'R':
-                        mManager.Remove(fragment);
-                        foreach (var other in mReplaced)
-                        {
-                            mManager.Add(other, other.Id, other.Tag);
-                        }
                         break;
                     case 'd':
                         mManager.Remove(fragment);
@@ -857,15 +789,7 @@ namespace Android.App
             }
         }
 
-        private static char Reverse(char op) => op switch { 'a' => 'd', 'd' => 'a', 'h' => 's', 's' => 'h', 'r' => 'R', _ => op };
-    }
-
-    public enum FragmentTransit
-    {
-        None = 0,
-        FragmentOpen = 4097,
-        FragmentClose = 8194,
-        FragmentFade = 4099
+        private static char Reverse(char op) => op switch { 'a' => 'd', 'd' => 'a', 'h' => 's', 's' => 'h', _ => op };
     }
 
     public enum StartCommandResult

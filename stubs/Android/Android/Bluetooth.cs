@@ -244,11 +244,6 @@ namespace Android.Bluetooth
             mCallback.OnCharacteristicRead(this, characteristic, readable ? GattStatus.Success : GattStatus.ReadNotPermitted);
         });
 
-        public bool WriteCharacteristic(BluetoothGattCharacteristic characteristic) => Request(() =>
-        {
-            mCallback.OnCharacteristicWrite(this, characteristic, GattStatus.Success);
-        });
-
         public bool WriteDescriptor(BluetoothGattDescriptor descriptor) => Request(() =>
         {
             mCallback.OnDescriptorWrite(this, descriptor, GattStatus.Success);
@@ -390,7 +385,6 @@ namespace Android.Bluetooth
             return true;
         }
 
-        public BluetoothGattCharacteristic GetCharacteristic(UUID uuid) => mCharacteristics.FirstOrDefault(c => c.Uuid.Equals(uuid));
     }
 
     public class BluetoothGattCharacteristic : Java.Lang.Object
@@ -407,7 +401,6 @@ namespace Android.Bluetooth
         public UUID Uuid { get; }
         public GattProperty Properties { get; }
         public BluetoothGattService Service { get; internal set; }
-        public IList<BluetoothGattDescriptor> Descriptors => mDescriptors.ToList();
 
         public bool AddDescriptor(BluetoothGattDescriptor descriptor)
         {

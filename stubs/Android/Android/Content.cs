@@ -171,14 +171,10 @@ namespace Android.Content
         }
 
         public Intent PutExtra(string name, string value) => Put(name, value);
-        public Intent PutExtra(string name, bool value) => Put(name, value);
-        public Intent PutExtra(string name, int value) => Put(name, value);
         public Intent PutExtra(string name, OS.Bundle value) => Put(name, value);
         public Intent PutExtra(string name, OS.IParcelable value) => Put(name, value);
 
         public string GetStringExtra(string name) => mExtras.Get<string>(name, null);
-        public bool GetBooleanExtra(string name, bool defaultValue) => mExtras.Get(name, defaultValue);
-        public int GetIntExtra(string name, int defaultValue) => mExtras.Get(name, defaultValue);
         public OS.Bundle GetBundleExtra(string name) => mExtras.Get<OS.Bundle>(name, null);
 
         public static Intent CreateChooser(Intent target, string title)

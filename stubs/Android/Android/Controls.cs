@@ -112,12 +112,10 @@ namespace Android.Widget
             }
         }
 
-        public void Toggle() => Checked = !Checked;
-
         /// <summary>A tap toggles, then clicks.</summary>
         public override bool PerformClick()
         {
-            Toggle();
+            Checked = !Checked;
             return base.PerformClick();
         }
     }

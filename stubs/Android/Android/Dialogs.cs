@@ -1,6 +1,6 @@
 // Stand-in for the Android host (not the real API): dialogs. Show prints one line (title,
-// message, items, buttons) and keeps the dialog (Dialog.Last, Dialog.Showing); its buttons are
-// Button views (GetButton) and its items a ListView, so a test presses one as a user would.
+// message, buttons) and keeps the dialog (Dialog.Last, Dialog.Showing); its buttons are Button
+// views (GetButton), so a test presses one as a user would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +19,6 @@ namespace Android.Content
     public interface IDialogInterfaceOnDismissListener
     {
         void OnDismiss(IDialogInterface dialog);
-    }
-
-    public interface IDialogInterfaceOnCancelListener
-    {
-        void OnCancel(IDialogInterface dialog);
     }
 
     public class DialogClickEventArgs : EventArgs
@@ -75,10 +70,8 @@ namespace Android.App
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
         internal IDialogInterfaceOnDismissListener DismissListener { get; set; }
-        internal IDialogInterfaceOnCancelListener CancelListener { get; set; }
 
         public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
 
         public void SetTitle(int titleId) => Title = Context.GetString(titleId);
 
@@ -91,10 +84,6 @@ namespace Android.App
         }
 
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
 
         public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
 
@@ -141,11 +130,9 @@ namespace Android.App
             }
         }
 
-        /// <summary>Back or a tap outside: OnCancel, then dismissed.</summary>
+        /// <summary>Back or a tap outside: the dialog is dismissed.</summary>
         public void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            CancelListener?.OnCancel(this);
             Dismiss();
         }
 
@@ -154,19 +141,17 @@ namespace Android.App
         internal virtual string Describe() => Title ?? "";
     }
 
-    /// <summary>Title, message, items and buttons of an alert dialog, shared by both alert dialog classes.</summary>
+    /// <summary>Title, message and buttons of an alert dialog, shared by both alert dialog classes.</summary>
     internal sealed class AlertContent
     {
         public string Title;
         public string Message;
         public View View;
-        public string[] Items;
-        public EventHandler<DialogClickEventArgs> ItemHandler;
         public readonly Dictionary<DialogButtonType, (string text, EventHandler<DialogClickEventArgs> handler)> Buttons = new Dictionary<DialogButtonType, (string, EventHandler<DialogClickEventArgs>)>();
         public bool Cancelable = true;
 
-        /// <summary>Builds the dialog's views: the custom view, the items' ListView and a Button per button.</summary>
-        public void Apply(Dialog dialog, Dictionary<DialogButtonType, Button> buttons, Action<ListView> setList)
+        /// <summary>Builds the dialog's views: the custom view and a Button per button.</summary>
+        public void Apply(Dialog dialog, Dictionary<DialogButtonType, Button> buttons)
         {
             var context = dialog.Context;
             dialog.SetTitle(Title);
@@ -175,17 +160,6 @@ namespace Android.App
             if (View != null)
             {
                 root.AddView(View);
-            }
-            if (Items != null)
-            {
-                var list = new ListView(context) { Adapter = new ArrayAdapter(context, 0, Items) };
-                list.ItemClick += (s, e) =>
-                {
-                    ItemHandler?.Invoke(dialog, new DialogClickEventArgs(e.Position));
-                    dialog.Dismiss();
-                };
-                root.AddView(list);
-                setList(list);
             }
             foreach (var item in Buttons)
             {
@@ -205,7 +179,6 @@ namespace Android.App
         public string Describe()
         {
             return (Title ?? "") + (Message == null ? "" : (Title == null ? "" : ": ") + Message)
-                + (Items == null ? "" : " {" + string.Join(" | ", Items) + "}")
                 + string.Concat(Buttons.OrderBy(b => -(int)b.Key).Select(b => " [" + b.Value.text + "]"));
         }
     }
@@ -219,7 +192,6 @@ namespace Android.App
         {
         }
 
-        public ListView ListView { get; private set; }
         public string Message => mContent.Message;
 
         public Button GetButton(int whichButton) => mButtons.TryGetValue((DialogButtonType)whichButton, out Button b) ? b : null;
@@ -249,17 +221,15 @@ namespace Android.App
             public Builder SetView(View view) { mContent.View = view; return this; }
             public Builder SetIcon(int iconId) => this;
             public Builder SetCancelable(bool cancelable) { mContent.Cancelable = cancelable; return this; }
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { mContent.Items = items; mContent.ItemHandler = handler; return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Positive, text, handler);
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Positive, mContext.GetString(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Negative, text, handler);
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Negative, mContext.GetString(textId), handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Neutral, text, handler);
 
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(mContext) { mContent = mContent };
-                mContent.Apply(dialog, dialog.mButtons, l => dialog.ListView = l);
+                mContent.Apply(dialog, dialog.mButtons);
                 return dialog;
             }
 
@@ -314,7 +284,6 @@ namespace Android.Support.V7.App
         {
         }
 
-        public ListView ListView { get; private set; }
 
         public Button GetButton(int whichButton) => mButtons.TryGetValue((Android.App.DialogButtonType)whichButton, out Button b) ? b : null;
 
@@ -347,7 +316,7 @@ namespace Android.Support.V7.App
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(mContext) { mContent = mContent };
-                mContent.Apply(dialog, dialog.mButtons, l => dialog.ListView = l);
+                mContent.Apply(dialog, dialog.mButtons);
                 return dialog;
             }
 

@@ -227,11 +227,11 @@ namespace Android.App
                 {
                     if (activity.ResultFragment != null)
                     {
-                        activity.ResultFragment.OnActivityResult(activity.RequestCode, activity.ResultCode, null);
+                        activity.ResultFragment.OnActivityResult(activity.RequestCode, Result.Canceled, null);
                     }
                     else
                     {
-                        below.DispatchActivityResult(activity.RequestCode, activity.ResultCode, null);
+                        below.DispatchActivityResult(activity.RequestCode, Result.Canceled, null);
                     }
                 }
                 below.PerformStart(true);

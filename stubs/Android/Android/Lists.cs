@@ -97,8 +97,6 @@ namespace Android.Widget
 
         public int GetPosition(Java.Lang.Object item) => mObjects.FindIndex(o => Equals(Unwrap(o), Unwrap(item)));
 
-        public void Add(Java.Lang.Object item) => mObjects.Add(Unwrap(item));
-
         public void Clear()
         {
             mObjects.Clear();
@@ -142,8 +140,6 @@ namespace Android.Widget
             Objects.AddRange(items.Cast<object>());
             NotifyDataSetChanged();
         }
-
-        public int GetPosition(T item) => Objects.IndexOf(item);
     }
 
     public abstract class AdapterView : ViewGroup
@@ -214,13 +210,6 @@ namespace Android.Widget
         }
     }
 
-    public enum ChoiceMode
-    {
-        None = 0,
-        Single = 1,
-        Multiple = 2
-    }
-
     /// <summary>One row view per adapter item, made again (on the UI thread) when the adapter or its data changes.</summary>
     public class ListView : AdapterView
     {
@@ -258,7 +247,6 @@ namespace Android.Widget
 
         public Drawable Divider { get; set; } = new ColorDrawable(Graphics.Color.Gray);
         public int DividerHeight { get; set; }
-        public ChoiceMode ChoiceMode { get; set; }
 
         public void SetItemChecked(int position, bool value)
         {

@@ -31,7 +31,6 @@ namespace Android.Locations
 
         private readonly Dictionary<string, bool> mProviders = new Dictionary<string, bool> { { GpsProvider, true }, { NetworkProvider, true } };
         private readonly List<(string provider, ILocationListener listener)> mListeners = new List<(string, ILocationListener)>();
-        private readonly Dictionary<string, Location> mLast = new Dictionary<string, Location>();
 
         private LocationManager()
         {
@@ -49,14 +48,6 @@ namespace Android.Locations
             lock (mListeners)
             {
                 return mProviders.TryGetValue(provider, out bool on) && on;
-            }
-        }
-
-        public Location GetLastKnownLocation(string provider)
-        {
-            lock (mListeners)
-            {
-                return mLast.TryGetValue(provider, out Location location) ? location : null;
             }
         }
 
@@ -87,10 +78,6 @@ namespace Android.Locations
             foreach (var listener in ListenersOf(provider))
             {
                 Looper.MainLooper.Enqueue(() => listener.OnLocationChanged(loc), 0, this);
-            }
-            lock (mListeners)
-            {
-                mLast[provider] = loc;
             }
         }
 

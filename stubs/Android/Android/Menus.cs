@@ -163,11 +163,5 @@ namespace Android.Views
         public int Width => mMetrics.WidthPixels;
         public int Height => mMetrics.HeightPixels;
 
-        public void GetMetrics(Util.DisplayMetrics outMetrics)
-        {
-            outMetrics.WidthPixels = mMetrics.WidthPixels;
-            outMetrics.HeightPixels = mMetrics.HeightPixels;
-            outMetrics.Density = mMetrics.Density;
-        }
     }
 }

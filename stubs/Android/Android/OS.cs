@@ -14,22 +14,17 @@ namespace Android.OS
         private readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
         public ICollection<string> KeySet() => mValues.Keys;
-        public bool ContainsKey(string key) => mValues.ContainsKey(key);
 
         internal void Put(string key, object value) => mValues[key] = value;
         internal T Get<T>(string key, T defaultValue) => mValues.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
         public void PutString(string key, string value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutInt(string key, int value) => Put(key, value);
         public void PutStringArrayList(string key, IList<string> value) => Put(key, value == null ? null : new List<string>(value));
-        public void PutBundle(string key, Bundle value) => Put(key, value);
 
         public string GetString(string key) => Get<string>(key, null);
         public bool GetBoolean(string key) => Get(key, false);
-        public int GetInt(string key) => Get(key, 0);
         public IList<string> GetStringArrayList(string key) => Get<IList<string>>(key, null);
-        public Bundle GetBundle(string key) => Get<Bundle>(key, null);
     }
 
     public class PersistableBundle : Bundle
@@ -114,14 +109,6 @@ namespace Android.OS
             {
                 mQueue.Clear();
                 mLayoutPasses.Clear();
-            }
-        }
-
-        internal void Remove(Func<object, Action, bool> match)
-        {
-            lock (mLock)
-            {
-                mQueue.RemoveAll(e => match(e.Token, e.Action));
             }
         }
 
@@ -222,15 +209,11 @@ namespace Android.OS
 
     public class Message : Java.Lang.Object
     {
-        public int What { get; set; }
-        public int Arg1 { get; set; }
-        public int Arg2 { get; set; }
         public Java.Lang.Object Obj { get; set; }
         public Handler Target { get; set; }
 
         public static Message Obtain() => new Message();
 
-        public void SendToTarget() => Target.SendMessage(this);
     }
 
     /// <summary>Posts runnables and messages to its looper's queue (the UI thread's).</summary>
@@ -247,6 +230,19 @@ namespace Android.OS
             Looper = looper;
         }
 
+        public bool Post(Action r)
+        {
+            Looper.Enqueue(r, 0, this);
+            return true;
+        }
+
+        public bool SendMessage(Message msg)
+        {
+            msg.Target = this;
+            Looper.Enqueue(() => HandleMessage(msg), 0, this);
+            return true;
+        }
+
         public Handler(Action<Message> handler) : this()
         {
             mHandler = handler;
@@ -259,39 +255,12 @@ namespace Android.OS
             mHandler?.Invoke(msg);
         }
 
-        public bool Post(Action r) => PostDelayed(r, 0);
-
-        public bool PostDelayed(Action r, long delayMillis)
-        {
-            Looper.Enqueue(r, delayMillis, this);
-            return true;
-        }
-
-        public bool SendMessage(Message msg) => SendMessageDelayed(msg, 0);
-
-        public bool SendMessageDelayed(Message msg, long delayMillis)
-        {
-            msg.Target = this;
-            Looper.Enqueue(() => HandleMessage(msg), delayMillis, this);
-            return true;
-        }
-
-        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
-
-        public Message ObtainMessage() => new Message { Target = this };
-
-        public void RemoveCallbacks(Action r) => Looper.Remove((token, action) => token == this && action == r);
-
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Remove((t, action) => t == this);
     }
 
     /// <summary>Storage folders: under $ANDROID_ROOT (default: a folder under the system temp dir).</summary>
     public static class Environment
     {
         public static readonly string DirectoryDownloads = "Download";
-        public static readonly string DirectoryDocuments = "Documents";
-        public static readonly string DirectoryPictures = "Pictures";
-        public static readonly string MediaMounted = "mounted";
 
         public static string Root
         {
@@ -308,9 +277,6 @@ namespace Android.OS
             Directory.CreateDirectory(path);
             return new Java.IO.File(path);
         }
-
-        public static Java.IO.File ExternalStorageDirectory => Folder("sdcard");
-        public static string ExternalStorageState => MediaMounted;
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => Folder("sdcard", type);
     }
@@ -347,8 +313,6 @@ namespace Android.OS
 
     public class Vibrator : Java.Lang.Object
     {
-        public bool HasVibrator => true;
-
         public void Vibrate(long milliseconds)
         {
         }

@@ -47,9 +47,6 @@ namespace Android.Support.V7.App
 
         public void SetTitle(int resId) => Title = mContext.GetString(resId);
 
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
-        {
-        }
     }
 }
 

@@ -44,7 +44,6 @@ namespace Com.Syncfusion.Gauges.SfCircularGauge
         }
 
         public ObservableCollection<CircularScale> CircularScales { get; set; } = new ObservableCollection<CircularScale>();
-        public ObservableCollection<Header> Headers { get; set; } = new ObservableCollection<Header>();
     }
 
     public class Header : Java.Lang.Object

@@ -47,7 +47,6 @@ namespace Com.Syncfusion.Sfbusyindicator.Enums
 
 namespace Com.Syncfusion.Rotator
 {
-    /// <summary>Shows one item of DataSource at a time, SelectedIndex.</summary>
     public class SfRotator : View
     {
         public SfRotator(Context context) : base(context)
@@ -60,7 +59,6 @@ namespace Com.Syncfusion.Rotator
 
         public List<SfRotatorItem> DataSource { get; set; }
         public bool EnableLooping { get; set; }
-        public int SelectedIndex { get; set; }
     }
 
     public class SfRotatorItem : Java.Lang.Object
