@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DataLogger.TaltarexSensor;
 using Newtonsoft.Json;
 
-namespace DataLogger
+namespace DataLogger.Util
 {
     /// <summary>
     /// This class is used to hold the environment information application last used

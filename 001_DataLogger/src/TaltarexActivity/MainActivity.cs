@@ -36,7 +36,7 @@ using SolmeLix.Channels.Transform;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Events;
-using SolmeLix.DelsysDevices;
+using SolmeLix.EvrelixDevices;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using SolmeLix.Utils;
@@ -687,9 +687,9 @@ namespace DataLogger.TaltarexActivity
             string key = "<API_KEY>";
             string license = "<API_LICENSE>";
 
-            SolmeLix.Android.DeviceSourcePortable _mDeviceSourcePortable = new SolmeLix.Android.DeviceSourcePortable(key, license);
+            SolmeLix.EvrelixDevices.DeviceSourcePortable _mDeviceSourcePortable = new SolmeLix.EvrelixDevices.DeviceSourcePortable(key, license);
             InitTrace();
-            var truckDs = _mDeviceSourcePortable.GetDataSource(SourceType.TaltarexBT);
+            var truckDs = _mDeviceSourcePortable.GetDataSource(SourceType.TALTAREX_BT);
             _mDeviceSourcePortable.SetDebugOutputStream(Console.WriteLine);
             truckDs.Key = key;
             truckDs.License = license;
@@ -971,7 +971,7 @@ namespace DataLogger.TaltarexActivity
         #endregion
 
         #region Taltarex BT Component Implementation
-        public void LoadDataSource(IDelsysDevice ds)
+        public void LoadDataSource(IEvrelixDevice ds)
         {
             PipelineController.Instance.AddPipeline(ds);
             // Only pipeline 0 is used throughout the activity, so a single data source is
@@ -1168,7 +1168,7 @@ namespace DataLogger.TaltarexActivity
             // The flag is cleared before the stop is awaited, so handleMessage stops redrawing at
             // once. Stop is called only while collecting.
             IsTaskRunning = false;
-            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Collecting)
+            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Running)
             {
                 await PipelineController.Instance.PipelineIds[0].Stop();
             }
@@ -1195,6 +1195,15 @@ namespace DataLogger.TaltarexActivity
             mFileStream.Close();
 
             OnRecordDataStop(new RecordStopEventArgs());
+        }
+
+        // Sensor settings may change only while nothing is streaming or recording.
+        public override bool IsChangeSettingAllowed => !IsTaskRunning && !IsRecordRunning;
+
+        public override void UpdateSensorList()
+        {
+            TaltarexGlobal.Singleton.Instance.SensorList = mItems;
+            TaltarexGlobal.Singleton.Instance.Backup_SensorList = mItems;
         }
 
         public void CreateNewShpfFile()
@@ -1454,7 +1463,7 @@ namespace DataLogger.TaltarexActivity
 
             for (int i = 0; i < PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Count; i++)
             {
-                if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].State == SelectionState.Selected)
+                if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].State == SelectionState.Allocated)
                 {
                     BTCompConfig ComponentConfig = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].Configuration;
 
@@ -1482,7 +1491,7 @@ namespace DataLogger.TaltarexActivity
 
             for (int i = 0; i < PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Count; i++)
             {
-                if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].State == SelectionState.Selected)
+                if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].State == SelectionState.Allocated)
                 {
                     //sensor associated with the component
                     SensorItem mCurrentSensor = TaltarexGlobal.Singleton.Instance.SensorList.First(t => t.SensorID.Equals(PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].Id));
@@ -1532,7 +1541,7 @@ namespace DataLogger.TaltarexActivity
                                     // Gyro, Mag and Quat.
                                     mOuputChannelDict.Add(channelguid, new TaltarexSensor.TaltarexChannel(channelguid, ChannelName[j], mCurrentSensor.SensorID, sensorAlias, MapIndex,
                                                                                                         ibtc.SampleRate, ibtc.SamplesPerFrame,
-                                                                                                        ibtc.Type, ibtc.Unit, ibtc.MinValue, ibtc.MaxValue, ibtc.Gain));
+                                                                                                        (TaltarexSensor.TaltarexChannelTypes)ibtc.Type, ibtc.Unit, ibtc.MinValue, ibtc.MaxValue, ibtc.Gain));
 
                                     // Each mapped channel gets a zeroed line counter and drop
                                     // counter under its guid. The data callback indexes these by
@@ -1552,9 +1561,9 @@ namespace DataLogger.TaltarexActivity
                             var PYBc = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].BtChannels[BtChanCount - 3];
                             var PInterimBc = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components[i].BtChannels[BtChanCount - 2];
 
-                            var PCtc = new ChannelTransform(PIBc.FrameInterval, PIBc.SamplesPerFrame, Units.Degrees);
-                            var PURtc = new ChannelTransform(PUBc.FrameInterval, PUBc.SamplesPerFrame, Units.Degrees);
-                            var PYtc = new ChannelTransform(PYBc.FrameInterval, PYBc.SamplesPerFrame, Units.Degrees);
+                            var PCtc = new ChannelTransform(PIBc.FrameInterval, PIBc.SamplesPerFrame, Units.DEGS);
+                            var PURtc = new ChannelTransform(PUBc.FrameInterval, PUBc.SamplesPerFrame, Units.DEGS);
+                            var PYtc = new ChannelTransform(PYBc.FrameInterval, PYBc.SamplesPerFrame, Units.DEGS);
 
                             PipelineController.Instance.PipelineIds[0].TransformManager.AddInputChannel(Orientx, PIBc);
                             PipelineController.Instance.PipelineIds[0].TransformManager.AddInputChannel(Orientx, PUBc);
@@ -1569,7 +1578,7 @@ namespace DataLogger.TaltarexActivity
                             var Ortchannelguid = outConfig.MapOutputChannel(MapIndex, PCtc);
                             mOuputChannelDict.Add(Ortchannelguid, new TaltarexSensor.TaltarexChannel(Ortchannelguid, "Pitch " + mCurrentSensor.SensorIndex, mCurrentSensor.SensorID, sensorAlias, MapIndex,
                                                                                                 PIBc.SampleRate, PIBc.SamplesPerFrame,
-                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.Degrees, -180, 180, 1));
+                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.DEGS, -180, 180, 1));
 
                             mDataLineIndexDictionary.Add(Ortchannelguid, 0);
                             mDataDropIndexDictionary.Add(Ortchannelguid, 0);
@@ -1581,7 +1590,7 @@ namespace DataLogger.TaltarexActivity
                             // input channel, the same as pitch.
                             mOuputChannelDict.Add(OrtchannelguidRoll, new TaltarexSensor.TaltarexChannel(OrtchannelguidRoll, "Roll " + mCurrentSensor.SensorIndex, mCurrentSensor.SensorID, sensorAlias, MapIndex,
                                                                                                 PIBc.SampleRate, PIBc.SamplesPerFrame,
-                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.Degrees, -180, 180, 1));
+                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.DEGS, -180, 180, 1));
 
                             mDataLineIndexDictionary.Add(OrtchannelguidRoll, 0);
                             mDataDropIndexDictionary.Add(OrtchannelguidRoll, 0);
@@ -1591,7 +1600,7 @@ namespace DataLogger.TaltarexActivity
                             var OrtchannelguidYaw = outConfig.MapOutputChannel(MapIndex, PYtc);
                             mOuputChannelDict.Add(OrtchannelguidYaw, new TaltarexSensor.TaltarexChannel(OrtchannelguidYaw, "Yaw " + mCurrentSensor.SensorIndex, mCurrentSensor.SensorID, sensorAlias, MapIndex,
                                                                                                 PIBc.SampleRate, PIBc.SamplesPerFrame,
-                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.Degrees, -180, 180, 1));
+                                                                                                TaltarexSensor.TaltarexChannelTypes.PitchRollYaw, Units.DEGS, -180, 180, 1));
 
                             mDataLineIndexDictionary.Add(OrtchannelguidYaw, 0);
                             mDataDropIndexDictionary.Add(OrtchannelguidYaw, 0);
@@ -1619,7 +1628,7 @@ namespace DataLogger.TaltarexActivity
                                 var channelguid = outConfig.MapOutputChannel(MapIndex, tc);
                                 mOuputChannelDict.Add(channelguid, new TaltarexSensor.TaltarexChannel(channelguid, ChannelName[j], mCurrentSensor.SensorID, sensorAlias, MapIndex,
                                                                                                 ibtc.SampleRate, ibtc.SamplesPerFrame,
-                                                                                                ibtc.Type, ibtc.Unit, ibtc.MinValue, ibtc.MaxValue, ibtc.Gain));
+                                                                                                (TaltarexSensor.TaltarexChannelTypes)ibtc.Type, ibtc.Unit, ibtc.MinValue, ibtc.MaxValue, ibtc.Gain));
 
                                 mDataLineIndexDictionary.Add(channelguid, 0);
                                 mDataDropIndexDictionary.Add(channelguid, 0);

@@ -17,17 +17,12 @@ using Newtonsoft.Json;
 
 using SolmeLix.Contracts;
 using SolmeLix.Components;
-using SolmeLix.Components.Sensors;
 using SolmeLix.Configurations;
 using SolmeLix.DataSources;
-using SolmeLix.DataSystems;
 using SolmeLix.Events;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using System.Threading.Tasks;
-using DataLogger.CheckConnectivity;
-using SolmeLix.AnalogOutputPorts;
-using SolmeLix.Sources;
 
 using DataLogger.TaltarexSensor;
 using DataLogger.TaltarexEvent;

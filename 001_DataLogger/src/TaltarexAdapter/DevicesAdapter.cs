@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DataLogger.TaltarexHelperClass;
 using DataLogger.TaltarexFragment;
 
 namespace DataLogger.TaltarexAdapter

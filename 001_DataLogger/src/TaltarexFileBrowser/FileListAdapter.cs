@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DataLogger.Util;
 using DataLogger.TaltarexGlobal;
-using DataLogger.TaltarexPlot;
 using System.IO;
 
 namespace DataLogger.TaltarexFileBrowser

@@ -127,13 +127,13 @@ namespace DataLogger.TaltarexFragment
         /// </summary>
         protected virtual void ArmSensor(BTDsConfig config)
         {
-            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.READY ||
-                    PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.STARTING)
+            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed ||
+                    PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.InputsConfigured)
             {
                 PipelineController.Instance.PipelineIds[0].DisarmPipeline();
             }
 
-            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.RUNNING)
+            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Running)
             {
                 PipelineController.Instance.PipelineIds[0].Stop();
             }
@@ -244,7 +244,7 @@ namespace DataLogger.TaltarexFragment
                 throw new Exception("No component ready yet!");
             }
 
-            if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Where(x => x.State == SelectionState.SELECTED).ToList().Count == 0)
+            if (PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Where(x => x.State == SelectionState.Allocated).ToList().Count == 0)
             {
                 mAvailableFlag = false;
                 Console.WriteLine("No component selected");

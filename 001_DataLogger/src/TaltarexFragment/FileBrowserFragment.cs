@@ -20,7 +20,6 @@ using DataLogger.TaltarexFileBrowser;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexInterface;
 using DataLogger.TaltarexLayout;
-using SolmeLix.Delegates;
 using IOFile = System.IO.File;
 using JavaFile = Java.IO.File;
 using Path = System.IO.Path;

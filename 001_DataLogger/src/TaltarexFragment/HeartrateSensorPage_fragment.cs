@@ -1,7 +1,6 @@
 using System;
 using Android.App;
 using Android.OS;
-using Syncfusion.SfGauge.XForms;
 using DataLogger.TaltarexEvent;
 using SolmeLix.Events;
 using SolmeLix.Transforms;

@@ -16,7 +16,6 @@ using Android.Widget;
 
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexAnimInterpolator;
-using DataLogger.TaltarexDatabase;
 using DataLogger.TaltarexEvent;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexSensor;
@@ -26,7 +25,6 @@ using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Configurations.DataSource;
 using SolmeLix.Events;
 using SolmeLix.Pipelines;
-using SolmeLix.Sensors;
 using SolmeLix.Transforms;
 using SolmeLix.Utils;
 using SolmeLix.Utils.TaltarexBt;
@@ -589,7 +587,7 @@ namespace DataLogger.TaltarexFragment
             // configured in the loop below.
             bt.NumberOfSensors = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Count;
 
-            foreach (SensorTaltarexBt somecomp in PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Where(x => x.State == SelectionState.Selected))
+            foreach (SensorTaltarexBt somecomp in PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Where(x => x.State == SelectionState.Allocated))
             {
                 // A selected sensor with no configuration aborts the whole lock by throwing, so no
                 // partial config is returned.

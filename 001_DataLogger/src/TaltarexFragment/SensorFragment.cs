@@ -11,7 +11,6 @@ using Android.Support.V7.App;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using DataLogger.Resources.Layout;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexEvent;
 using DataLogger.TaltarexFragment;

@@ -24,7 +24,6 @@ using Android.Text;
 using SolmeLix.Configurations;
 using SolmeLix.Pipelines;
 using SolmeLix.Events;
-using SolmeLix.Scanning;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using DataLogger.TaltarexSensor;
@@ -253,7 +252,7 @@ namespace DataLogger.TaltarexFragment
                     await Task.Delay(5000);
                 }
 
-                if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed || PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Paused)
+                if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed || PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished)
                 {
 
                     await PipelineController.Instance.PipelineIds[0].DisarmPipeline();
@@ -295,7 +294,7 @@ namespace DataLogger.TaltarexFragment
             {
 
 
-                if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed || PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Paused)
+                if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed || PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished)
                 {
                     await PipelineController.Instance.PipelineIds[0].DisarmPipeline();
                 }

@@ -27,29 +27,20 @@ using Android.Provider;
 using Android.Views.Animations;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
-using Android.Support.V4.Preview;
 
 
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Configurations;
 using SolmeLix.Pipelines;
-using SolmeLix.Scanning;
 using SolmeLix.Events;
-using SolmeLix.AndroidPlot;
-using SolmeLix.Streams;
 using SolmeLix.Transforms;
-using SolmeLix.TaltarexAndroidGraphics;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexAnimInterpolator;
 using DataLogger.TaltarexSensor;
-using DataLogger.TaltarexSharedLib;
 using DataLogger.TaltarexEvent;
 using DataLogger.TaltarexGlobal;
-using DataLogger.TaltarexUtils;
 using DataLogger.TaltarexInterface;
-using ShpfLib;
-using Java.Nio.FileNio;
 
 
 namespace DataLogger.TaltarexFragment
@@ -693,6 +684,14 @@ namespace DataLogger.TaltarexFragment
 
         public override void InvalidateFragment(TransformData[] data)
         {
+        }
+
+        /// <summary>
+        /// This page only stops the run; the home page locks the sensors and starts it.
+        /// </summary>
+        protected override SolmeLix.Configurations.DataSource.BTDsConfig LockSensor()
+        {
+            return null;
         }
 
         /// <summary>

@@ -12,31 +12,19 @@ using Android.Media;
 using Android.Graphics;
 using System.Timers;
 using System.Collections.Concurrent;
-using DataLogger.TaltarexPlot;
 using DataLogger.TaltarexActivity;
-using DataLogger.TaltarexFileManager;
 using DataLogger.TaltarexManager;
 using DataLogger.TaltarexEvent;
 using DataLogger.TaltarexInterface;
-using DataLogger.TaltarexComponentAdapter;
 using DataLogger.TaltarexGlobal;
-using DataLogger.TaltarexHelperClass;
 using SolmeLix.Pipelines;
-using SolmeLix.Sensors;
-using SolmeLix.ComponentManager;
 using SolmeLix.Transforms;
-using SolmeLix.Pipelines.Streaming;
-using SolmeLix.DataTypes.Imu;
-using DelsysDataStructures;
-using DelsysDataStructures.DataTypes;
-using DelsysDataStructures.DataTypes.Imu;
 using Com.Syncfusion.Gauges.SfDigitalGauge;
 using Com.Syncfusion.Charts;
 using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using SolmeLix.Configurations.DataSource;
 using SolmeLix.Events;
-using DataLogger.TaltarexUtils;
 
 namespace DataLogger.TaltarexFragment
 {

@@ -7,10 +7,8 @@ using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Configurations;
 using SolmeLix.Contracts;
-using SolmeLix.DelsysDevices;
-using SolmeLix.Gestures;
+using SolmeLix.EvrelixDevices;
 using SolmeLix.Pipelines;
-using SolmeLix.Recording;
 using SolmeLix.Transforms;
 
 using System.Collections.Generic;

@@ -12,12 +12,10 @@ using Android.Graphics;
 using Android.Preferences;
 using Android.Support.Design.Widget;
 
-using Syncfusion.SfBusyIndicator.Android;
 
 using SolmeLix.Pipelines;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
-using SolmeLix.Components.TaltarexCommon;
 using SolmeLix.Configurations.DataSource;
 using SolmeLix.Configurations.Component;
 using SolmeLix.Contracts;
@@ -182,7 +180,7 @@ namespace DataLogger.TaltarexLayout
             // Reconfigures the pipeline each time the dialog resumes. This throws if the selected
             // component count is not exactly 1.
             LockSensor();
-            GeneratePlotModel(ChartType.MVCPlot);
+            GeneratePlotModel(ChartType.Line);
             ResetPlotModel();
             AddSyncfusionPlot ();
 
@@ -341,8 +339,8 @@ namespace DataLogger.TaltarexLayout
 
             // Only a pipeline with data available or capture complete is disarmed. Other states
             // are left unchanged.
-            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.DataAvailable )||
-                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.CaptureComplete))
+            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished )||
+                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed))
             {
                 await PipelineController.Instance.PipelineIds[0].DisarmPipeline();
             }
@@ -362,8 +360,8 @@ namespace DataLogger.TaltarexLayout
                 System.Console.WriteLine("signal capture");
             }
 
-            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.DataAvailable) ||
-                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.CaptureComplete))
+            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished) ||
+                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed))
             {
                 await PipelineController.Instance.PipelineIds[0].DisarmPipeline();
             }
@@ -401,7 +399,7 @@ namespace DataLogger.TaltarexLayout
         {
             //Set Sensor First
             LockSensor();
-            GeneratePlotModel(ChartType.MVCPlot);
+            GeneratePlotModel(ChartType.Line);
             ResetPlotModel();
             AddSyncfusionPlot();
             // Starts a fresh sample buffer so an earlier run does not feed this MVC.
@@ -428,7 +426,7 @@ namespace DataLogger.TaltarexLayout
             // uses mComponentManager.
             TrigBTConfig.NumberOfSensors = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.Components.Count;
 
-            if (mComponentManager.Components.Where(x => x.State == SelectionState.Selected).ToList().Count != 1)
+            if (mComponentManager.Components.Where(x => x.State == SelectionState.Allocated).ToList().Count != 1)
             {
                 throw new Exception("Taltarex MVC should be only 1 ");
             }
@@ -437,10 +435,10 @@ namespace DataLogger.TaltarexLayout
 
             // The channel, sensor and timing values below are passed to the SolmeLix
             // configuration as fixed arguments.
-            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Channel1, 30, 16, BTCompConfig.Multiplex.EmgRms_Orientation, BTCompConfig.OperationType.EMGRMS, 0, 0);
-            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Channel2, 0, 16, BTCompConfig.Multiplex.EmgRms_Acc, BTCompConfig.OperationType.EMGRMS, 500, 2);
-            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Channel3, 0, 30, BTCompConfig.Multiplex.ACC, BTCompConfig.OperationType.X, 500, 1);
-            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Channel4, 0, 9, BTCompConfig.Multiplex.ACC, BTCompConfig.OperationType.Y, 500, 1);
+            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana1, 30, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.QuadraticMean, 0, 0);
+            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana2, 0, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.QuadraticMean, 500, 2);
+            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana3, 0, 30, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
+            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana4, 0, 9, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
             
             _config.SetAccConfiguration(0, 16, 0, 11, 7, 2, 0);
             _config.SetGyroConfiguration(0, 16, 0, 11, 0, 3, 0);
@@ -455,8 +453,8 @@ namespace DataLogger.TaltarexLayout
 
             mComponent.Configuration.SelectSampleConfig(_config);
 
-            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.DataAvailable) ||
-                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.CaptureComplete))
+            if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished) ||
+                (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed))
             {
                 // This call is not awaited, so the input configuration can be applied before
                 // disarming finishes.
@@ -484,21 +482,21 @@ namespace DataLogger.TaltarexLayout
 
             //first available channel in Source Dictionary    
             TaltarexChannel tmpChannel = mActivity.mOuputChannelDict.Values.Where(t => t.ParentGuid == mItem.SensorID && t.Type == TaltarexChannelTypes.EMG).FirstOrDefault();
-            DataFormat sensorMode = DataFormat.AllACC_Inf;
+            DataFormat sensorMode = DataFormat.TEST;
             float factor = 1;
             string str = string.Empty;
             switch (tmpChannel.Type)
             {
                 case TaltarexChannelTypes.EMG:
                     // Ranges are matched within 0.0001. A range that matches nothing keeps the
-                    // default DataFormat.AllACC_Inf.
+                    // default DataFormat.TEST.
                     if (Math.Abs(tmpChannel.MaxValue - 0.0055) < 0.0001)
                     {
-                        sensorMode = DataFormat.EMG_1;
+                        sensorMode = DataFormat.EMG_6mV;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 0.012) < 0.0001)
                     {
-                        sensorMode = DataFormat.EMG_2;
+                        sensorMode = DataFormat.EMG_12mV;
                     }
 
                     // The factor of 1000 scales volts to millivolts, matching the "mV" axis and
@@ -509,11 +507,11 @@ namespace DataLogger.TaltarexLayout
                 case TaltarexChannelTypes.RMS:
                     if (Math.Abs(tmpChannel.MaxValue - 0.0055) < 0.0001)
                     {
-                        sensorMode = DataFormat.EMGRMS_5p5mV4Orientation_Inf;
+                        sensorMode = DataFormat.RMS_6mV;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 0.012) < 0.0001)
                     {
-                        sensorMode = DataFormat.EMGRMS_11mV4Orientation_Inf;
+                        sensorMode = DataFormat.RMS_12mV;
                     }
 
                     factor = 1000f;
@@ -522,19 +520,19 @@ namespace DataLogger.TaltarexLayout
                 case TaltarexChannelTypes.ACC:
                     if (Math.Abs(tmpChannel.MaxValue - 2) < 0.0001)
                     {
-                        sensorMode = DataFormat.ACC_2g;
+                        sensorMode = DataFormat.ACC_2G;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 4) < 0.0001)
                     {
-                        sensorMode = DataFormat.ACC_4g;
+                        sensorMode = DataFormat.ACC_4G;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 8) < 0.0001)
                     {
-                        sensorMode = DataFormat.ACC_8g;
+                        sensorMode = DataFormat.ACC_8G;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 16) < 0.0001)
                     {
-                        sensorMode = DataFormat.ACC_16g;
+                        sensorMode = DataFormat.ACC_16G;
                     }
 
                     factor = 1f;
@@ -543,44 +541,44 @@ namespace DataLogger.TaltarexLayout
                 case TaltarexChannelTypes.GYRO:
                     if (Math.Abs(tmpChannel.MaxValue - 250) < 0.0001)
                     {
-                        sensorMode = DataFormat.GYRO_250;
+                        sensorMode = DataFormat.GYRO_250DPS;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 500) < 0.0001)
                     {
-                        sensorMode = DataFormat.GYRO_500;
+                        sensorMode = DataFormat.GYRO_500DPS;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 1000) < 0.0001)
                     {
-                        sensorMode = DataFormat.GYRO_1000;
+                        sensorMode = DataFormat.GYRO_1000DPS;
                     }
                     else if (Math.Abs(tmpChannel.MaxValue - 2000) < 0.0001)
                     {
-                        sensorMode = DataFormat.GYRO_2000;
+                        sensorMode = DataFormat.GYRO_2000DPS;
                     }
 
                     factor = 1f;
                     str = "GYRO";
                     break;
                 case TaltarexChannelTypes.MAG:
-                    sensorMode = DataFormat.MAGNETOMETER;
+                    sensorMode = DataFormat.MAG;
 
                     factor = 1f;
                     str = "MAG";
                     break;
                 case TaltarexChannelTypes.ORIENTATION:
-                    sensorMode = DataFormat.ORIENTATION_Inf;
+                    sensorMode = DataFormat.Orientation;
 
                     factor = 1f;
                     str = "Quaternion";
                     break;
 				case TaltarexChannelTypes.PitchRollYaw:
-					sensorMode = DataFormat.PairOfSignals_PitchRollYaw_Inf;
+					sensorMode = DataFormat.PitchRollYaw;
 
 					factor = 1f;
 					str = "PitchRollYaw";
 					break;
 				case TaltarexChannelTypes.ACCURACY:
-                    sensorMode = DataFormat.ACCURACY;
+                    sensorMode = DataFormat.Accuracy;
 
                     factor = 1f;
                     str = "Accuracy";
@@ -593,7 +591,7 @@ namespace DataLogger.TaltarexLayout
             IPlotDataSeries tmpDataLine = new CynoNo.AndroidPlot.Model.LineSeries(tmpChannel.ChannelGuid, tmpModel.SensorID, tmpChannel.ChannelName, tmpChannel.ParentName, (float)tmpChannel.Frequency, false, (float)mItem.TargetMVC, mItem.MVCRatio, factor);
             // With index 0, this always picks the first color of the palette for the current
             // theme.
-            tmpDataLine.SeriesPaint.Color = TaltarexGlobal.Singleton.Instance.AppSetting.IsLightTheme ? PlotColors.LightPlotColorsList[index % PlotColors.LightPlotColorsList.Count] : PlotColors.PlotColorsList[index % PlotColors.PlotColorsList.Count];
+            tmpDataLine.SeriesPaint.Color = TaltarexGlobal.Singleton.Instance.AppSetting.IsLightTheme ? CynoNo.AndroidPlot.Global.PlotColors.LightPlotColorsList[index % CynoNo.AndroidPlot.Global.PlotColors.LightPlotColorsList.Count] : CynoNo.AndroidPlot.Global.PlotColors.PlotColorsList[index % CynoNo.AndroidPlot.Global.PlotColors.PlotColorsList.Count];
 
             mDataLineDictionary.Add(tmpChannel.ChannelGuid, tmpDataLine);
             tmpModel.AddSeries(tmpChannel.ChannelGuid, tmpDataLine);
@@ -616,7 +614,7 @@ namespace DataLogger.TaltarexLayout
             mtheme = TaltarexGlobal.Singleton.Instance.AppSetting.IsLightTheme ? PlotterTheme.Light : PlotterTheme.Dark;
 
             mPlotLayout.RemoveAllViews();
-            mMVCPlotViewWrapperContainer = new PlotViewWrapperContainer(mActivity, mPlotModelDictionary, X_Min, X_Max, ChartType.MVCPlot, mtheme);
+            mMVCPlotViewWrapperContainer = new PlotViewWrapperContainer(mActivity, mPlotModelDictionary, X_Min, X_Max, ChartType.Line, mtheme);
             mMVCPlotViewWrapperContainer.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
             mMVCPlotViewWrapperContainer.SetTitle("MVC");
             mPlotLayout.AddView(mMVCPlotViewWrapperContainer);
@@ -648,7 +646,7 @@ namespace DataLogger.TaltarexLayout
             }
             chart.SetBackgroundColor(Android.Graphics.Color.White);
             chart.ColorModel.ColorPalette = ChartColorPalette.Custom;
-            chart.ColorModel.CustomColors = PlotColors.LightPlotColorsList;
+            chart.ColorModel.CustomColors = DataLogger.Util.PlotColors.LightPlotColorsList;
 
             // Initialize the numerical x-axis
             NumericalAxis primaryAxis = new NumericalAxis();

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataLogger.TaltarexEvent;
-using DataLogger.BaseLayout;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Contracts;
@@ -285,8 +284,8 @@ namespace DataLogger.TaltarexLayout
             }
             // Only pipeline 0 is checked. This dialog assumes it is the pipeline carrying this
             // sensor's data.
-            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.ARMED ||
-                        PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.CONNECT)
+            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed ||
+                        PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Connected)
             {
                 await PipelineController.Instance.PipelineIds[0].DisarmPipeline();
             }
@@ -811,14 +810,14 @@ namespace DataLogger.TaltarexLayout
             // The number of sensors is the count of all components, selected or not. The selected
             // count computed on the next line is not used further.
             btDSConfig.NumberOfSensors = mComponentManager.Components.Count;
-            var count = mComponentManager.Components.Where(x => x.State == SelectionState.Selected).ToList().Count;
+            var count = mComponentManager.Components.Where(x => x.State == SelectionState.Allocated).ToList().Count;
 
             //Configure Component of Pipeline object
             BTCompConfig btCConfig = new BTCompConfig();
-            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.CH1, 30, 16, BTCompConfig.Multiplex.NOTUSED, BTCompConfig.OperationType.EMG);
-            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.CH2, 0, 16, BTCompConfig.Multiplex.SINGLEENDED, BTCompConfig.OperationType.EMG, 500, 2);
-            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.CH3, 0, 30, BTCompConfig.Multiplex.STOREONLY, BTCompConfig.OperationType.ACC, 500, 1);
-            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.CH4, 0, 9, BTCompConfig.Multiplex.STOREONLY, BTCompConfig.OperationType.GYRO, 500, 1);
+            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana1, 30, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 0, 0);
+            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana2, 0, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 2);
+            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana3, 0, 30, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
+            btCConfig.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana4, 0, 9, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
             btCConfig.SetAccConfiguration(0, 16, 0, 11, 7, 2, 0);
             btCConfig.SetGyroConfiguration(0, 16, 0, 11, 0, 3, 0);
             btCConfig.SetMagConfiguration(0, 16, 0);
@@ -829,8 +828,8 @@ namespace DataLogger.TaltarexLayout
             mComponent.Configuration.SelectSampleConfig(btCConfig);
 
             //Pre confuiguration
-            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.ARMED ||
-                        PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.CONNECT)
+            if (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed ||
+                        PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Connected)
             {
                 PipelineController.Instance.PipelineIds[0].DisarmPipeline();
             }
@@ -859,69 +858,69 @@ namespace DataLogger.TaltarexLayout
             // sensor has no EMG output channel, FirstOrDefault gives null and the switch throws a
             // NullReferenceException.
             TaltarexChannel tempChannel = this.mActivity.mOuputChannelDict.Values.Where(t => t.ParentGuid == mItem.SensorID && t.Type == TaltarexChannelTypes.EMG).FirstOrDefault();
-            DataFormat dataFormatCode = DataFormat.NotSupport;
+            DataFormat dataFormatCode = DataFormat.TEST;
             string plotTitle = string.Empty;
             switch (tempChannel.Type)
             {
                 case TaltarexChannelTypes.EMG:
                     // MaxValue is in volts, so 5500 * 1e-6 = 0.0055 and 12000 * 1e-6 = 0.012, each
-                    // matched within 0.0001. Any other range leaves the format as NotSupport.
+                    // matched within 0.0001. Any other range leaves the format as TEST.
                     if (Math.Abs(tempChannel.MaxValue - 5500 * 1e-6) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.EMG_5500;
+                        dataFormatCode = DataFormat.EMG_6mV;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 12000 * 1e-6) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.EMG_12000;
+                        dataFormatCode = DataFormat.EMG_12mV;
                     }
                     plotTitle = "EMG";
                     break;
                 case TaltarexChannelTypes.RMS:
                     if (Math.Abs(tempChannel.MaxValue - 5500 * 1e-6) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.RECT_RMS_5500;
+                        dataFormatCode = DataFormat.RMS_6mV;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 12000 * 1e-6) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.RECT_RMS_12000;
+                        dataFormatCode = DataFormat.RMS_12mV;
                     }
                     plotTitle = "RMS";
                     break;
                 case TaltarexChannelTypes.ACC:
                     if (Math.Abs(tempChannel.MaxValue - 2) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.ACCEL_2;
+                        dataFormatCode = DataFormat.ACC_2G;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 4) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.ACCEL_4;
+                        dataFormatCode = DataFormat.ACC_4G;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 8) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.ACCEL_8;
+                        dataFormatCode = DataFormat.ACC_8G;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 16) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.ACCEL_16;
+                        dataFormatCode = DataFormat.ACC_16G;
                     }
                     plotTitle = "ACC";
                     break;
                 case TaltarexChannelTypes.GYRO:
                     if (Math.Abs(tempChannel.MaxValue - 250) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.GYRO_250;
+                        dataFormatCode = DataFormat.GYRO_250DPS;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 500) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.GYRO_500;
+                        dataFormatCode = DataFormat.GYRO_500DPS;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 1000) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.GYRO_1000;
+                        dataFormatCode = DataFormat.GYRO_1000DPS;
                     }
                     else if (Math.Abs(tempChannel.MaxValue - 2000) < 0.0001)
                     {
-                        dataFormatCode = DataFormat.GYRO_2000;
+                        dataFormatCode = DataFormat.GYRO_2000DPS;
                     }
                     plotTitle = "GYRO";
                     break;
@@ -930,11 +929,11 @@ namespace DataLogger.TaltarexLayout
                     plotTitle = "MAG";
                     break;
                 case TaltarexChannelTypes.ORIENTATION:
-                    dataFormatCode = DataFormat.Quaternion;
+                    dataFormatCode = DataFormat.Orientation;
                     plotTitle = "Quaternion";
                     break;
                 case TaltarexChannelTypes.PitchRollYaw:
-                    dataFormatCode = DataFormat.Euler;
+                    dataFormatCode = DataFormat.PitchRollYaw;
                     plotTitle = "PitchRollYaw";
                     break;
                 case TaltarexChannelTypes.ACCURACY:
