@@ -44,7 +44,7 @@ using SolmeLix.Utils;
 
 namespace DataLogger.TaltarexActivity
 {
-    [Activity(Label = "EMG Logger", MainLauncher = true, Theme = "@style/MyTheme",
+    [ActivityAttribute(Label = "EMG Logger", MainLauncher = true, Theme = "@style/MyTheme",
         ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
 
     public class MainActivity : TopActivity

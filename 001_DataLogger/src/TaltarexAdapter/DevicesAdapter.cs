@@ -16,7 +16,6 @@ namespace DataLogger.TaltarexAdapter
     /// </summary>
     public class DevicesAdapter : GenericAdapterBase<BluetoothDevice>
     {
-        BLEScannerFragment bLEScannerFragment;
         List<BluetoothDevice> discoveredDevices = null;
         public DevicesAdapter(Activity context, IList<BluetoothDevice> items) : base(context,Android.Resource.Layout.SimpleListItem2,items)
         {

@@ -226,7 +226,7 @@ namespace DataLogger.TaltarexFragment
 
         /// <summary>
         /// The steps run in this order: disconnect every connected component, wait 5 seconds,
-        /// disarm an Armed or Paused pipeline, then scan. The scan button stays disabled until
+        /// disarm an Armed or Finished pipeline, then scan. The scan button stays disabled until
         /// ScanComplete arrives or an exception is caught. A scan that returns false without
         /// throwing leaves the button disabled.
         /// </summary>
@@ -282,7 +282,7 @@ namespace DataLogger.TaltarexFragment
         }
 
         /// <summary>
-        /// Marks the tapped row as checked, then disarms an Armed or Paused pipeline before opening
+        /// Marks the tapped row as checked, then disarms an Armed or Finished pipeline before opening
         /// settings. The index is used directly in SensorList. When the placeholder row is tapped,
         /// the count check sends it to the toast branch instead.
         /// </summary>

@@ -337,7 +337,7 @@ namespace DataLogger.TaltarexLayout
                 System.Console.WriteLine("signal capture");
             }
 
-            // Only a pipeline with data available or capture complete is disarmed. Other states
+            // Only a pipeline whose capture is finished (Finished, then Armed) is disarmed. Other states
             // are left unchanged.
             if ((PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Finished )||
                 (PipelineController.Instance.PipelineIds[0].CurrentState == Pipeline.ProcessState.Armed))

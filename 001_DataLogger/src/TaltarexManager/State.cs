@@ -14,7 +14,7 @@ namespace DataLogger.TaltarexManager
         /// </summary>
         public State()
         {
-            BluetoothLEManager.Current.DeviceDisconnected += (sender, e) =>
+            Plugin.BLE.CrossBluetoothLE.Current.Adapter.DeviceDisconnected += (sender, e) =>
             {
                 ClearSelectedState();
             };
