@@ -396,6 +396,7 @@ namespace SolmeLix.DataSources
                 //Single monitor and sensor assignment do not have trigger
                 trigger = ((TaltarexDsConfig)DsConfig).Trigger;
                 trigger.PrepForRun();
+                AWAIT_START_TRIGGER = AWAIT_STOP_TRIGGER = FOUND_START_TRIGGER = FOUND_STOP_TRIGGER = false;
             }
             if (!c.Open())
             {

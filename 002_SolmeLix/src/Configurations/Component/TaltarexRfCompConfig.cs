@@ -337,7 +337,7 @@ namespace SolmeLix.Configurations.Component
                     foreach (XAttribute e in
                         from i in XDocument.Load(stream).Descendants("row")
                         where (string)i.Attribute("Mode") == SampleMode.ToString()
-                        select i.Attributes())
+                        from a in i.Attributes() select a)
                     {
                         if(e.Name.LocalName.Equals("Description")) this.Description = e.Value;
                         else if (int.TryParse(e.Value, out int res))

@@ -60,7 +60,7 @@ namespace SolmeLix.Utils.Taltarex {
 
             if (sw.ElapsedMilliseconds >= 10000) { return SEND_COMMAND_RESULT.BUSY; }
 
-            if (n == 1 && buf[0] == 0) {
+            if (n == 1 && inbuf[0] == 0) {
                 return SEND_COMMAND_RESULT.SUCCESS;
             } else {
                 return SEND_COMMAND_RESULT.FAILURE;

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using SolmeLix.Channels.Transform;
+using SolmeLix.Components.TaltarexRf;
+using SolmeLix.Components.TaltarexRf.Legacy;
+using SolmeLix.Configurations;
+using SolmeLix.Configurations.DataSource;
+using SolmeLix.DataSources;
+using SolmeLix.EvrelixDevices;
+using SolmeLix.Exceptions;
+using SolmeLix.Frames;
+using SolmeLix.Transforms;
+using SolmeLix.Utils.Taltarex;
+using Xunit;
+
+namespace SolmeLix.Tests
+{
+    [Collection("RF")]
+    public class RfSourceTests
+    {
+        /// <summary>One 60-byte packet of mode 44: 29 EMG samples then one skin-check sample, 16 bits big-endian.</summary>
+        static byte[] Packet(int frame)
+        {
+            return Enumerable.Range(0, 30).SelectMany(k => new[] { (byte)0x80, (byte)(frame * 30 + k) }).ToArray();
+        }
+
+        static double Millivolts(int raw)
+        {
+            return (raw - 32768) * 3.3 / 65535 / 300 * 1000;
+        }
+
+        [Fact]
+        public async Task CollectsFromPairedSensorsThroughTheBaseStation()
+        {
+            using var station = new RfBaseStation();
+            station.ToPair.Enqueue((0x010203, 14));
+            station.ToPair.Enqueue((0x040506, 16));
+            var pipeline = TestPipelines.Register(new EvrelixTaltarexDevice());
+            Assert.Equal("18", pipeline.DataSourceInfo[0]["Base ID"]);
+            Assert.Equal("01-02 | 03-04 | 05-06 | 07-08 | 09-0A", pipeline.DataSourceInfo[0]["Firmware Version"]);
+
+            var rf = pipeline.TaltarexRfManager;
+            Assert.True(rf.AddTaltarexComponent(3));
+            Assert.True(rf.AddTaltarexComponent(4));
+            Assert.True(await pipeline.Scan());
+            Assert.Equal(new[] { typeof(SensorTaltarexAvanti), typeof(SensorTaltarexQuattro) }, rf.Components.Select(c => c.GetType()));
+            var sensor = rf.Components[0];
+            Assert.Equal(new object[] { 0x010203, "28-10", 3 }, new object[] { sensor.Properties.Sid, sensor.Properties.Fw, sensor.PairNumber });
+            Assert.True(await rf.SelectComponentAsync(sensor));
+
+            Assert.True(sensor.Configuration.SelectSampleMode("EMG raw (2148 Hz), skin check (74 Hz), +/-22mv, 20-450Hz"));
+            var dsConfig = new TaltarexDsConfig();
+            Assert.True(pipeline.ApplyInputConfigurations(dsConfig));
+            Assert.Equal(new[] { 0x01, 0x02, 0x03, 0x20 }, station.Flash[1].Take(4).Select(b => (int)b));
+
+            var raw = new TransformRawData(2, 2);
+            var outConfig = new OutputConfig { NumChannels = 2 };
+            pipeline.TransformManager.AddTransform(raw);
+            for (int i = 0; i < 2; i++)
+            {
+                var input = sensor.TaltarexChannels[i];
+                var output = new ChannelTransform(input.FrameInterval, input.SamplesPerFrame, input.Unit);
+                pipeline.TransformManager.AddInputChannel(raw, input);
+                pipeline.TransformManager.AddOutputChannel(raw, output);
+                outConfig.MapOutputChannel(i, output);
+            }
+            Assert.True(pipeline.ApplyOutputConfigurations(outConfig));
+
+            station.Stream = Enumerable.Range(0, 4).SelectMany(f => RfBaseStation.DataFrame(f, 0, Packet(f))).ToArray();
+            station.Usb.ReadWaitMs = 1000;
+            var data = new List<TransformData[]>();
+            var twoChunks = new TaskCompletionSource<bool>();
+            var complete = new TaskCompletionSource<bool>();
+            pipeline.CollectionDataReady += (s, e) => { data.Add(e.Data); if (data.Count == 2) twoChunks.TrySetResult(true); };
+            pipeline.CollectionComplete += (s, e) => complete.TrySetResult(true);
+            pipeline.RunTime = 10;
+            Assert.True(await pipeline.Start());
+            Assert.True(await twoChunks.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+            Assert.True(await pipeline.Stop());
+            Assert.True(await complete.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+
+            var emg = data.SelectMany(d => d[0].Data).ToList();
+            var skin = data.SelectMany(d => d[1].Data).ToList();
+            Assert.Equal(Enumerable.Range(0, 4).SelectMany(f => Enumerable.Range(0, 29).Select(k => Millivolts(0x8000 + f * 30 + k))), emg, new Close());
+            Assert.Equal(Enumerable.Range(0, 4).Select(f => Millivolts(0x8000 + f * 30 + 29)), skin, new Close());
+        }
+
+        [Fact]
+        public void CreatingTheSourceWithNoBaseFails()
+        {
+            Assert.Throws<BaseDetectionFailedException>(() => TestPipelines.Register(new EvrelixTaltarexDevice()));
+        }
+
+        [Fact]
+        public async Task ReaderResynchronisesOnABrokenFrame()
+        {
+            using var station = new RfBaseStation();
+            station.MonitorExtra = new byte[] { 0x09, 0x03, 0xAA, 0xBB, 0xCC, 0x77, 0x15 }
+                .Concat(RfBaseStation.BatteryFrame()).Concat(RfBaseStation.InfoFrame(0x0A0B0C, 18, 2)).ToArray();
+            var source = new TaltarexRfDataSource(new[] { new BaseComms(0) }, "rf");
+            await source.Scan();
+            var sensor = Assert.Single(source.Components);
+            Assert.Equal((0x0A0B0C, 18, 2), (sensor.Properties.Sid, sensor.Properties.Type, sensor.Slots[0]));
+        }
+
+        /// <summary>
+        /// A legacy frame: 26 EMG samples (16 bits) then six 10-bit auxiliary values packed
+        /// a1 b1 a2 b2 a3 b3; each type routes them to its channels, widened to 16 bits.
+        /// </summary>
+        [Theory]
+        [InlineData(1, "0 1|2 3|4 5")]
+        [InlineData(4, "0 1|2 3|4 5")]
+        [InlineData(7, "5")]
+        [InlineData(6, "")]
+        public void LegacySensorsParseTheirFrames(int type, string auxiliary)
+        {
+            int[] aux = { 0x201, 0x0FF, 0x3FF, 0x001, 0x155, 0x2AA };
+            ulong packed = aux.Aggregate(0UL, (acc, v) => (acc << 10) | (ulong)v) << 4;
+            var data = Enumerable.Range(0, 26).SelectMany(k => new[] { (byte)0x90, (byte)k })
+                .Concat(BitConverter.GetBytes(packed).Reverse()).ToArray();
+            var id = Guid.NewGuid();
+            TaltarexRFLegacy sensor = type switch
+            {
+                1 => new SensorSpringContactLegacy(id),
+                4 => new SensorFSRLegacy(id),
+                6 => new SensorLoadCellLegacy(id),
+                _ => new SensorGoniometerLegacy(id),
+            };
+            sensor.Properties.Type = type;
+            sensor.LoadConfiguration();
+            sensor.ParseFrames(new TaltarexFrame(id, 5, 0, 0, 0, 0, false, data));
+
+            var expected = new[] { Enumerable.Range(0, 26).Select(k => (double)(0x9000 + k)) }
+                .Concat(auxiliary.Split('|', StringSplitOptions.RemoveEmptyEntries)
+                    .Select(ch => ch.Split(' ').Select(i => (double)(short)(aux[int.Parse(i)] << 6))));
+            Assert.Equal(expected, sensor.TaltarexChannels.Select(c => c.Samples));
+        }
+
+        [Theory]
+        [InlineData(false, false, 1.0f, 0xF0, 0x1C)]
+        [InlineData(true, false, 0.5f, 0xEC, 0x0C)]
+        [InlineData(false, true, 1.5f, 0xEE, 0x1C)]
+        [InlineData(true, true, -0.2f, 0xF4, 0x00)]
+        public async Task TriggersAndLedBrightnessBecomeBaseCommands(bool start, bool stop, float brightness, int startCommand, int ledBits)
+        {
+            using var station = new RfBaseStation();
+            var source = new TaltarexRfDataSource(new[] { new BaseComms(0) }, "rf");
+            var config = new TaltarexDsConfig();
+            config.ArmTrigger(start, stop);
+            config.SetLEDBrightness(brightness);
+            source.SetConfiguration(config);
+            source.ConfigureDatasource();
+            source.ConfigureComponents();
+            Assert.Equal(ledBits, station.LastConfiguration[1]);
+
+            await source.ReadTaltarexFrames(new BlockingCollection<FwFrame>(), TaltarexRfDataSource.RunMode.RunSingleBase, 0);
+            Assert.Equal(startCommand, station.Usb.Writes.Select(w => (int)w[0]).Single(b => b == 0xF0 || b == 0xF4 || b == 0xEC || b == 0xEE));
+        }
+
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(1, false)]
+        public void FlashWriteReportsTheStatusTheBaseSends(byte status, bool success)
+        {
+            using var station = new RfBaseStation { FlashStatus = status };
+            var result = new BaseComms(0).WriteFlash(1, Enumerable.Repeat((byte)7, 32).ToArray());
+            Assert.Equal(success, result == BaseComms.SEND_COMMAND_RESULT.SUCCESS);
+        }
+
+        sealed class Close : IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-9;
+            public int GetHashCode(double d) => 0;
+        }
+    }
+}
