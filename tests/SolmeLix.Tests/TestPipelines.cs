@@ -1,6 +1,11 @@
 using SolmeLix.EvrelixDevices;
 using SolmeLix.Pipelines;
 using SolmeLix.Utils;
+using Xunit;
+
+// The sources' threads and the library's singletons (container, adapters, USB bridge) are shared:
+// the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SolmeLix.Tests
 {
