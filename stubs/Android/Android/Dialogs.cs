@@ -105,6 +105,10 @@ namespace Android.App
                 return;
             }
             IsShowing = true;
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, true);
+            }
             lock (sShowing)
             {
                 sShowing.Add(this);
@@ -116,6 +120,10 @@ namespace Android.App
         public void Hide()
         {
             IsShowing = false;
+            if (ContentView != null)
+            {
+                View.SetWindowRoot(ContentView, false);
+            }
         }
 
         public void Dismiss()
@@ -125,7 +133,7 @@ namespace Android.App
             {
                 showing = sShowing.Remove(this);
             }
-            IsShowing = false;
+            Hide();
             if (showing)
             {
                 DismissEvent?.Invoke(this, EventArgs.Empty);
@@ -278,8 +286,6 @@ namespace Android.App
 
     public class ProgressDialog : AlertDialog
     {
-        private string mMessage;
-
         public ProgressDialog(Context context) : base(context)
         {
         }
@@ -291,11 +297,9 @@ namespace Android.App
 
         public void SetProgressStyle(ProgressDialogStyle style) => Style = style;
 
-        public new void SetMessage(string message) => mMessage = message;
-
         internal override string Kind => "ProgressDialog";
 
-        internal override string Describe() => (Title == null ? "" : Title + ": ") + mMessage;
+        internal override string Describe() => (Title == null ? "" : Title + ": ") + Message;
     }
 }
 
@@ -334,8 +338,11 @@ namespace Android.Support.V7.App
             public Builder SetMessage(int messageId) => SetMessage(mContext.GetString(messageId));
             public Builder SetView(View view) { mContent.View = view; return this; }
             public Builder SetCancelable(bool cancelable) { mContent.Cancelable = cancelable; return this; }
+            public Builder SetIcon(int iconId) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Positive, text, handler);
+            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Positive, mContext.GetString(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Negative, text, handler);
+            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(Android.App.DialogButtonType.Negative, mContext.GetString(textId), handler);
 
             public AlertDialog Create()
             {

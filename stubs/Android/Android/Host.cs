@@ -45,8 +45,91 @@ namespace Android.App
         public static Activity Start(Intent intent)
         {
             Looper.PrepareMainLooper();
-            return StartActivity(intent, null, -1);
+            return Looper.OnUi(() => StartActivity(intent, null, -1));
         }
+
+        /// <summary>
+        /// Carries an activity on to resumed from where its start stopped (started, resumed): for a
+        /// test that did by hand what an OnCreate that threw left undone.
+        /// </summary>
+        public static void Resume(Activity activity)
+        {
+            Looper.OnUi(() =>
+            {
+                if (activity.State < ActivityState.Started)
+                {
+                    activity.PerformStart(false);
+                }
+                if (activity.State != ActivityState.Resumed)
+                {
+                    activity.PerformResume();
+                }
+                return 0;
+            });
+        }
+
+        /// <summary>For the next test: finishes every activity, stops every service, empties the UI queue and the screen.</summary>
+        public static void Reset()
+        {
+            Looper.PrepareMainLooper();
+            foreach (var activity in Enumerable.Reverse(sActivities.ToList()))
+            {
+                try
+                {
+                    activity.Finish();
+                }
+                catch (Exception)
+                {
+                }
+            }
+            sActivities.Clear();
+            foreach (var type in sServices.Keys.ToList())
+            {
+                StopService(type);
+            }
+            foreach (var dialog in Dialog.Showing)
+            {
+                dialog.Dismiss();
+            }
+            Looper.MainLooper.Clear();
+            lock (sScreen)
+            {
+                sScreen.Clear();
+            }
+            sIntents.Clear();
+        }
+
+        /// <summary>
+        /// Runs what a user does (a tap: view.PerformClick(), a pick: spinner.SetSelection(i)) as the
+        /// UI thread runs it, so the app's awaits come back to the queue; then runs the queue until idle.
+        /// </summary>
+        public static void Run(Action userAction)
+        {
+            Looper.OnUi(() => { userAction(); return 0; });
+            RunUntilIdle();
+        }
+
+        /// <summary>A tap on a menu item (options menu or popup menu): it goes to the menu's owner.</summary>
+        public static bool Tap(Views.IMenuItem item) => Looper.OnUi(() => Views.MenuImpl.Of(item).Tap(item));
+
+        /// <summary>The options menu of the activity in front, once the host made it (after its first resume).</summary>
+        public static Views.IMenu OptionsMenu => CurrentActivity?.OptionsMenu;
+
+        /// <summary>The back key: the dialog in front is cancelled when it may be, else the activity in front hears OnBackPressed.</summary>
+        public static void PressBack() => Looper.OnUi(() =>
+        {
+            var dialog = Dialog.Showing.LastOrDefault();
+            if (dialog != null)
+            {
+                if (dialog.Cancelable)
+                {
+                    dialog.Cancel();
+                }
+                return 0;
+            }
+            CurrentActivity?.OnBackPressed();
+            return 0;
+        });
 
         public static void Print(string line)
         {
@@ -103,6 +186,10 @@ namespace Android.App
             var type = intent.ComponentType;
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
             {
+                if (intent.Action != Intent.ActionChooser && intent.Action != Bluetooth.BluetoothAdapter.ActionRequestEnable)
+                {
+                    throw new ActivityNotFoundException("No Activity found to handle " + intent);
+                }
                 sIntents.Add(intent);
                 Print("[Intent] " + intent);
                 return null;

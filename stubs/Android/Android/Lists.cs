@@ -50,7 +50,7 @@ namespace Android.Widget
 
         public void NotifyDataSetInvalidated() => Changed?.Invoke(this, EventArgs.Empty);
 
-        internal static object Unwrap(object item) => item is JavaObject j ? j.Instance : item is Java.Lang.Boxed<string> s ? s.Value : item;
+        internal static object Unwrap(object item) => item is JavaObject j ? j.Instance : item is Java.Lang.String s ? s.ToString() : item;
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -221,11 +221,12 @@ namespace Android.Widget
         Multiple = 2
     }
 
-    /// <summary>One row view per adapter item, made again when the adapter's data changes.</summary>
+    /// <summary>One row view per adapter item, made again (on the UI thread) when the adapter or its data changes.</summary>
     public class ListView : AdapterView
     {
         private IListAdapter mAdapter;
         private readonly HashSet<int> mChecked = new HashSet<int>();
+        private bool mLayoutPosted;
 
         public ListView(Context context) : base(context)
         {
@@ -273,17 +274,32 @@ namespace Android.Widget
 
         public bool IsItemChecked(int position) => mChecked.Contains(position);
 
+        /// <summary>The rows are made again at the UI thread's next layout pass in which the list is shown, as the host's layout does.</summary>
         private void OnChanged(object sender, EventArgs e)
         {
-            RemoveAllViews();
-            for (int i = 0; i < (mAdapter?.Count ?? 0); i++)
+            if (mLayoutPosted)
             {
-                AddView(mAdapter.GetView(i, null, this));
+                return;
             }
+            mLayoutPosted = true;
+            Looper.MainLooper.RequestLayoutPass(() =>
+            {
+                if (!IsShown)
+                {
+                    return false;
+                }
+                mLayoutPosted = false;
+                RemoveAllViews();
+                for (int i = 0; i < (mAdapter?.Count ?? 0); i++)
+                {
+                    AddView(mAdapter.GetView(i, null, this));
+                }
+                return true;
+            });
         }
     }
 
-    /// <summary>Shows the selected item; ItemSelected follows a change of selection on the UI thread.</summary>
+    /// <summary>Shows the selected item; ItemSelected follows a change of selection at the UI thread's next layout pass in which the spinner is shown.</summary>
     public class Spinner : AdapterView
     {
         private ISpinnerAdapter mAdapter;
@@ -328,14 +344,19 @@ namespace Android.Widget
             if (!mCheckPosted)
             {
                 mCheckPosted = true;
-                Post(() =>
+                Looper.MainLooper.RequestLayoutPass(() =>
                 {
+                    if (!IsShown)
+                    {
+                        return false;
+                    }
                     mCheckPosted = false;
                     if (SelectedItemPosition != mNotified && SelectedItemPosition >= 0)
                     {
                         mNotified = SelectedItemPosition;
                         ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, mNotified, mNotified));
                     }
+                    return true;
                 });
             }
         }
