@@ -202,7 +202,7 @@ namespace DataLogger.TaltarexFragment
         /// </summary>
         private void InitializeGauges()
         {
-            timerGauge.CharacterType = CharacterTypes.SevenSegment;
+            timerGauge.CharacterType = CharacterTypes.SegmentSeven;
             timerGauge.CharacterStroke = Color.Rgb(20, 108, 237);
             timerGauge.CharacterHeight = 25;
             timerGauge.CharactersSpacing = 2;
@@ -211,7 +211,7 @@ namespace DataLogger.TaltarexFragment
             timerGauge.DimmedSegmentColor = Color.Rgb(20, 108, 237);
             timerGauge.DimmedSegmentAlpha = 30;
 
-            speedGauge.CharacterType = CharacterTypes.SevenSegment;
+            speedGauge.CharacterType = CharacterTypes.SegmentSeven;
             speedGauge.CharacterStroke = Color.Rgb(2, 186, 94);
             speedGauge.CharacterHeight = 25;
             speedGauge.CharactersSpacing = 2;
@@ -222,7 +222,7 @@ namespace DataLogger.TaltarexFragment
             // Initial displayed values; nothing in this class updates speed or distance later.
             speedGauge.Value = "10";
 
-            distanceGauge.CharacterType = CharacterTypes.SevenSegment;
+            distanceGauge.CharacterType = CharacterTypes.SegmentSeven;
 
             distanceGauge.CharacterStroke = Color.Rgb(219, 153, 7);
             distanceGauge.CharacterHeight = 25;
@@ -237,7 +237,7 @@ namespace DataLogger.TaltarexFragment
         private FrameLayout Getcontent_distance(Context context)
         {
             SfDigitalGauge gauge = new SfDigitalGauge(context);
-            gauge.CharacterType = CharacterTypes.Symbolic;
+            gauge.CharacterType = CharacterTypes.EightCrossEightDotMatrix;
             gauge.Value = "24";
             FrameLayout frameLayout = new FrameLayout(context);
             frameLayout.AddView(gauge);
