@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DataLogger.TaltarexHelperClass;
 using DataLogger.TaltarexFragment;
 
 namespace DataLogger.TaltarexAdapter
@@ -17,7 +16,6 @@ namespace DataLogger.TaltarexAdapter
     /// </summary>
     public class DevicesAdapter : GenericAdapterBase<BluetoothDevice>
     {
-        BLEScannerFragment bLEScannerFragment;
         List<BluetoothDevice> discoveredDevices = null;
         public DevicesAdapter(Activity context, IList<BluetoothDevice> items) : base(context,Android.Resource.Layout.SimpleListItem2,items)
         {

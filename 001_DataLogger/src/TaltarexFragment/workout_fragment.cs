@@ -12,31 +12,19 @@ using Android.Media;
 using Android.Graphics;
 using System.Timers;
 using System.Collections.Concurrent;
-using DataLogger.TaltarexPlot;
 using DataLogger.TaltarexActivity;
-using DataLogger.TaltarexFileManager;
 using DataLogger.TaltarexManager;
 using DataLogger.TaltarexEvent;
 using DataLogger.TaltarexInterface;
-using DataLogger.TaltarexComponentAdapter;
 using DataLogger.TaltarexGlobal;
-using DataLogger.TaltarexHelperClass;
 using SolmeLix.Pipelines;
-using SolmeLix.Sensors;
-using SolmeLix.ComponentManager;
 using SolmeLix.Transforms;
-using SolmeLix.Pipelines.Streaming;
-using SolmeLix.DataTypes.Imu;
-using DelsysDataStructures;
-using DelsysDataStructures.DataTypes;
-using DelsysDataStructures.DataTypes.Imu;
 using Com.Syncfusion.Gauges.SfDigitalGauge;
 using Com.Syncfusion.Charts;
 using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using SolmeLix.Configurations.DataSource;
 using SolmeLix.Events;
-using DataLogger.TaltarexUtils;
 
 namespace DataLogger.TaltarexFragment
 {
@@ -214,7 +202,7 @@ namespace DataLogger.TaltarexFragment
         /// </summary>
         private void InitializeGauges()
         {
-            timerGauge.CharacterType = CharacterTypes.SevenSegment;
+            timerGauge.CharacterType = CharacterTypes.SegmentSeven;
             timerGauge.CharacterStroke = Color.Rgb(20, 108, 237);
             timerGauge.CharacterHeight = 25;
             timerGauge.CharactersSpacing = 2;
@@ -223,7 +211,7 @@ namespace DataLogger.TaltarexFragment
             timerGauge.DimmedSegmentColor = Color.Rgb(20, 108, 237);
             timerGauge.DimmedSegmentAlpha = 30;
 
-            speedGauge.CharacterType = CharacterTypes.SevenSegment;
+            speedGauge.CharacterType = CharacterTypes.SegmentSeven;
             speedGauge.CharacterStroke = Color.Rgb(2, 186, 94);
             speedGauge.CharacterHeight = 25;
             speedGauge.CharactersSpacing = 2;
@@ -234,7 +222,7 @@ namespace DataLogger.TaltarexFragment
             // Initial displayed values; nothing in this class updates speed or distance later.
             speedGauge.Value = "10";
 
-            distanceGauge.CharacterType = CharacterTypes.SevenSegment;
+            distanceGauge.CharacterType = CharacterTypes.SegmentSeven;
 
             distanceGauge.CharacterStroke = Color.Rgb(219, 153, 7);
             distanceGauge.CharacterHeight = 25;
@@ -249,7 +237,7 @@ namespace DataLogger.TaltarexFragment
         private FrameLayout Getcontent_distance(Context context)
         {
             SfDigitalGauge gauge = new SfDigitalGauge(context);
-            gauge.CharacterType = CharacterTypes.Symbolic;
+            gauge.CharacterType = CharacterTypes.EightCrossEightDotMatrix;
             gauge.Value = "24";
             FrameLayout frameLayout = new FrameLayout(context);
             frameLayout.AddView(gauge);
