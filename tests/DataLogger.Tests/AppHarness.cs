@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Widget;
+using DataLogger.TaltarexActivity;
+using DataLogger.TaltarexFragment;
+using Plugin.BLE;
+using SolmeLix.EvrelixDevices;
+using SolmeLix.Exceptions;
+using SolmeLix.Pipelines;
+using SolmeLix.Utils;
+using Xunit;
+
+namespace DataLogger.Tests
+{
+    /// <summary>
+    /// Starts MainActivity on the host stand-in behind the library licence check. OnCreate runs until
+    /// InitTaltarexBT, where the placeholder licence is refused; the harness then gives the activity the
+    /// pipeline LoadDataSource would give (built as PipelineController.AddPipeline builds it once its check
+    /// has passed, on a fresh stand-in BLE adapter) and makes the joins the rest of OnCreate makes, then the
+    /// host resumes the activity as it would after OnCreate.
+    /// </summary>
+    internal static class AppHarness
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>The BLE adapter of the current start: sensors added to it are found by the app's scans.</summary>
+        internal static Adapter Adapter { get; private set; }
+
+        internal static MainActivity Start(Action<Adapter> addSensors = null)
+        {
+            System.Environment.SetEnvironmentVariable("ANDROID_ROOT", Directory.CreateTempSubdirectory("datalogger-").FullName);
+            Host.Reset();
+            Adapter = new Adapter();
+            addSensors?.Invoke(Adapter);
+            var refusal = Assert.Throws<PipelineException>(() => Host.Start<MainActivity>());
+            Assert.Equal("Error, product not licensed.", refusal.Message);
+            var activity = (MainActivity)Host.CurrentActivity;
+            Host.Run(() => Join(activity));
+            Host.Resume(activity);
+            return activity;
+        }
+
+        internal static T Get<T>(object owner, string field) => (T)owner.GetType().GetField(field, Any).GetValue(owner);
+
+        static void Set(object owner, string field, object value) => owner.GetType().GetField(field, Any).SetValue(owner, value);
+
+        /// <summary>Subscribes the activity's own handler method to an event of source.</summary>
+        static void On(MainActivity activity, object source, string evt, string handler)
+        {
+            var info = source.GetType().GetEvent(evt, Any) ?? FindInterfaceEvent(source.GetType(), evt);
+            info.AddEventHandler(source, Delegate.CreateDelegate(info.EventHandlerType, activity, typeof(MainActivity).GetMethod(handler, Any)));
+        }
+
+        static EventInfo FindInterfaceEvent(Type type, string evt)
+        {
+            foreach (var i in type.GetInterfaces())
+                if (i.GetEvent(evt) != null) return i.GetEvent(evt);
+            return null;
+        }
+
+        static void Join(MainActivity activity)
+        {
+            // LoadDataSource, behind the check
+            var device = new EvrelixBtDevice(Adapter);
+            var pipeline = new Pipeline(device);
+            PortableIoc.Instance.Register(x => pipeline, device.Name);
+            var ids = Get<List<string>>(PipelineController.Instance, "mPipelineIds");
+            if (!ids.Contains(device.Name)) ids.Add(device.Name);
+            activity.mPipeline = pipeline;
+            activity.mComponentManager = pipeline.TaltarexBtManager;
+            activity.mTransformManager = pipeline.TransformManager;
+            On(activity, pipeline, "CollectionComplete", "MPipelineController_CollectionComplete");
+            On(activity, pipeline, "CollectionStarted", "MPipelineController_CollectionStarted");
+            On(activity, pipeline, "CollectionDataReady", "MPipelineController_CollectionDataReady");
+            activity.GetLogHandle(new SolmeLix.Android.DataSource.FileStuff());
+
+            // The rest of OnCreate
+            Util.FileUtils.UpdateFileRecordTable(null);
+            activity.mHandler = new Handler(activity.handleMessage);
+            On(activity, activity.mComponentManager, "ComponentAdded", "MComponentManager_ComponentAdded");
+            On(activity, activity.mComponentManager, "ComponentLost", "MComponentManager_ComponentLost");
+            On(activity, activity.mComponentManager, "ComponentRemoved", "MComponentManager_ComponentRemoved");
+            On(activity, activity.mComponentManager, "ComponentScanComplete", "MComponentManager_ComponentScanComplete");
+            var locationService = typeof(MainActivity).Assembly.GetType("DataLogger.TaltarexLocation.LocationService");
+            activity.startLocationServiceIntent = new Intent(activity, locationService).SetAction("DataLogger.action.START_SERVICE");
+            activity.stopLocationServiceIntent = new Intent(activity, locationService).SetAction("DataLogger.action.STOP_SERVICE");
+
+            var home = new Homepage_fragment();
+            var sensors = new SensorPage_fragment();
+            var workout = new SimpleWorkoutFragment();
+            var files = new FileBrowserFragment();
+            var heart = new HeartrateSensorPage_fragment();
+            var settings = new AppSettingFragment();
+            Set(activity, "mHomepageFragment", home);
+            Set(activity, "mSensorpageFragment", sensors);
+            Set(activity, "mSimpleWorkoutFragment", workout);
+            Set(activity, "mFileBrowserFragment", files);
+            Set(activity, "mHeartrateSensorFragment", heart);
+            Set(activity, "mAppSettingFragment", settings);
+            On(activity, sensors, "UpdateHomePageGraphics", "MSensorpageFragment_UpdateHomePageGraphics");
+            On(activity, home, "StartWorkoutScreen", "StartButton_Click");
+            On(activity, workout, "StopWorkoutScreen", "StopButton_Click");
+            On(activity, heart, "BeatsPerMinute", "MHeartrateSensorFragment_BeatsPerMinute");
+            var pages = new Fragment[] { home, sensors, workout, files, heart, settings };
+            foreach (var page in pages)
+            {
+                On(activity, page, "SwitchFragment", "OnSwitchFragment");
+                On(activity, page, "ShowFragment", "OnShowFragment");
+            }
+
+            var container = Get<FrameLayout>(activity, "mMajorFragmentContainer");
+            var tags = new[] { TaltarexGlobal.FragmentTag.HomepageTag, TaltarexGlobal.FragmentTag.SensorPageTag, TaltarexGlobal.FragmentTag.WorkoutPageTag,
+                TaltarexGlobal.FragmentTag.FileBrowserTag, TaltarexGlobal.FragmentTag.HeartratePageTag, TaltarexGlobal.FragmentTag.AppSettingTag };
+            var transaction = activity.FragmentManager.BeginTransaction();
+            for (int i = 0; i < pages.Length; i++) transaction.Add(container.Id, pages[i], tags[i]);
+            for (int i = 1; i < pages.Length; i++) transaction.Hide(pages[i]);
+            transaction.Show(home);
+            transaction.Commit();
+            Set(activity, "mCurrentMajorFragment", home);
+        }
+    }
+}
