@@ -1,10 +1,15 @@
 using System;
+using System.IO;
+using System.Linq;
 using Android.App;
 using Android.Bluetooth;
+using Android.Content;
+using Android.Locations;
 using Android.Views;
 using Android.Widget;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
+using DataLogger.TaltarexGlobal;
 using Java.Util;
 using Xunit;
 
@@ -65,6 +70,31 @@ namespace DataLogger.Tests
             Host.Run(() => AppHarness.Get<Button>(page, "releaseButton").PerformClick());
             Assert.Empty(new BluetoothManager().GetConnectedDevices(ProfileType.Gatt));
             Assert.Equal(ViewStates.Gone, homeBpm.Visibility);
+        }
+    
+        [Fact]
+        public void TheLocationServiceGoesForegroundPublishesEachFixAndWritesLocationTxtWhenStopped()
+        {
+            var activity = AppHarness.Start();
+            Host.Run(() => activity.StartService(activity.startLocationServiceIntent));
+            var service = Host.Services.Single();
+            Assert.Equal("EMG Logger: Location service is on", service.ForegroundNotification.ToString());
+
+            var gps = (LocationManager)activity.GetSystemService(Context.LocationService);
+            gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = 0, Longitude = 0, Altitude = 12, Time = 1_000_000, Accuracy = 5 });
+            gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = 0, Longitude = 0.001, Altitude = 14, Time = 1_010_000, Accuracy = 5, Speed = 3.5f });
+            Host.RunUntilIdle();
+
+            var fix = Singleton.Instance.LocationObject;
+            Assert.Equal((0, 0.001, 14.0, 3.5), (fix.currentBestLocation.Latitude, fix.currentBestLocation.Longitude, fix.currentBestLocation.Altitude, fix.speed));
+            Assert.Equal(111.32, fix.distance, 0.01); // 0.001 degree of the equator: 6378137 m x 0.001 x pi / 180
+            var file = Path.Combine(AppHarness.Get<string>(service, "APP_ROOT_FOLDER"), "Location.txt");
+            Host.Run(() => activity.StopService(activity.stopLocationServiceIntent));
+            var rows = File.ReadAllLines(file);
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("1000000,0,0,gps,0,0,12,", rows[0]);
+            Assert.StartsWith("1010000,0,0.001,gps,3.5,111.3", rows[1]);
+            Assert.Empty(Host.Services);
         }
     }
 }
