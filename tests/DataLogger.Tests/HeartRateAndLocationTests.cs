@@ -23,8 +23,11 @@ namespace DataLogger.Tests
         readonly BluetoothGattCharacteristic mBattery = new BluetoothGattCharacteristic(UUID.FromString("00002a19-0000-1000-8000-00805f9b34fb"), GattProperty.Read, GattPermission.Read);
         BluetoothDevice mStrap;
 
-        /// <summary>A strap in range with its heart-rate and battery services; the home page's heart area opens the strap page.</summary>
-        HeartrateSensorPage_fragment OpenStrapPage(MainActivity activity, byte battery)
+        /// <summary>
+        /// A strap in range with its heart-rate and battery services; the home page's heart area opens the strap page,
+        /// whose scan connects to the strap, reads the battery and subscribes to the heart rate.
+        /// </summary>
+        HeartrateSensorPage_fragment Connect(MainActivity activity, byte battery)
         {
             mHeartRate.AddDescriptor(new BluetoothGattDescriptor(CCC, GattDescriptorPermission.Write));
             mBattery.SetValue(new[] { battery });
@@ -35,7 +38,11 @@ namespace DataLogger.Tests
             mStrap = BluetoothAdapter.DefaultAdapter.AddPeripheral("Polar H7 1A2B3C", "00:22:D0:1A:2B:3C", hrService, batteryService);
             var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
             Host.Run(() => AppHarness.Get<LinearLayout>(home, "mHeartrateFrameLayout").PerformClick());
-            return AppHarness.Get<HeartrateSensorPage_fragment>(activity, "mHeartrateSensorFragment");
+            var page = AppHarness.Get<HeartrateSensorPage_fragment>(activity, "mHeartrateSensorFragment");
+            Assert.False(page.IsHidden);
+            Host.Run(() => AppHarness.Get<Button>(page, "scanButton").PerformClick());
+            Assert.True(Host.RunUntil(() => mHeartRate.GetDescriptor(CCC).GetValue() != null, 2000));
+            return page;
         }
 
         void Beat(params byte[] value)
@@ -53,12 +60,8 @@ namespace DataLogger.Tests
         public void AStrapFoundByTheScanConnectsAndItsBeatsReachTheHomePageUntilReleased()
         {
             var activity = AppHarness.Start();
-            var page = OpenStrapPage(activity, 87);
-            Assert.False(page.IsHidden);
+            var page = Connect(activity, 87);
 
-            Host.Run(() => AppHarness.Get<Button>(page, "scanButton").PerformClick());
-            var ccc = mHeartRate.GetDescriptor(CCC);
-            Assert.True(Host.RunUntil(() => ccc.GetValue() != null, 2000));
             Beat(0x00, 72);
             var homeBpm = AppHarness.Get<TextView>(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment"), "bpm_figure");
             Assert.True(Host.RunUntil(() => homeBpm.Text == "72", 2000));
@@ -95,6 +98,56 @@ namespace DataLogger.Tests
             Assert.Equal("1000000,0,0,gps,0,0,12,", rows[0]);
             Assert.StartsWith("1010000,0,0.001,gps,3.5,111.3", rows[1]);
             Assert.Empty(Host.Services);
+        }
+    
+        /// <summary>Flags bit 0 gives an 8- or 16-bit value; energy (bit 3) and RR intervals (bit 4) come after it.</summary>
+        [Theory]
+        [InlineData(300, new byte[] { 0x01, 0x2C, 0x01 })]
+        [InlineData(65, new byte[] { 0x18, 65, 0x10, 0x00, 0x00, 0x04 })]
+        [InlineData(258, new byte[] { 0x17, 0x02, 0x01, 0x00, 0x04, 0x10, 0x04 })]
+        public void TheBeatsAreReadInTheWidthTheFlagsGive(int bpm, byte[] value)
+        {
+            var activity = AppHarness.Start();
+            Connect(activity, 50);
+
+            Beat(value);
+
+            Assert.True(Host.RunUntil(() => AppHarness.Get<float>(activity, "BeatsPerMinute") == bpm, 2000));
+        }
+
+        [Fact]
+        public void TheHomePagesGpsTileTurnsGpsLoggingOnAndOff()
+        {
+            var activity = AppHarness.Start();
+            var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
+            var tile = AppHarness.Get<LinearLayout>(home, "mGPSframeLayout");
+            Singleton.Instance.IsGPSAllowed = false;
+
+            Host.Run(() => tile.PerformClick());
+            Assert.True(Singleton.Instance.IsGPSAllowed);
+            Assert.Equal("ON", AppHarness.Get<Com.Syncfusion.Gauges.SfDigitalGauge.SfDigitalGauge>(home, "mGPSGauge").Value);
+
+            Host.Run(() => tile.PerformClick());
+            Assert.False(Singleton.Instance.IsGPSAllowed);
+            Assert.Equal("OFF", AppHarness.Get<Com.Syncfusion.Gauges.SfDigitalGauge.SfDigitalGauge>(home, "mGPSGauge").Value);
+        }
+
+        /// <summary>A fix without a speed of its own gets the distance from the last fix over the seconds between them.</summary>
+        [Theory]
+        [InlineData(0, 0.001, 10, 111.32)] // along the equator: 6378137 m x 0.001 x pi / 180
+        [InlineData(0.01, 0, 100, 1105.74)] // along the meridian at the equator: 6378137 m x (1 - e^2) x 0.01 x pi / 180
+        public void DistanceAndSpeedComeFromTheLastFix(double latitude, double longitude, int seconds, double metres)
+        {
+            var activity = AppHarness.Start();
+            Host.Run(() => activity.StartService(activity.startLocationServiceIntent));
+            var gps = (LocationManager)activity.GetSystemService(Context.LocationService);
+
+            gps.SetTestProviderLocation("gps", new Location("gps") { Time = 1_000_000 });
+            gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = latitude, Longitude = longitude, Time = 1_000_000 + seconds * 1000 });
+            Host.RunUntilIdle();
+
+            Assert.Equal(metres, Singleton.Instance.LocationObject.distance, 0.01);
+            Assert.Equal(metres / seconds, Singleton.Instance.LocationObject.speed, 0.001);
         }
     }
 }

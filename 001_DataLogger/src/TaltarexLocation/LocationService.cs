@@ -252,9 +252,9 @@ namespace DataLogger.TaltarexLocation
 
             if (isBetterLocation(location, currentBestLocation)) {
                 if (currentBestLocation != null) {
-                    // Fallback speed is the straight-line change in degrees divided by the elapsed
-                    // milliseconds. A fix that reports its own speed replaces it below.
-                    speed = (Math.Sqrt(Math.Pow(location.Longitude - currentBestLocation.Longitude, 2) + Math.Pow(location.Latitude - currentBestLocation.Latitude, 2)) / (location.Time - currentBestLocation.Time));
+                    // Fallback speed in m/sec: the distance from the last fix over the elapsed
+                    // seconds. A fix that reports its own speed replaces it below.
+                    speed = currentBestLocation.DistanceTo(location) / ((location.Time - currentBestLocation.Time) / 1000.0);
                 }
                 
                 if (location.HasSpeed)
