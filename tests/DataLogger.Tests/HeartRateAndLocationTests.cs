@@ -51,6 +51,12 @@ namespace DataLogger.Tests
             BluetoothAdapter.DefaultAdapter.NotifyCharacteristicChanged(mStrap, mHeartRate);
         }
 
+        static LocationManager StartLocationService(MainActivity activity)
+        {
+            Host.Run(() => activity.StartService(activity.startLocationServiceIntent));
+            return (LocationManager)activity.GetSystemService(Context.LocationService);
+        }
+
         public void Dispose()
         {
             if (mStrap != null) BluetoothAdapter.DefaultAdapter.RemovePeripheral(mStrap);
@@ -79,11 +85,10 @@ namespace DataLogger.Tests
         public void TheLocationServiceGoesForegroundPublishesEachFixAndWritesLocationTxtWhenStopped()
         {
             var activity = AppHarness.Start();
-            Host.Run(() => activity.StartService(activity.startLocationServiceIntent));
+            var gps = StartLocationService(activity);
             var service = Host.Services.Single();
             Assert.Equal("EMG Logger: Location service is on", service.ForegroundNotification.ToString());
 
-            var gps = (LocationManager)activity.GetSystemService(Context.LocationService);
             gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = 0, Longitude = 0, Altitude = 12, Time = 1_000_000, Accuracy = 5 });
             gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = 0, Longitude = 0.001, Altitude = 14, Time = 1_010_000, Accuracy = 5, Speed = 3.5f });
             Host.RunUntilIdle();
@@ -139,8 +144,7 @@ namespace DataLogger.Tests
         public void DistanceAndSpeedComeFromTheLastFix(double latitude, double longitude, int seconds, double metres)
         {
             var activity = AppHarness.Start();
-            Host.Run(() => activity.StartService(activity.startLocationServiceIntent));
-            var gps = (LocationManager)activity.GetSystemService(Context.LocationService);
+            var gps = StartLocationService(activity);
 
             gps.SetTestProviderLocation("gps", new Location("gps") { Time = 1_000_000 });
             gps.SetTestProviderLocation("gps", new Location("gps") { Latitude = latitude, Longitude = longitude, Time = 1_000_000 + seconds * 1000 });
@@ -148,6 +152,26 @@ namespace DataLogger.Tests
 
             Assert.Equal(metres, Singleton.Instance.LocationObject.distance, 0.01);
             Assert.Equal(metres / seconds, Singleton.Instance.LocationObject.speed, 0.001);
+        }
+    
+        /// <summary>A fix is taken when much newer, more accurate, or newer and not over 200 m less accurate from the same provider.</summary>
+        [Theory]
+        [InlineData(-130000, 5, "gps", false)]
+        [InlineData(-2000, 5, "gps", true)]
+        [InlineData(2000, 50, "gps", true)]
+        [InlineData(2000, 50, "network", false)]
+        [InlineData(2000, 300, "gps", false)]
+        [InlineData(130000, 300, "network", true)]
+        public void AFixReplacesTheLastOnlyWhenItIsBetter(int millisLater, float accuracy, string provider, bool taken)
+        {
+            var gps = StartLocationService(AppHarness.Start());
+            var next = new Location(provider) { Latitude = 1, Time = 1_000_000 + millisLater, Accuracy = accuracy };
+
+            gps.SetTestProviderLocation("gps", new Location("gps") { Time = 1_000_000, Accuracy = 10 });
+            gps.SetTestProviderLocation(provider, next);
+            Host.RunUntilIdle();
+
+            Assert.Equal(taken, Singleton.Instance.LocationObject.currentBestLocation == next);
         }
     }
 }
