@@ -60,6 +60,7 @@ namespace DataLogger.Tests
         public void Dispose()
         {
             if (mStrap != null) BluetoothAdapter.DefaultAdapter.RemovePeripheral(mStrap);
+            Singleton.Instance.IsHeartrateSensorConnected = false;
         }
 
         [Fact]
