@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.Support.V4.Widget;
 using Android.Widget;
+using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexSensor;
 using DataLogger.Util;
@@ -55,6 +57,38 @@ namespace DataLogger.Tests
             Assert.All(tiles.Take(3), t => Assert.NotEqual(0, t.FindViewById<ImageView>(Resource.Id.battery_status).ImageResource));
             Assert.All(tiles.Take(3), t => Assert.NotNull(t.FindViewById<ImageView>(Resource.Id.ledstatus)));
             Assert.Null(tiles[3].FindViewById<TextView>(Resource.Id.sensor_name));
+        }
+
+        [Fact]
+        public void SensorPageSaysNoneFoundThenListsWhatEachRescanFinds()
+        {
+            var activity = AppHarness.Start();
+            var page = AppHarness.Get<SensorPage_fragment>(activity, "mSensorpageFragment");
+            var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
+            Assert.True(Host.RunUntil(() => page.ListAdapter != null));
+
+            Host.Run(() => home.View.FindViewById(Resource.Id.sensor_layout).PerformClick());
+            Assert.True(page.IsVisible);
+            Assert.Equal(new[] { activity.GetString(Resource.String.sensorpage_noediturmsg) }, Rows(page));
+
+            var sensors = new[] { new StandInBtSensor(AppHarness.Adapter, "16", "SN0002", id: Second), new StandInBtSensor(AppHarness.Adapter, "14", "SN0001", id: First) };
+            Host.Run(() => page.View.FindViewById(Resource.Id.sensorpage_refresh_btn).PerformClick());
+            Assert.True(Host.RunUntil(() => Rows(page).Length == 2));
+            Assert.Equal(new[] { "Taltarex Avanti 1", "Taltarex Quattro 2" }, Rows(page));
+
+            // A pull disconnects the sensors found (the app then waits 5 s) and scans again.
+            new StandInBtSensor(AppHarness.Adapter, "16", "SN0003", id: Known);
+            Host.Run(() => page.View.FindViewById<SwipeRefreshLayout>(Resource.Id.sensorpage_swipeRefresh).PerformRefresh());
+            Assert.All(sensors, s => Assert.Equal(new byte[] { 0xFE }, s.Mode.Writes.Last()));
+            Assert.True(Host.RunUntil(() => Rows(page).Length == 3, 8000));
+            Assert.Equal(new[] { "Taltarex Avanti 1", "Taltarex Quattro 2", "Taltarex Quattro 3" }, Rows(page));
+            Assert.True(page.View.FindViewById(Resource.Id.sensorpage_refresh_btn).Enabled);
+        }
+
+        static string[] Rows(SensorPage_fragment page)
+        {
+            var adapter = page.ListView.Adapter;
+            return Enumerable.Range(0, adapter.Count).Select(i => adapter.GetItem(i).ToString()).ToArray();
         }
     }
 }
