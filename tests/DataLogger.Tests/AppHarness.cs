@@ -33,8 +33,8 @@ namespace DataLogger.Tests
 
         internal static MainActivity Start(Action<Adapter> addSensors = null)
         {
-            System.Environment.SetEnvironmentVariable("ANDROID_ROOT", Directory.CreateTempSubdirectory("datalogger-").FullName);
             Host.Reset();
+            System.Environment.SetEnvironmentVariable("ANDROID_ROOT", Directory.CreateTempSubdirectory("datalogger-").FullName);
             Adapter = new Adapter();
             addSensors?.Invoke(Adapter);
             var refusal = Assert.Throws<PipelineException>(() => Host.Start<MainActivity>());

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Support.V4.Widget;
+using Android.Views;
 using Android.Widget;
+using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexSensor;
@@ -21,15 +24,16 @@ namespace DataLogger.Tests
         static readonly Guid First = Guid.Parse("00000000-0000-0000-0000-0000000000a1");
         static readonly Guid Second = Guid.Parse("00000000-0000-0000-0000-0000000000b1");
 
+        StandInBtSensor[] mSensors;
+
         /// <summary>Two new sensors (types 16 and 14) and one known from the settings file, saved with alias, mode and selection.</summary>
-        static void AddSensors(Adapter adapter)
+        void AddSensors(Adapter adapter)
         {
             var settings = new UserSettings();
             settings._SensorItemDictionary[Known] = new SensorSetting { ID = Known, AliasName = "Left biceps", SensorMode = "EMG, 1KHz", IsSelected = true };
             File.WriteAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"), JsonConvert.SerializeObject(settings));
-            new StandInBtSensor(adapter, "14", "SN0003", id: Known);
-            new StandInBtSensor(adapter, "16", "SN0002", id: Second);
-            new StandInBtSensor(adapter, "14", "SN0001", id: First);
+            mSensors = new[] { new StandInBtSensor(adapter, "14", "SN0001", id: First), new StandInBtSensor(adapter, "16", "SN0002", id: Second),
+                new StandInBtSensor(adapter, "14", "SN0003", id: Known) };
         }
 
         [Fact]
@@ -38,7 +42,7 @@ namespace DataLogger.Tests
             var activity = AppHarness.Start(AddSensors);
 
             Assert.Contains(Host.Screen, l => l.Contains(activity.GetString(Resource.String.scanning_sensor_info)));
-            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList.Count == 3));
+            WaitForScan(activity);
             var list = Singleton.Instance.SensorList;
             Assert.Equal(new[] { First, Second, Known }, list.Select(s => s.SensorID));
             Assert.Equal(new[] { "Taltarex Avanti 1", "Taltarex Quattro 2", "Taltarex Avanti 3" }, list.Select(s => s.SensorName));
@@ -47,8 +51,7 @@ namespace DataLogger.Tests
             Assert.Equal("Left biceps", list[2].AliasName);
             Assert.Equal(SolmeLix.Utils.SelectionState.Allocated, list[2].Sensor.State);
 
-            var grid = AppHarness.Get<GridLayout>(AppHarness.Get<object>(activity, "mHomepageFragment"), "mgridLayout");
-            var tiles = Enumerable.Range(0, grid.ChildCount).Select(grid.GetChildAt).ToList();
+            var tiles = HomeTiles(activity);
             Assert.Equal(4, tiles.Count);
             Assert.Equal(new[] { "Taltarex Avanti 1", "Taltarex Quattro 2", "Left biceps" }, tiles.Take(3).Select(t => t.FindViewById<TextView>(Resource.Id.sensor_name).Text));
             Assert.Equal(new[] { "EMG\u00A0RMS", "EMG\u00A0RMS\u00A0x4", "EMG" }, tiles.Take(3).Select(t => t.FindViewById<TextView>(Resource.Id.sensor_mode).Text));
@@ -63,11 +66,9 @@ namespace DataLogger.Tests
         public void SensorPageSaysNoneFoundThenListsWhatEachRescanFinds()
         {
             var activity = AppHarness.Start();
-            var page = AppHarness.Get<SensorPage_fragment>(activity, "mSensorpageFragment");
-            var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
-            Assert.True(Host.RunUntil(() => page.ListAdapter != null));
+            var page = WaitForScan(activity);
 
-            Host.Run(() => home.View.FindViewById(Resource.Id.sensor_layout).PerformClick());
+            Host.Run(() => AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment").View.FindViewById(Resource.Id.sensor_layout).PerformClick());
             Assert.True(page.IsVisible);
             Assert.Equal(new[] { activity.GetString(Resource.String.sensorpage_noediturmsg) }, Rows(page));
 
@@ -83,6 +84,82 @@ namespace DataLogger.Tests
             Assert.True(Host.RunUntil(() => Rows(page).Length == 3, 8000));
             Assert.Equal(new[] { "Taltarex Avanti 1", "Taltarex Quattro 2", "Taltarex Quattro 3" }, Rows(page));
             Assert.True(page.View.FindViewById(Resource.Id.sensorpage_refresh_btn).Enabled);
+        }
+
+        [Fact]
+        public void SettingsDialogIdentifiesTheSensorAndItsSaveReachesSensorFileAndHomeTile()
+        {
+            var activity = AppHarness.Start(AddSensors);
+            var first = mSensors[0];
+            var dialog = OpenSettings(activity, 0);
+            Assert.True(StandInBtSensor.WaitForWrite(first.Mode, new byte[] { 0x03 }));
+
+            var item = Singleton.Instance.SensorList[0];
+            Host.Run(() =>
+            {
+                dialog.View.FindViewById<EditText>(Resource.Id.SensorName).Text = "Right calf";
+                dialog.View.FindViewById<Spinner>(Resource.Id.ModeSelectionSettings).SetSelection(1);
+                dialog.View.FindViewById<Switch>(Resource.Id.layout_taltarexBt_settings_rangeSwitch).Checked = false;
+            });
+            Host.Run(() => dialog.View.FindViewById(Resource.Id.layout_TaltarexLayout_taltarexBtItemCheckButton).PerformClick());
+            Assert.True(item.IsSelected);
+            Host.Run(() => dialog.View.FindViewById(Resource.Id.detialsPage_cancelBtn).PerformClick());
+
+            Assert.Equal(("EMG, 1KHz,ACC:+/-2g,GYRO:+/-250dps", 2), (item.Sensor.Configuration.SampleKeyString, item.Sensor.Configuration.GPIO));
+            Assert.True(StandInBtSensor.WaitForWrite(first.Mode, new byte[] { 0x00 }));
+            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json")))._SensorItemDictionary[item.SensorID];
+            Assert.Equal(("Right calf", "EMG, 1KHz,ACC:+/-2g,GYRO:+/-250dps", 2, true), (saved.AliasName, saved.SensorMode, saved.SensorGPIO, saved.IsSelected));
+            var tile = HomeTiles(activity)[0];
+            Assert.Equal("Right calf", tile.FindViewById<TextView>(Resource.Id.sensor_name).Text);
+            Assert.Equal("EMG", tile.FindViewById<TextView>(Resource.Id.sensor_mode).Text);
+            Assert.Equal("Right calf", Rows(AppHarness.Get<SensorPage_fragment>(activity, "mSensorpageFragment"))[0]);
+            Assert.False(dialog.IsAdded);
+        }
+
+        [Fact]
+        public void SettingsDialogCancelChangesNothing()
+        {
+            var activity = AppHarness.Start(AddSensors);
+            var dialog = OpenSettings(activity, 2);
+            var file = Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json");
+            var before = File.ReadAllText(file);
+
+            Host.Run(() =>
+            {
+                dialog.View.FindViewById<EditText>(Resource.Id.SensorName).Text = "";
+                dialog.View.FindViewById<Spinner>(Resource.Id.ModeSelectionSettings).SetSelection(0);
+            });
+            Host.Run(() => dialog.View.FindViewById(Resource.Id.detialsPage_doneBtn).PerformClick());
+
+            var item = Singleton.Instance.SensorList[2];
+            Assert.Equal(("Left biceps", "EMG, 1KHz", "EMG, 1KHz"), (item.AliasName, item.SensorMode, item.Sensor.Configuration.SampleKeyString));
+            Assert.True(StandInBtSensor.WaitForWrite(mSensors[2].Mode, new byte[] { 0x00 }));
+            Assert.Equal(before, File.ReadAllText(file));
+            Assert.Equal("Left biceps", HomeTiles(activity)[2].FindViewById<TextView>(Resource.Id.sensor_name).Text);
+            Assert.False(dialog.IsAdded);
+        }
+
+        /// <summary>On the sensor page, reached from the home page's sensor area, taps the list's row.</summary>
+        static SensorFragment OpenSettings(MainActivity activity, int row)
+        {
+            var page = WaitForScan(activity);
+            Host.Run(() => AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment").View.FindViewById(Resource.Id.sensor_layout).PerformClick());
+            Host.Run(() => page.ListView.PerformItemClick(null, row, row));
+            return (SensorFragment)activity.FragmentManager.FindFragmentByTag(FragmentTag.SensorSettingPageTag);
+        }
+
+        /// <summary>Runs the UI until the first scan's result reached the sensor page.</summary>
+        static SensorPage_fragment WaitForScan(MainActivity activity)
+        {
+            var page = AppHarness.Get<SensorPage_fragment>(activity, "mSensorpageFragment");
+            Assert.True(Host.RunUntil(() => page.ListAdapter != null));
+            return page;
+        }
+
+        static List<View> HomeTiles(MainActivity activity)
+        {
+            var grid = AppHarness.Get<GridLayout>(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment"), "mgridLayout");
+            return Enumerable.Range(0, grid.ChildCount).Select(grid.GetChildAt).ToList();
         }
 
         static string[] Rows(SensorPage_fragment page)

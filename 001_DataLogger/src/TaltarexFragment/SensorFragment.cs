@@ -42,6 +42,7 @@ namespace DataLogger.TaltarexFragment
         //=====SensorFragment Unified Params======
         private SensorTaltarexBt mComponent;
         private SensorItem mSensorItem;
+        private string mAliasName;
         private int SensorIndex;
         //=====SensorFragment Unified Params End======
         //=====Save And Cancel Button======
@@ -472,11 +473,11 @@ namespace DataLogger.TaltarexFragment
 
         /// <summary>
         /// Rebuilds the whole key from the three spinners each time one of them changes. The result
-        /// has the form "mode,ACC:x,GYRO:y".
+        /// has the form "mode,ACC:x,GYRO:y", base mode EMG reading "EMG, 1KHz" as in AdjustModeKey.
         /// </summary>
         private void AssembleModeKey(string mode, string acc, string gyro)
         {
-            mModeKey = mode + ",ACC:" + acc + ",GYRO:" + gyro;
+            mModeKey = mode + (string.Equals(mode, "EMG", StringComparison.OrdinalIgnoreCase) ? ", 1KHz" : "") + ",ACC:" + acc + ",GYRO:" + gyro;
             Console.WriteLine("Mode key:{0}", mModeKey);
         }
 
@@ -506,11 +507,11 @@ namespace DataLogger.TaltarexFragment
 
         private void SensorName_TextChanged(object sender, Android.Text.TextChangedEventArgs e)
         {
-            // An empty or whitespace-only name clears the alias, so the sensor's own name is used.
+            // An empty or whitespace-only name clears the alias on save, so the sensor's own name is used.
             if (String.IsNullOrEmpty(e.Text.ToString()) || String.IsNullOrWhiteSpace(e.Text.ToString()))
-                mSensorItem.AliasName = null;
+                mAliasName = null;
             else
-                mSensorItem.AliasName = e.Text.ToString();
+                mAliasName = e.Text.ToString();
         }
 
         /// <summary>
@@ -531,6 +532,7 @@ namespace DataLogger.TaltarexFragment
                 throw new Exception("Inappropriate Mode");
             }
             mSensorItem.SensorMode = mModeKey;
+            mSensorItem.AliasName = mAliasName;
             // Writes the settings file before listeners are told, so handlers of OnSaveSetting see
             // the saved state.
             SaveSetting();
