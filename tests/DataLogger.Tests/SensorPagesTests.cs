@@ -139,6 +139,20 @@ namespace DataLogger.Tests
             Assert.False(dialog.IsAdded);
         }
 
+        [Fact]
+        public void LostSensorLeavesTheHomeTilesAndTheSensorList()
+        {
+            var activity = AppHarness.Start(AddSensors);
+            var page = WaitForScan(activity);
+
+            AppHarness.Adapter.DropPeripheral(mSensors[1].Peripheral);
+
+            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList.Count == 2));
+            Host.RunUntilIdle();
+            Assert.Equal(new[] { "Taltarex Avanti 1", "Left biceps", null, null }, HomeTiles(activity).Select(t => t.FindViewById<TextView>(Resource.Id.sensor_name)?.Text));
+            Assert.Equal(new[] { "Taltarex Avanti 1", "Left biceps" }, Rows(page));
+        }
+
         /// <summary>On the sensor page, reached from the home page's sensor area, taps the list's row.</summary>
         static SensorFragment OpenSettings(MainActivity activity, int row)
         {
