@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.Bluetooth;
 using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
@@ -60,6 +61,49 @@ namespace DataLogger.Tests
             Assert.All(tiles.Take(3), t => Assert.NotEqual(0, t.FindViewById<ImageView>(Resource.Id.battery_status).ImageResource));
             Assert.All(tiles.Take(3), t => Assert.NotNull(t.FindViewById<ImageView>(Resource.Id.ledstatus)));
             Assert.Null(tiles[3].FindViewById<TextView>(Resource.Id.sensor_name));
+        }
+
+        [Fact]
+        public void WithBluetoothOffTheFirstResumeAsksToEnableItAndDoesNotScan()
+        {
+            try
+            {
+                var activity = AppHarness.Start(a => { AddSensors(a); BluetoothAdapter.DefaultAdapter.Disable(); });
+                Host.RunUntilIdle();
+
+                Assert.Equal(BluetoothAdapter.ActionRequestEnable, Assert.Single(Host.OtherIntents).Action);
+                Assert.Equal(activity.GetString(Resource.String.bluetooth_disabled), Toast.LastText);
+                Assert.DoesNotContain(Host.Screen, l => l.Contains(activity.GetString(Resource.String.scanning_sensor_info)));
+                Assert.Null(AppHarness.Get<SensorPage_fragment>(activity, "mSensorpageFragment").ListAdapter);
+            }
+            finally
+            {
+                BluetoothAdapter.DefaultAdapter.Enable();
+            }
+        }
+
+        [Fact]
+        public void ScanRulesOrderUnaliasedByIdFirstLetSavedSettingsWinAndNameUnknownTypes()
+        {
+            Guid unknown = First, plain = Second, aliased = Guid.Parse("00000000-0000-0000-0000-000000000001");
+            var activity = AppHarness.Start(adapter =>
+            {
+                var settings = new UserSettings();
+                settings._SensorItemDictionary[plain] = new SensorSetting { ID = plain, SensorMode = "EMG x4", SensorGPIO = 3, MVCRatio = 0.5f };
+                settings._SensorItemDictionary[aliased] = new SensorSetting { ID = aliased, AliasName = "Alpha", SensorMode = "EMG RMS" };
+                File.WriteAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"), JsonConvert.SerializeObject(settings));
+                new StandInBtSensor(adapter, "14", "SN0001", id: aliased);
+                new StandInBtSensor(adapter, "16", "SN0002", id: plain);
+                new StandInBtSensor(adapter, "99", "SN0003", id: unknown);
+            });
+            WaitForScan(activity);
+
+            var list = Singleton.Instance.SensorList;
+            Assert.Equal(new[] { unknown, plain, aliased }, list.Select(s => s.SensorID));
+            Assert.Equal(new[] { "Unknown sensor 1", "Taltarex Quattro 2", "Taltarex Avanti 3" }, list.Select(s => s.SensorName));
+            Assert.Equal(new[] { "EMG RMS", "EMG x4", "EMG RMS" }, list.Select(s => s.SensorMode));
+            Assert.Equal((3, 0.5f, "EMG x4"), (list[1].SensorGPIO, list[1].MVCRatio, list[1].Sensor.Configuration.SampleKeyString));
+            Assert.All(list, s => Assert.False(s.IsSelected));
         }
 
         [Fact]
