@@ -183,6 +183,27 @@ namespace DataLogger.Tests
             Assert.False(dialog.IsAdded);
         }
 
+        /// <summary>The info box shows the hex serial in decimal, the type and the firmware's version part; an unreadable serial gets the error toast.</summary>
+        [Theory]
+        [InlineData("1A2B", new[] { "Serial: 6699", "Type: 16", "Firmware version: 1.0.12" })]
+        [InlineData("SN-2", null)]
+        public void SettingsDialogInfoBoxShowsTheSensorDetails(string serial, string[] lines)
+        {
+            var activity = AppHarness.Start(a => new StandInBtSensor(a, "16", serial, firmware: "FW  1.0.12"));
+            var dialog = OpenSettings(activity, 0);
+
+            Host.Run(() => dialog.View.FindViewById(Resource.Id.layout_taltarexBt_settings_InfoButton).PerformClick());
+
+            if (lines == null)
+            {
+                Assert.Contains(Host.Screen, l => l.Contains(activity.GetString(Resource.String.sensorInfoError)));
+                return;
+            }
+            var box = Assert.IsType<Android.Support.V7.App.AlertDialog>(Dialog.Last);
+            var adapter = ((ListView)((ViewGroup)box.ContentView).GetChildAt(0)).Adapter;
+            Assert.Equal(lines, Enumerable.Range(0, adapter.Count).Select(i => adapter.GetItem(i).ToString()));
+        }
+
         [Fact]
         public void LostSensorLeavesTheHomeTilesAndTheSensorList()
         {
