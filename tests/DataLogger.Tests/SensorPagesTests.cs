@@ -160,26 +160,31 @@ namespace DataLogger.Tests
             Assert.False(dialog.IsAdded);
         }
 
-        [Fact]
-        public void SettingsDialogCancelChangesNothing()
+        /// <summary>
+        /// The alias cleared (the harmless mistake) and another mode picked: cancel (its button's id says done) keeps all as it was,
+        /// save (its id says cancel) leaves the sensor to its own name and takes the mode.
+        /// </summary>
+        [Theory]
+        [InlineData(Resource.Id.detialsPage_doneBtn, "Left biceps", "EMG, 1KHz")]
+        [InlineData(Resource.Id.detialsPage_cancelBtn, null, "EMG RMS")]
+        public void SettingsDialogWithTheAliasClearedCancelChangesNothingAndSaveFallsBackToTheSensorName(int button, string alias, string mode)
         {
             var activity = AppHarness.Start(AddSensors);
             var dialog = OpenSettings(activity, 2);
-            var file = Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json");
-            var before = File.ReadAllText(file);
 
             Host.Run(() =>
             {
                 dialog.View.FindViewById<EditText>(Resource.Id.SensorName).Text = "";
                 dialog.View.FindViewById<Spinner>(Resource.Id.ModeSelectionSettings).SetSelection(0);
             });
-            Host.Run(() => dialog.View.FindViewById(Resource.Id.detialsPage_doneBtn).PerformClick());
+            Host.Run(() => dialog.View.FindViewById(button).PerformClick());
 
             var item = Singleton.Instance.SensorList[2];
-            Assert.Equal(("Left biceps", "EMG, 1KHz", "EMG, 1KHz"), (item.AliasName, item.SensorMode, item.Sensor.Configuration.SampleKeyString));
+            Assert.Equal((alias, mode, mode), (item.AliasName, item.SensorMode, item.Sensor.Configuration.SampleKeyString));
             Assert.True(StandInBtSensor.WaitForWrite(mSensors[2].Mode, new byte[] { 0x00 }));
-            Assert.Equal(before, File.ReadAllText(file));
-            Assert.Equal("Left biceps", HomeTiles(activity)[2].FindViewById<TextView>(Resource.Id.sensor_name).Text);
+            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json")))._SensorItemDictionary[Known];
+            Assert.Equal((alias, mode), (saved.AliasName, saved.SensorMode));
+            Assert.Equal(alias ?? "Taltarex Avanti 3", HomeTiles(activity)[2].FindViewById<TextView>(Resource.Id.sensor_name).Text);
             Assert.False(dialog.IsAdded);
         }
 
