@@ -27,12 +27,14 @@ namespace DataLogger.Tests
 
         StandInBtSensor[] mSensors;
 
+        static string SettingsFile => Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json");
+
         /// <summary>Two new sensors (types 16 and 14) and one known from the settings file, saved with alias, mode and selection.</summary>
         void AddSensors(Adapter adapter)
         {
             var settings = new UserSettings();
             settings._SensorItemDictionary[Known] = new SensorSetting { ID = Known, AliasName = "Left biceps", SensorMode = "EMG, 1KHz", IsSelected = true };
-            File.WriteAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"), JsonConvert.SerializeObject(settings));
+            File.WriteAllText(SettingsFile, JsonConvert.SerializeObject(settings));
             mSensors = new[] { new StandInBtSensor(adapter, "14", "SN0001", id: First), new StandInBtSensor(adapter, "16", "SN0002", id: Second),
                 new StandInBtSensor(adapter, "14", "SN0003", id: Known) };
         }
@@ -91,7 +93,7 @@ namespace DataLogger.Tests
                 var settings = new UserSettings();
                 settings._SensorItemDictionary[plain] = new SensorSetting { ID = plain, SensorMode = "EMG x4", SensorGPIO = 3, MVCRatio = 0.5f };
                 settings._SensorItemDictionary[aliased] = new SensorSetting { ID = aliased, AliasName = "Alpha", SensorMode = "EMG RMS" };
-                File.WriteAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"), JsonConvert.SerializeObject(settings));
+                File.WriteAllText(SettingsFile, JsonConvert.SerializeObject(settings));
                 new StandInBtSensor(adapter, "14", "SN0001", id: aliased);
                 new StandInBtSensor(adapter, "16", "SN0002", id: plain);
                 new StandInBtSensor(adapter, "99", "SN0003", id: unknown);
@@ -151,7 +153,7 @@ namespace DataLogger.Tests
 
             Assert.Equal(("EMG, 1KHz,ACC:+/-2g,GYRO:+/-250dps", 2), (item.Sensor.Configuration.SampleKeyString, item.Sensor.Configuration.GPIO));
             Assert.True(StandInBtSensor.WaitForWrite(first.Mode, new byte[] { 0x00 }));
-            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json")))._SensorItemDictionary[item.SensorID];
+            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(SettingsFile))._SensorItemDictionary[item.SensorID];
             Assert.Equal(("Right calf", "EMG, 1KHz,ACC:+/-2g,GYRO:+/-250dps", 2, true), (saved.AliasName, saved.SensorMode, saved.SensorGPIO, saved.IsSelected));
             var tile = HomeTiles(activity)[0];
             Assert.Equal("Right calf", tile.FindViewById<TextView>(Resource.Id.sensor_name).Text);
@@ -182,7 +184,7 @@ namespace DataLogger.Tests
             var item = Singleton.Instance.SensorList[2];
             Assert.Equal((alias, mode, mode), (item.AliasName, item.SensorMode, item.Sensor.Configuration.SampleKeyString));
             Assert.True(StandInBtSensor.WaitForWrite(mSensors[2].Mode, new byte[] { 0x00 }));
-            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json")))._SensorItemDictionary[Known];
+            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(SettingsFile))._SensorItemDictionary[Known];
             Assert.Equal((alias, mode), (saved.AliasName, saved.SensorMode));
             Assert.Equal(alias ?? "Taltarex Avanti 3", HomeTiles(activity)[2].FindViewById<TextView>(Resource.Id.sensor_name).Text);
             Assert.False(dialog.IsAdded);
