@@ -18,21 +18,24 @@ namespace DataLogger.Tests
     {
         StandInBtSensor mSensor;
 
-        /// <summary>Starts the app with one type-14 sensor, saved as selected, and waits until the first scan has selected it.</summary>
-        MainActivity StartWithSelectedSensor()
+        /// <summary>Starts the app with one type-14 sensor, saved as selected or not, and waits until the first scan has listed it.</summary>
+        MainActivity StartWithSensor(bool selected = true)
         {
             var activity = AppHarness.Start(adapter =>
             {
                 mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14");
                 var setting = new UserSettings();
-                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = true, SensorMode = "EMG RMS" });
+                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = selected, SensorMode = "EMG RMS" });
                 var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
                 writer.SaveSetting(setting);
                 writer.Close();
             });
-            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.IsSelected) == true));
+            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.SensorID == mSensor.Id && s.IsSelected == selected) == true));
             return activity;
         }
+
+        static void TapStart(MainActivity activity) =>
+            Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment"), "start_button").PerformClick());
 
         /// <summary>RMS counts in mV: sqrt(counts * 65536) * 3.3 V / 65535 / 150 (GPIO 0).</summary>
         static double MilliVolts(int counts) => Math.Sqrt(counts * 65536.0) * 3.3 / 65535 / 150 * 1000;
@@ -40,11 +43,10 @@ namespace DataLogger.Tests
         [Fact]
         public void WorkoutStreamsRecordsAndItsSummaryShowsTheRecording()
         {
-            var activity = StartWithSelectedSensor();
-            var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
+            var activity = StartWithSensor();
             var workout = AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment");
 
-            Host.Run(() => AppHarness.Get<ImageButton>(home, "start_button").PerformClick());
+            TapStart(activity);
 
             string file = AppHarness.Get<string>(activity, "_CurrentFilePath");
             Assert.True(activity.IsRecordRunning);
@@ -87,6 +89,24 @@ namespace DataLogger.Tests
             var grid = summary.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
             Assert.Equal(new[] { "Sensor", "Peak rectified (mV)", "Mean rectified (mV)", "Taltarex Avanti 1", Math.Round(MilliVolts(40000), 2) + "mV", Math.Round(counts.Average(MilliVolts), 2) + "mV" },
                 Enumerable.Range(0, grid.ChildCount).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+        }
+
+        [Theory]
+        [InlineData(false, true, "Please enable at least one sensor")]
+        [InlineData(true, false, "Cannot start DataLogging")]
+        public void StartIsRefusedWithoutASelectedSensorOrLocation(bool selected, bool networkOn, string message)
+        {
+            var activity = StartWithSensor(selected);
+            ((LocationManager)activity.GetSystemService(Android.Content.Context.LocationService)).SetTestProviderEnabled("network", networkOn);
+
+            TapStart(activity);
+
+            Assert.Equal(message, Toast.LastText);
+            Assert.Equal(!networkOn, Host.Screen.Contains("[Snackbar] GPS is not enabled [OK]"));
+            Assert.False(activity.IsRecordRunning);
+            Assert.Null(AppHarness.Get<string>(activity, "_CurrentFilePath"));
+            Assert.Empty(Host.Services);
+            Assert.False(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment").IsVisible);
         }
     }
 }
