@@ -8,6 +8,9 @@ using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexSensor;
+using DataLogger.TaltarexSummary;
+using Shpf;
+using Shpf.Global;
 using DataLogger.Util;
 using SolmeLix.Tests;
 using Xunit;
@@ -107,6 +110,63 @@ namespace DataLogger.Tests
             Assert.Null(AppHarness.Get<string>(activity, "_CurrentFilePath"));
             Assert.Empty(Host.Services);
             Assert.False(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment").IsVisible);
+        }
+
+        /// <summary>
+        /// The next file of the favourite folder is Run&lt;RunIndex&gt;.shpf: a folder still there goes on with its
+        /// number; one gone is dropped, and the favourite falls back to the new folder given, else to the default.
+        /// </summary>
+        [Theory]
+        [InlineData(true, false, "kept", 5)]
+        [InlineData(false, true, "new", 1)]
+        [InlineData(false, false, null, 3)]
+        public void NextRunNumberIsThatOfTheFavouriteFolderLeft(bool favouriteKept, bool newGiven, string folder, int run)
+        {
+            string root = Directory.CreateTempSubdirectory("runs-").FullName;
+            string kept = Path.Combine(root, "kept");
+            Directory.CreateDirectory(AppGlobal.APP_DEFAULT_SESSION);
+            var setting = Singleton.Instance.AppSetting = new UserSettings { _FavouriteDataLocation = kept };
+            setting._FileRecordDictionary[AppGlobal.APP_DEFAULT_SESSION].RunIndex = 3;
+            setting._FileRecordDictionary.Add(kept, new FileRecord(kept) { RunIndex = 5 });
+            if (favouriteKept) Directory.CreateDirectory(kept);
+
+            FileUtils.UpdateFileRecordTable(newGiven ? Path.Combine(root, "new") : null);
+
+            string favourite = folder == null ? AppGlobal.APP_DEFAULT_SESSION : Path.Combine(root, folder);
+            Assert.Equal(favourite, setting._FavouriteDataLocation);
+            Assert.Equal(run, setting._FileRecordDictionary[favourite].RunIndex);
+            Assert.Equal(favouriteKept, setting._FileRecordDictionary.ContainsKey(kept));
+        }
+
+        /// <summary>
+        /// A recording known by hand: sensor 1's EMG RMS channel, its accelerometer axis and a GPS channel at 2 Hz.
+        /// A group takes the channels whose name holds it; EMG and RMS groups are shown in mV (x1000), others as recorded.
+        /// </summary>
+        [Theory]
+        [InlineData("Sensor 1 : EMG RMS 1", 4.0, 2.5)]
+        [InlineData("Sensor 1 : ACC 1.X", 0.5, 0.0)]
+        public void SummaryShowsPeakAndMeanOfTheGroupsChannels(string group, double peak, double mean)
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("summary-").FullName, "Run1.shpf");
+            var names = new[] { "Sensor 1: EMG RMS 1", "Sensor 1: ACC 1.X", "Device GPS: Lattitude" };
+            using (var stream = File.Create(file))
+            {
+                var recording = new ShpfFile(stream);
+                recording.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, 3, 3));
+                recording.WriteParameterList(names.Select((n, i) => new ShpfChannelParameter(i, i, i, i, 1, 0, 1, 0, 1000, 0, 0.011, 2, 2, 1, 0, true, true,
+                    -1, 1, n, "V", "Taltarex BT", "Start Trigger", "Stop Trigger", DateTime.Now.ToString(), HpfChannelType.hpf_no_filter, ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD)).ToList());
+                foreach (var frame in new[] { (0.001f, 0.5f), (0.004f, -1f), (0.002f, 0.25f), (0.003f, 0.25f) })
+                    recording.WriteDataFrame(new[] { frame.Item1, frame.Item2, 47.5f });
+                recording.FinishWrite();
+            }
+
+            var model = new SummaryModel(file, false, 1000, group, TimeRangeType.Absolute);
+
+            var channel = Assert.Single(model.ChannelModelList);
+            Assert.Equal(group.Replace(" :", ":"), channel.ChannelName);
+            Assert.Equal(peak, channel.PeakValue, 5);
+            Assert.Equal(mean, channel.MeanValue, 5);
+            Assert.Equal(2, model.Line_X_Max);
         }
     }
 }
