@@ -112,6 +112,23 @@ namespace DataLogger.Tests
             Assert.False(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment").IsVisible);
         }
 
+        [Fact]
+        public void SensorLostWhileRecordingStopsTheWorkoutWithTheAlertAndReturnsHome()
+        {
+            var activity = StartWithSensor();
+            TapStart(activity);
+            Assert.True(Host.RunUntil(() => mSensor.Data.Updating));
+
+            AppHarness.Adapter.DropPeripheral(mSensor.Peripheral);
+            Assert.True(Host.RunUntil(() => Host.Screen.Contains("[AlertDialog] Connection to a sensor was lost [OK]")));
+
+            Assert.False(activity.IsRecordRunning);
+            Assert.Empty(Host.Services);
+            Assert.False(Dialog.Last.Cancelable);
+            Host.Run(() => ((AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Positive).PerformClick());
+            Assert.True(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment").IsVisible);
+        }
+
         /// <summary>
         /// The next file of the favourite folder is Run&lt;RunIndex&gt;.shpf: a folder still there goes on with its
         /// number; one gone is dropped, and the favourite falls back to the new folder given, else to the default.
