@@ -76,7 +76,7 @@ namespace DataLogger.Tests
             Assert.Empty(Host.Services);
             using (var stream = File.OpenRead(file))
             {
-                var recording = new Shpf.ShpfFile();
+                var recording = new ShpfFile();
                 recording.LoadShpfFile(stream);
                 Assert.Equal(6, recording.ReadHeader().SampleNumPerFrame);
                 Assert.Equal(new[] { "Taltarex Avanti 1: EMG RMS 1", "Device GPS: Lattitude", "Device GPS: Longitude", "Device GPS: Speed", "Device GPS: Distance", "Device GPS: Altitude" },
