@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Locations;
+using Android.Widget;
+using DataLogger.TaltarexActivity;
+using DataLogger.TaltarexFragment;
+using DataLogger.TaltarexGlobal;
+using DataLogger.TaltarexSensor;
+using DataLogger.TaltarexSummary;
+using Shpf;
+using Shpf.Global;
+using DataLogger.Util;
+using SolmeLix.Tests;
+using Xunit;
+
+namespace DataLogger.Tests
+{
+    public class WorkoutTests
+    {
+        StandInBtSensor mSensor;
+
+        /// <summary>Starts the app with one type-14 sensor, saved as selected or not, and waits until the first scan has listed it.</summary>
+        MainActivity StartWithSensor(bool selected = true)
+        {
+            var activity = AppHarness.Start(adapter =>
+            {
+                mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14");
+                var setting = new UserSettings();
+                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = selected, SensorMode = "EMG RMS" });
+                var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
+                writer.SaveSetting(setting);
+                writer.Close();
+            });
+            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.SensorID == mSensor.Id && s.IsSelected == selected) == true));
+            return activity;
+        }
+
+        static void TapStart(MainActivity activity) =>
+            Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment"), "start_button").PerformClick());
+
+        /// <summary>RMS counts in mV: sqrt(counts * 65536) * 3.3 V / 65535 / 150 (GPIO 0).</summary>
+        static double MilliVolts(int counts) => Math.Sqrt(counts * 65536.0) * 3.3 / 65535 / 150 * 1000;
+
+        [Fact]
+        public void WorkoutStreamsRecordsAndItsSummaryShowsTheRecording()
+        {
+            var activity = StartWithSensor();
+            var workout = AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment");
+
+            TapStart(activity);
+
+            string file = AppHarness.Get<string>(activity, "_CurrentFilePath");
+            Assert.True(activity.IsRecordRunning);
+            Assert.Equal(Path.Combine(Singleton.Instance.AppSetting._FavouriteDataLocation, "Run1.shpf"), file);
+            Assert.Contains(Host.Services, s => s.GetType().Name == "LocationService");
+            Assert.True(workout.IsVisible);
+            // The scan's progress dialog swallows Back until its 10 s timer dismisses it.
+            Host.Run(() => AppHarness.Get<ProgressDialog>(activity, "mProgressDialog").Dismiss());
+            Host.PressBack();
+            Assert.Equal("Stop the recording to switch pages", Toast.LastText);
+            Assert.True(workout.IsVisible);
+
+            var locations = (LocationManager)activity.GetSystemService(Android.Content.Context.LocationService);
+            locations.SetTestProviderLocation("gps", new Location("gps") { Latitude = 47.5, Longitude = 8.25, Altitude = 400 });
+            Assert.True(Host.RunUntil(() => mSensor.Data.Updating));
+            var counts = new[] { 10000, 40000, 40000, 10000 };
+            Assert.True(mSensor.Send(counts.Select((r, i) => StandInBtSensor.Frame(i + 1, StandInBtSensor.Payload((r, 16)))).ToArray()));
+            var shpf = AppHarness.Get<object>(activity, "mShpfFile");
+            Assert.True(Host.RunUntil(() => AppHarness.Get<int>(shpf, "_FramesWritten") == 4));
+
+            Host.Run(() => AppHarness.Get<ImageButton>(workout, "stopButton").PerformClick());
+
+            Assert.False(activity.IsRecordRunning);
+            Assert.Empty(Host.Services);
+            using (var stream = File.OpenRead(file))
+            {
+                var recording = new ShpfFile();
+                recording.LoadShpfFile(stream);
+                Assert.Equal(6, recording.ReadHeader().SampleNumPerFrame);
+                Assert.Equal(new[] { "Taltarex Avanti 1: EMG RMS 1", "Device GPS: Lattitude", "Device GPS: Longitude", "Device GPS: Speed", "Device GPS: Distance", "Device GPS: Altitude" },
+                    recording.ReadParameterList().Select(p => p.Name));
+                Assert.Equal(4, recording.TotalFrames);
+                Assert.Equal(new[] { 47.5f, 8.25f, 0, 0, 400 }, recording.ReadDataFrame().Skip(1));
+            }
+            var summary = Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+            Assert.Equal(file, summary.Intent.GetStringExtra("datafile"));
+            var time = summary.FindViewById<TextView>(Resource.Id.textview_totalcollectiontime);
+            Assert.True(Host.RunUntil(() => time.Text.Length > 0));
+            Assert.StartsWith("Recording time = 00:00:0", time.Text);
+            var grid = summary.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
+            Assert.Equal(new[] { "Sensor", "Peak rectified (mV)", "Mean rectified (mV)", "Taltarex Avanti 1", Math.Round(MilliVolts(40000), 2) + "mV", Math.Round(counts.Average(MilliVolts), 2) + "mV" },
+                Enumerable.Range(0, grid.ChildCount).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+        }
+
+        [Theory]
+        [InlineData(false, true, "Please enable at least one sensor")]
+        [InlineData(true, false, "Cannot start DataLogging")]
+        public void StartIsRefusedWithoutASelectedSensorOrLocation(bool selected, bool networkOn, string message)
+        {
+            var activity = StartWithSensor(selected);
+            ((LocationManager)activity.GetSystemService(Android.Content.Context.LocationService)).SetTestProviderEnabled("network", networkOn);
+
+            TapStart(activity);
+
+            Assert.Equal(message, Toast.LastText);
+            Assert.Equal(!networkOn, Host.Screen.Contains("[Snackbar] GPS is not enabled [OK]"));
+            Assert.False(activity.IsRecordRunning);
+            Assert.Null(AppHarness.Get<string>(activity, "_CurrentFilePath"));
+            Assert.Empty(Host.Services);
+            Assert.False(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment").IsVisible);
+        }
+
+        [Fact]
+        public void SensorLostWhileRecordingStopsTheWorkoutWithTheAlertAndReturnsHome()
+        {
+            var activity = StartWithSensor();
+            TapStart(activity);
+            Assert.True(Host.RunUntil(() => mSensor.Data.Updating));
+
+            AppHarness.Adapter.DropPeripheral(mSensor.Peripheral);
+            Assert.True(Host.RunUntil(() => Host.Screen.Contains("[AlertDialog] Connection to a sensor was lost [OK]")));
+
+            Assert.False(activity.IsRecordRunning);
+            Assert.Empty(Host.Services);
+            Assert.False(Dialog.Last.Cancelable);
+            Host.Run(() => ((AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Positive).PerformClick());
+            Assert.True(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment").IsVisible);
+        }
+
+        /// <summary>
+        /// The next file of the favourite folder is Run&lt;RunIndex&gt;.shpf: a folder still there goes on with its
+        /// number; one gone is dropped, and the favourite falls back to the new folder given, else to the default.
+        /// </summary>
+        [Theory]
+        [InlineData(true, false, "kept", 5)]
+        [InlineData(false, true, "new", 1)]
+        [InlineData(false, false, null, 3)]
+        public void NextRunNumberIsThatOfTheFavouriteFolderLeft(bool favouriteKept, bool newGiven, string folder, int run)
+        {
+            string root = Directory.CreateTempSubdirectory("runs-").FullName;
+            string kept = Path.Combine(root, "kept");
+            Directory.CreateDirectory(AppGlobal.APP_DEFAULT_SESSION);
+            var setting = Singleton.Instance.AppSetting = new UserSettings { _FavouriteDataLocation = kept };
+            setting._FileRecordDictionary[AppGlobal.APP_DEFAULT_SESSION].RunIndex = 3;
+            setting._FileRecordDictionary.Add(kept, new FileRecord(kept) { RunIndex = 5 });
+            if (favouriteKept) Directory.CreateDirectory(kept);
+
+            FileUtils.UpdateFileRecordTable(newGiven ? Path.Combine(root, "new") : null);
+
+            string favourite = folder == null ? AppGlobal.APP_DEFAULT_SESSION : Path.Combine(root, folder);
+            Assert.Equal(favourite, setting._FavouriteDataLocation);
+            Assert.Equal(run, setting._FileRecordDictionary[favourite].RunIndex);
+            Assert.Equal(favouriteKept, setting._FileRecordDictionary.ContainsKey(kept));
+        }
+
+        /// <summary>
+        /// A recording known by hand: sensor 1's EMG RMS channel, its accelerometer axis and a GPS channel at 2 Hz.
+        /// A group takes the channels whose name holds it; EMG and RMS groups are shown in mV (x1000), others as recorded.
+        /// </summary>
+        [Theory]
+        [InlineData("Sensor 1 : EMG RMS 1", 4.0, 2.5)]
+        [InlineData("Sensor 1 : ACC 1.X", 0.5, 0.0)]
+        public void SummaryShowsPeakAndMeanOfTheGroupsChannels(string group, double peak, double mean)
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("summary-").FullName, "Run1.shpf");
+            var names = new[] { "Sensor 1: EMG RMS 1", "Sensor 1: ACC 1.X", "Device GPS: Lattitude" };
+            using (var stream = File.Create(file))
+            {
+                var recording = new ShpfFile(stream);
+                recording.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, 3, 3));
+                recording.WriteParameterList(names.Select((n, i) => new ShpfChannelParameter(i, i, i, i, 1, 0, 1, 0, 1000, 0, 0.011, 2, 2, 1, 0, true, true,
+                    -1, 1, n, "V", "Taltarex BT", "Start Trigger", "Stop Trigger", DateTime.Now.ToString(), HpfChannelType.hpf_no_filter, ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD)).ToList());
+                foreach (var frame in new[] { (0.001f, 0.5f), (0.004f, -1f), (0.002f, 0.25f), (0.003f, 0.25f) })
+                    recording.WriteDataFrame(new[] { frame.Item1, frame.Item2, 47.5f });
+                recording.FinishWrite();
+            }
+
+            var model = new SummaryModel(file, false, 1000, group, TimeRangeType.Absolute);
+
+            var channel = Assert.Single(model.ChannelModelList);
+            Assert.Equal(group.Replace(" :", ":"), channel.ChannelName);
+            Assert.Equal(peak, channel.PeakValue, 5);
+            Assert.Equal(mean, channel.MeanValue, 5);
+            Assert.Equal(2, model.Line_X_Max);
+        }
+    }
+}
