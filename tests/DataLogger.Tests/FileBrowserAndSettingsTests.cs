@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Widget;
+using DataLogger.TaltarexActivity;
+using DataLogger.TaltarexFileBrowser;
+using DataLogger.TaltarexFragment;
+using DataLogger.TaltarexGlobal;
+using Shpf;
+using Shpf.Global;
+using Xunit;
+
+namespace DataLogger.Tests
+{
+    public class FileBrowserAndSettingsTests
+    {
+        static readonly string Root = Util.AppGlobal.APP_ROOT_FOLDER;
+        readonly string Squats = Path.Combine(Root, "Squats");
+        readonly MainActivity mActivity;
+
+        /// <summary>A fresh app folder with a session "Squats" holding a recording and a report.</summary>
+        public FileBrowserAndSettingsTests()
+        {
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
+            Singleton.Instance.CurrentFileFilter = "*.shpf";
+            mActivity = AppHarness.Start();
+            // The first launch's scan dialog closes itself after 10 s; the tests take it as closed.
+            Host.Run(() => Dialog.Showing.ToList().ForEach(d => d.Dismiss()));
+            WriteRecording(Path.Combine(Squats, "Run1.shpf"), 3);
+            File.WriteAllText(Path.Combine(Squats, "report.pdf"), "pdf");
+        }
+
+        /// <summary>A recording as MainActivity.InitShpfFile lays it out: two channels, frames of both.</summary>
+        static void WriteRecording(string path, int frames)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using var stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
+            var file = new ShpfFile(stream);
+            file.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, 2, 2));
+            file.WriteParameterList(new List<ShpfChannelParameter> { Channel(0, "Sensor 1: EMG"), Channel(1, "Sensor 2: EMG") });
+            for (int i = 0; i < frames; i++) file.WriteDataFrame(new float[] { i, 10 + i });
+            file.FinishWrite();
+        }
+
+        static ShpfChannelParameter Channel(int i, string name) => new ShpfChannelParameter(Channel_number: i, Scale: 1, Delay: 0, Slope: 1,
+            Offset: 0, Filter_Cutoff: 1000, Transmit_channel_number: i, Signal_low: -5, Signal_high: 5, Data_rate: 1000, Trigger_data_rate: 1000,
+            Transmit_multiple: 1, _Source_channel_number: i, _Display_channel_number: i, _Display_enable: true, _Transmit_enable: true, _Lead_off: -1,
+            _Mean: 0, _Samples_per_frame: 1, _Name: name, _Yaxis_units: "mV", _Xaxis_units: "Taltarex BT", _Hpf_type: HpfChannelType.hpf_no_filter,
+            _Datatype: ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD, _Start_trigger: "Start Trigger", _Stop_trigger: "Stop Trigger", _Original_timestamp: "");
+
+        FileBrowserFragment OpenBrowser()
+        {
+            Host.Tap(Host.OptionsMenu.FindItem(Resource.Id.action_open_file_browser));
+            Host.RunUntilIdle();
+            return (FileBrowserFragment)mActivity.FragmentManager.FindFragmentByTag(FragmentTag.FileBrowserTag);
+        }
+
+        static List<FileListRowViewHolder> Rows(FileBrowserFragment browser)
+        {
+            Host.RunUntilIdle();
+            var list = AppHarness.Get<ListView>(browser, "_listview");
+            return Enumerable.Range(0, list.ChildCount).Select(i => (FileListRowViewHolder)list.GetChildAt(i).Tag).ToList();
+        }
+
+        static FileListRowViewHolder Row(FileBrowserFragment browser, string name) => Rows(browser).Single(r => r.HeaderTextView.Text == name);
+
+        static string Title(FileBrowserFragment browser) => AppHarness.Get<TextView>(browser, "mCurrentFileName").Text;
+
+        [Fact]
+        public void BrowserListsSessionsAndFilesGoesIntoAFolderAndBackUpToTheRoot()
+        {
+            var browser = OpenBrowser();
+
+            Assert.Equal("Your sessions", Title(browser));
+            Assert.Equal(new[] { "DefaultSession", "Squats" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
+            Assert.Equal(Resource.Mipmap.folder, Row(browser, "Squats").ImageView.ImageResource);
+
+            var list = AppHarness.Get<ListView>(browser, "_listview");
+            Host.Run(() => list.PerformItemClick(null, Rows(browser).IndexOf(Row(browser, "Squats")), 0));
+
+            Assert.Equal("Squats", Title(browser));
+            var run = Rows(browser).Single();
+            Assert.Equal(("Run1", new FileInfo(Path.Combine(Squats, "Run1.shpf")).Length + " B", Resource.Mipmap.lsshpffilered1), (run.HeaderTextView.Text, run.SizeTextView.Text, run.ImageView.ImageResource));
+            Assert.NotEmpty(run.DetailTextView.Text);
+
+            Host.PressBack();
+            Assert.Equal(Root, browser._CurrentPath);
+            Host.PressBack();
+            Host.RunUntilIdle();
+            Assert.True(browser.IsHidden);
+        }
+    }
+}
