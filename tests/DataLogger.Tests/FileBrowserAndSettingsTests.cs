@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFileBrowser;
@@ -66,6 +67,26 @@ namespace DataLogger.Tests
 
         static FileListRowViewHolder Row(FileBrowserFragment browser, string name) => Rows(browser).Single(r => r.HeaderTextView.Text == name);
 
+        /// <summary>Opens the row's menu (its more button) and taps the item of that title.</summary>
+        static void RowMenu(FileBrowserFragment browser, string row, string action)
+        {
+            Host.Run(() => Row(browser, row).MoreButton.PerformClick());
+            var menu = PopupMenu.Last.Menu;
+            Host.Tap(Enumerable.Range(0, menu.Size()).Select(menu.GetItem).Single(i => i.TitleFormatted.ToString() == action));
+            Host.RunUntilIdle();
+        }
+
+        /// <summary>Types the text into the dialog in front and taps its positive button.</summary>
+        static void Answer(string text)
+        {
+            var dialog = Dialog.Last;
+            Host.Run(() =>
+            {
+                ((ViewGroup)dialog.ContentView).GetChildAt(0).FindViewById<EditText>(Resource.Id.filenameedittext).Text = text;
+                ((Android.Support.V7.App.AlertDialog)dialog).GetButton((int)DialogButtonType.Positive).PerformClick();
+            });
+        }
+
         static string Title(FileBrowserFragment browser) => AppHarness.Get<TextView>(browser, "mCurrentFileName").Text;
 
         [Fact]
@@ -90,6 +111,27 @@ namespace DataLogger.Tests
             Host.PressBack();
             Host.RunUntilIdle();
             Assert.True(browser.IsHidden);
+        }
+
+        [Fact]
+        public void RowMenuRenamesAFolderAndAFileAndRefusesATakenName()
+        {
+            var browser = OpenBrowser();
+
+            RowMenu(browser, "Squats", "Rename");
+            Answer("DefaultSession");
+            Assert.Equal("Folder name is not valid", Toast.LastText);
+            RowMenu(browser, "Squats", "Rename");
+            Answer("Lunges");
+            Assert.Equal("Folder renamed", Toast.LastText);
+            Assert.Equal(new[] { "DefaultSession", "Lunges" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
+
+            Host.Run(() => browser.RefreshFilesList(Path.Combine(Root, "Lunges")));
+            RowMenu(browser, "Run1", "Rename");
+            Answer("Best");
+            Assert.Equal("File renamed", Toast.LastText);
+            Assert.True(File.Exists(Path.Combine(Root, "Lunges", "Best.shpf")));
+            Assert.Equal("Best", Rows(browser).Single().HeaderTextView.Text);
         }
     }
 }

@@ -481,7 +481,7 @@ namespace DataLogger.TaltarexFragment
                             if (!flag)
                             {
                                 alertbuilder.Dispose();
-                                if (previousFile.IsDirectory)
+                                if (!e.isFile)
                                 {
                                     Toast.MakeText(mActivity, GetString(Resource.String.notvalid), ToastLength.Long).Show();
                                 }
@@ -492,7 +492,7 @@ namespace DataLogger.TaltarexFragment
                             }
                             else
                             {
-                                if (previousFile.IsDirectory)
+                                if (!e.isFile)
                                 {
                                     Toast.MakeText(mActivity, GetString(Resource.String.folderupdated), ToastLength.Long).Show();
                                 }
