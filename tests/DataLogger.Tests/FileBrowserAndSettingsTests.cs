@@ -133,5 +133,31 @@ namespace DataLogger.Tests
             Assert.True(File.Exists(Path.Combine(Root, "Lunges", "Best.shpf")));
             Assert.Equal("Best", Rows(browser).Single().HeaderTextView.Text);
         }
+
+        [Fact]
+        public void CreateFolderRefusesAnEmptyNameAndTheRowMenuDeletesAFolderWithItsFiles()
+        {
+            var browser = OpenBrowser();
+            var create = AppHarness.Get<ImageButton>(browser, "mCreateFolderButton");
+
+            Host.Run(() => create.PerformClick());
+            Host.Run(() => ((Android.App.AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Positive).PerformClick());
+            Assert.Equal("Please enter a valid name", Toast.LastText);
+            Host.Run(() => create.PerformClick());
+            var dialog = (Android.App.AlertDialog)Dialog.Last;
+            Host.Run(() =>
+            {
+                ((EditText)((ViewGroup)dialog.ContentView).GetChildAt(0)).Text = "Plank";
+                dialog.GetButton((int)DialogButtonType.Positive).PerformClick();
+            });
+            Assert.Contains("Plank", Rows(browser).Select(r => r.HeaderTextView.Text));
+
+            RowMenu(browser, "Squats", "Delete");
+            var confirm = (Android.App.AlertDialog)Dialog.Last;
+            Assert.Equal(("Squats", "Delete the selected item?"), (confirm.Title, confirm.Message));
+            Host.Run(() => confirm.GetButton((int)DialogButtonType.Positive).PerformClick());
+            Assert.False(Directory.Exists(Squats));
+            Assert.Equal(new[] { "DefaultSession", "Plank" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
+        }
     }
 }
