@@ -5,10 +5,12 @@ using System.Linq;
 using Android.App;
 using Android.Views;
 using Android.Widget;
+using ClosedXML.Excel;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFileBrowser;
 using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
+using DataLogger.TaltarexLayout;
 using Shpf;
 using Shpf.Global;
 using Xunit;
@@ -158,6 +160,27 @@ namespace DataLogger.Tests
             Host.Run(() => confirm.GetButton((int)DialogButtonType.Positive).PerformClick());
             Assert.False(Directory.Exists(Squats));
             Assert.Equal(new[] { "DefaultSession", "Plank" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void ExportWritesTheRecordingsChannelsAndValuesToAnXlsxBesideIt()
+        {
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+
+            RowMenu(browser, "Run1", "Export");
+            var dialog = AppHarness.Get<FileExportingDialog>(browser, "_FileExportingDialog");
+            var progress = dialog.View.FindViewById<TextView>(Resource.Id.textProgress);
+            Assert.Equal(("Export file as...", "Run1"), (progress.Text, dialog.View.FindViewById<TextView>(Resource.Id.FilenameEditText).Hint));
+            Host.Run(() => dialog.View.FindViewById<Button>(Resource.Id.SmallButtonOKButton).PerformClick());
+            Assert.True(Host.RunUntil(() => progress.Text == "Done"));
+
+            using var book = new XLWorkbook(Path.Combine(Squats, "Run1.xlsx"));
+            var sheet = book.Worksheet(1);
+            Assert.Equal(new[] { "X[s]", "Sensor 1: EMG", "X[s]", "Sensor 2: EMG" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(1, c).GetString()));
+            Assert.Equal(new[] { 0.0, 1, 2 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 2).GetDouble()));
+            Assert.Equal(new[] { 10.0, 11, 12 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 4).GetDouble()));
+            Assert.Equal(new[] { 0, 0.001, 0.002 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 3).GetDouble()));
         }
     }
 }
