@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -181,6 +182,25 @@ namespace DataLogger.Tests
             Assert.Equal(new[] { 0.0, 1, 2 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 2).GetDouble()));
             Assert.Equal(new[] { 10.0, 11, 12 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 4).GetDouble()));
             Assert.Equal(new[] { 0, 0.001, 0.002 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 3).GetDouble()));
+        }
+
+        [Fact]
+        public void CancelInTheExportDialogStopsTheExport()
+        {
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+            RowMenu(browser, "Run1", "Export");
+            var dialog = AppHarness.Get<FileExportingDialog>(browser, "_FileExportingDialog");
+
+            Host.Run(() =>
+            {
+                dialog.View.FindViewById<Button>(Resource.Id.SmallButtonOKButton).PerformClick();
+                dialog.View.FindViewById<Button>(Resource.Id.SmallCancelButton).PerformClick();
+            });
+            AppHarness.Get<Thread>(browser, "_FileExportThread").Join();
+
+            Assert.False(dialog.Dialog.IsShowing);
+            Assert.False(File.Exists(Path.Combine(Squats, "Run1.xlsx")));
         }
     }
 }

@@ -691,7 +691,7 @@ namespace DataLogger.TaltarexFragment
         void _FileExportingDialog_OnFileExportingCancel(object sender, OnFileExportingCancelEventArgs e)
         {
             System.Console.WriteLine("cancel file exporting!");
-            _FileExportThread.Abort();
+            _Cts.Cancel();
         }
 
         void _FileExportingDialog_OnFileExporting(object sender, OnFileExportingEventArgs e)
@@ -715,9 +715,8 @@ namespace DataLogger.TaltarexFragment
 
 
         /// <summary>
-        /// Runs on a worker thread. The token parameter is never checked, so cancelling from the
-        /// dialog relies only on aborting the thread. The whole recording is held in memory before
-        /// the sheet is built.
+        /// Runs on a worker thread. A cancel from the dialog is checked before the output file is
+        /// written. The whole recording is held in memory before the sheet is built.
         /// </summary>
         void ExportFile(CancellationToken _Cts, string path, string outputname, string shpfFileName)
         {
@@ -829,6 +828,12 @@ namespace DataLogger.TaltarexFragment
             workbook.Close();
             excelEngine.Dispose();
             memstream.Position = 0;
+
+            if (_Cts.IsCancellationRequested)
+            {
+                shpffileStream.Close();
+                return;
+            }
 
             System.IO.FileStream ds;
 

@@ -23,6 +23,9 @@ namespace Java.Lang
         {
         }
 
+        /// <summary>Java's equals: a .NET string or number given is boxed first, so a view's string tag equals that string.</summary>
+        public bool Equals(Object obj) => Equals((object)obj);
+
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(bool value) => new Boolean(value);
         public static implicit operator Object(int value) => new Integer(value);
