@@ -185,6 +185,27 @@ namespace DataLogger.Tests
         }
 
         [Fact]
+        public void ShareZipsTheSelectionToDataZipThenSendsIt()
+        {
+            var browser = OpenBrowser();
+
+            RowMenu(browser, "Squats", "Share");
+            var dialog = AppHarness.Get<TaltarexFilePackagingDialog>(browser, "_FilePackagingDialog");
+            var progress = dialog.View.FindViewById<TextView>(Resource.Id.packaging_progress);
+            Assert.True(Host.RunUntil(() => progress.Text == "Ready"));
+            string zip = Path.Combine(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "data.zip");
+            using (var archive = System.IO.Compression.ZipFile.OpenRead(zip))
+            {
+                Assert.Equal(new[] { "Squats/Run1.shpf", "Squats/report.pdf" }, archive.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal));
+            }
+
+            Host.Run(() => dialog.View.FindViewById<Button>(Resource.Id.cancel_uploadpackage_button).PerformClick());
+            string share = Host.OtherIntents.Single().ToString();
+            Assert.StartsWith("android.intent.action.CHOOSER", share);
+            Assert.EndsWith("(android.intent.action.SEND type */* android.intent.extra.STREAM=content://com.taltarex.datalogger.fileprovider/root" + zip + ")", share);
+        }
+
+        [Fact]
         public void CancelInTheExportDialogStopsTheExport()
         {
             var browser = OpenBrowser();
