@@ -206,6 +206,23 @@ namespace DataLogger.Tests
         }
 
         [Fact]
+        public void CancelInThePackagingDialogStopsTheZipping()
+        {
+            var big = new byte[8 << 20];
+            new Random(1).NextBytes(big);
+            File.WriteAllBytes(Path.Combine(Squats, "long.shpf"), big);
+            var browser = OpenBrowser();
+
+            RowMenu(browser, "Squats", "Share");
+            var dialog = AppHarness.Get<TaltarexFilePackagingDialog>(browser, "_FilePackagingDialog");
+            Host.Run(() => dialog.View.FindViewById<Button>(Resource.Id.cancel_cancelpackaging_button).PerformClick());
+            AppHarness.Get<Thread>(browser, "_FilePackageThread").Join();
+
+            Assert.False(dialog.Dialog.IsShowing);
+            Assert.False(File.Exists(Path.Combine(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "data.zip")));
+        }
+
+        [Fact]
         public void CancelInTheExportDialogStopsTheExport()
         {
             var browser = OpenBrowser();

@@ -68,6 +68,7 @@ namespace DataLogger.TaltarexLayout
 
         private void MCancelSettingButton_Click(object sender, EventArgs e)
         {
+            OnFilePackaingCancel?.Invoke(this, new OnFilePackaingCancelEventArgs());
             Dismiss();
         }
         
