@@ -223,6 +223,37 @@ namespace DataLogger.Tests
         }
 
         [Fact]
+        public void SetAsFavouriteMarksTheFolderAndNewRecordingsGoThere()
+        {
+            var browser = OpenBrowser();
+
+            RowMenu(browser, "Squats", "Set as favourite");
+
+            Assert.Equal(Squats, Singleton.Instance.AppSetting._FavouriteDataLocation);
+            Assert.Equal((Resource.Mipmap.folder_filled, Resource.Mipmap.folder), (Row(browser, "Squats").ImageView.ImageResource, Row(browser, "DefaultSession").ImageView.ImageResource));
+            Host.Run(() => browser.RefreshFilesList(Squats));
+            Assert.Equal(Resource.Drawable.favorite, AppHarness.Get<ImageButton>(browser, "mFavouriteButton").BackgroundResource);
+
+            Host.Run(() => mActivity.CreateNewShpfFile());
+            AppHarness.Get<FileStream>(mActivity, "mFileStream").Dispose();
+            Assert.Equal(Path.Combine(Squats, "Run1.shpf"), AppHarness.Get<string>(mActivity, "_CurrentFilePath"));
+        }
+
+        [Theory]
+        [InlineData(0, new[] { "Run1" })]
+        [InlineData(1, new[] { "report" })]
+        [InlineData(3, new[] { "Run1", "report" })]
+        public void FilterSpinnerShowsTheFilesOfTheChosenKind(int filter, string[] shown)
+        {
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+
+            Host.Run(() => AppHarness.Get<Spinner>(browser, "mFileFilterSpinner").SetSelection(filter));
+
+            Assert.Equal(shown, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n, StringComparer.Ordinal));
+        }
+
+        [Fact]
         public void CancelInTheExportDialogStopsTheExport()
         {
             var browser = OpenBrowser();
