@@ -271,5 +271,53 @@ namespace DataLogger.Tests
             Assert.False(dialog.Dialog.IsShowing);
             Assert.False(File.Exists(Path.Combine(Squats, "Run1.xlsx")));
         }
+
+        AppSettingFragment OpenSettings()
+        {
+            Host.Tap(Host.OptionsMenu.FindItem(Resource.Id.action_app_setting));
+            Host.RunUntilIdle();
+            return (AppSettingFragment)mActivity.FragmentManager.FindFragmentByTag(FragmentTag.AppSettingTag);
+        }
+
+        static void Clear(string message)
+        {
+            var alert = (Android.App.AlertDialog)Dialog.Last;
+            Assert.Equal(message, alert.Message);
+            Host.Run(() => alert.GetButton((int)DialogButtonType.Positive).PerformClick());
+        }
+
+        [Fact]
+        public void SettingsPageShowsTheVersionsAndFreeStorageAndCleanDataDeletesTheAppFolder()
+        {
+            var view = OpenSettings().View;
+
+            Assert.Equal("App Version: 1.0", view.FindViewById<TextView>(Resource.Id.txt_app_version).Text);
+            Assert.Equal("SolmeLix Version: 1.6.0.814", view.FindViewById<TextView>(Resource.Id.txt_solmeLix_version).Text);
+            Assert.Matches(@"^\d+ (MB|GB|TB) Available$", view.FindViewById<TextView>(Resource.Id.txt_available_storage).Text);
+
+            Host.Run(() => view.FindViewById<Button>(Resource.Id.btn_app_clean_data).PerformClick());
+            Clear("Delete all recorded data?");
+            Assert.False(Directory.Exists(Root));
+        }
+
+        [Fact]
+        public void SettingsSwitchesAndLanguageAreKeptAndCleanCacheResetsThem()
+        {
+            var view = OpenSettings().View;
+            var settings = Singleton.Instance.AppSetting;
+
+            Host.Run(() => view.FindViewById<Switch>(Resource.Id.switch_display_orientation).PerformClick());
+            Host.Run(() => view.FindViewById<Switch>(Resource.Id.switch_display_normalize_EMG).PerformClick());
+            Host.Run(() => view.FindViewById<Spinner>(Resource.Id.spinner_language).SetSelection(1));
+
+            Assert.Equal((false, true, "German"), (settings.IsPitchRollYawDisplay, settings.IsNormalizeEMGGraph, settings.language));
+            Assert.Equal(("Quaternion", "Normalized EMG"), (view.FindViewById<TextView>(Resource.Id.txt_display_orientation).Text,
+                view.FindViewById<TextView>(Resource.Id.txt_display_normalize_EMG).Text));
+            Assert.Equal("Restart the app to apply", Toast.LastText);
+
+            Host.Run(() => view.FindViewById<Button>(Resource.Id.btn_app_clean_cache).PerformClick());
+            Clear("Clear the cache?");
+            Assert.Equal((true, false), (settings.IsPitchRollYawDisplay, settings.IsNormalizeEMGGraph));
+        }
     }
 }
