@@ -27,6 +27,8 @@ namespace DataLogger.Tests
         /// <summary>A fresh app folder with a session "Squats" holding a recording and a report.</summary>
         public FileBrowserAndSettingsTests()
         {
+            // The last test's activity stops (and saves its settings) in its own folder, not in the fresh one.
+            Host.Reset();
             if (Directory.Exists(Root)) Directory.Delete(Root, true);
             Singleton.Instance.CurrentFileFilter = "*.shpf";
             mActivity = AppHarness.Start();
@@ -208,7 +210,7 @@ namespace DataLogger.Tests
         [Fact]
         public void CancelInThePackagingDialogStopsTheZipping()
         {
-            var big = new byte[8 << 20];
+            var big = new byte[16 << 20];
             new Random(1).NextBytes(big);
             File.WriteAllBytes(Path.Combine(Squats, "long.shpf"), big);
             var browser = OpenBrowser();
