@@ -166,6 +166,33 @@ namespace DataLogger.Tests
         }
 
         [Fact]
+        public void LongPressSelectsRowsAndDeleteRemovesEverySelectedOne()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "Plank"));
+            var browser = OpenBrowser();
+
+            var list = AppHarness.Get<ListView>(browser, "_listview");
+            Host.Run(() => list.PerformItemLongClick(null, Rows(browser).IndexOf(Row(browser, "Plank")), 0));
+            Assert.Equal(Resource.Mipmap.folder_filled, Row(browser, "Plank").ImageView.ImageResource);
+            RowMenu(browser, "Squats", "Delete");
+            Host.Run(() => ((Android.App.AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Positive).PerformClick());
+
+            Assert.Equal(new[] { "DefaultSession" }, Rows(browser).Select(r => r.HeaderTextView.Text));
+        }
+
+        [Fact]
+        public void OpenOnARecordingShowsItsSummary()
+        {
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+
+            RowMenu(browser, "Run1", "Open");
+
+            var summary = Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+            Assert.Equal(Path.Combine(Squats, "Run1.shpf"), summary.Intent.GetStringExtra("datafile"));
+        }
+
+        [Fact]
         public void ExportWritesTheRecordingsChannelsAndValuesToAnXlsxBesideIt()
         {
             var browser = OpenBrowser();
