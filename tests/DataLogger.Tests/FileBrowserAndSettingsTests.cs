@@ -139,6 +139,24 @@ namespace DataLogger.Tests
             Assert.Equal("Best", Rows(browser).Single().HeaderTextView.Text);
         }
 
+        [Theory]
+        [InlineData("report.pdf", "report", "Final.pdf")]
+        [InlineData("table.csv", "table", "Final.xlsx")]
+        [InlineData("Run1.shpf", "Run1", "Final.shpf")]
+        public void RenameGivesTheFileTheExtensionOfItsKind(string file, string row, string renamed)
+        {
+            File.WriteAllText(Path.Combine(Squats, "table.csv"), "csv");
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+            Host.Run(() => AppHarness.Get<Spinner>(browser, "mFileFilterSpinner").SetSelection(3));
+
+            RowMenu(browser, row, "Rename");
+            Answer("Final");
+
+            Assert.False(File.Exists(Path.Combine(Squats, file)));
+            Assert.True(File.Exists(Path.Combine(Squats, renamed)));
+        }
+
         [Fact]
         public void CreateFolderRefusesAnEmptyNameAndTheRowMenuDeletesAFolderWithItsFiles()
         {
