@@ -38,23 +38,29 @@ namespace DataLogger.Tests
             File.WriteAllText(Path.Combine(Squats, "report.pdf"), "pdf");
         }
 
-        /// <summary>A recording as MainActivity.InitShpfFile lays it out: two channels, frames of both.</summary>
-        static void WriteRecording(string path, int frames)
+        /// <summary>
+        /// A recording as MainActivity.InitShpfFile lays it out: by default two EMG channels at 1000 Hz;
+        /// slot j of frame i holds 10 * j + i.
+        /// </summary>
+        static void WriteRecording(string path, int frames, params (string name, int width, double rate)[] channels)
         {
+            if (channels.Length == 0) channels = new[] { ("Sensor 1: EMG", 1, 1000.0), ("Sensor 2: EMG", 1, 1000.0) };
+            int slots = channels.Sum(c => c.width);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using var stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
             var file = new ShpfFile(stream);
-            file.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, 2, 2));
-            file.WriteParameterList(new List<ShpfChannelParameter> { Channel(0, "Sensor 1: EMG"), Channel(1, "Sensor 2: EMG") });
-            for (int i = 0; i < frames; i++) file.WriteDataFrame(new float[] { i, 10 + i });
+            file.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, channels.Length, slots));
+            file.WriteParameterList(channels.Select((c, i) => Channel(i, c.name, c.width, c.rate)).ToList());
+            for (int i = 0; i < frames; i++) file.WriteDataFrame(Enumerable.Range(0, slots).Select(j => 10f * j + i).ToArray());
             file.FinishWrite();
         }
 
-        static ShpfChannelParameter Channel(int i, string name) => new ShpfChannelParameter(Channel_number: i, Scale: 1, Delay: 0, Slope: 1,
-            Offset: 0, Filter_Cutoff: 1000, Transmit_channel_number: i, Signal_low: -5, Signal_high: 5, Data_rate: 1000, Trigger_data_rate: 1000,
-            Transmit_multiple: 1, _Source_channel_number: i, _Display_channel_number: i, _Display_enable: true, _Transmit_enable: true, _Lead_off: -1,
-            _Mean: 0, _Samples_per_frame: 1, _Name: name, _Yaxis_units: "mV", _Xaxis_units: "Taltarex BT", _Hpf_type: HpfChannelType.hpf_no_filter,
-            _Datatype: ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD, _Start_trigger: "Start Trigger", _Stop_trigger: "Stop Trigger", _Original_timestamp: "");
+        static ShpfChannelParameter Channel(int i, string name, int width, double rate) => new ShpfChannelParameter(Channel_number: i, Scale: 1,
+            Delay: 0, Slope: 1, Offset: 0, Filter_Cutoff: 1000, Transmit_channel_number: i, Signal_low: -5, Signal_high: 5, Data_rate: rate,
+            Trigger_data_rate: 1000, Transmit_multiple: rate / 1000, _Source_channel_number: i, _Display_channel_number: i, _Display_enable: true,
+            _Transmit_enable: true, _Lead_off: -1, _Mean: 0, _Samples_per_frame: width, _Name: name, _Yaxis_units: "mV", _Xaxis_units: "Taltarex BT",
+            _Hpf_type: HpfChannelType.hpf_no_filter, _Datatype: ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD, _Start_trigger: "Start Trigger",
+            _Stop_trigger: "Stop Trigger", _Original_timestamp: "");
 
         FileBrowserFragment OpenBrowser()
         {
@@ -216,15 +222,7 @@ namespace DataLogger.Tests
             var browser = OpenBrowser();
             Host.Run(() => browser.RefreshFilesList(Squats));
 
-            RowMenu(browser, "Run1", "Export");
-            var dialog = AppHarness.Get<FileExportingDialog>(browser, "_FileExportingDialog");
-            var progress = dialog.View.FindViewById<TextView>(Resource.Id.textProgress);
-            Assert.Equal(("Export file as...", "Run1"), (progress.Text, dialog.View.FindViewById<TextView>(Resource.Id.FilenameEditText).Hint));
-            Host.Run(() => dialog.View.FindViewById<Button>(Resource.Id.SmallButtonOKButton).PerformClick());
-            Assert.True(Host.RunUntil(() => progress.Text == "Done"));
-
-            using var book = new XLWorkbook(Path.Combine(Squats, "Run1.xlsx"));
-            var sheet = book.Worksheet(1);
+            var sheet = Export(browser, "Run1");
             Assert.Equal(new[] { "X[s]", "Sensor 1: EMG", "X[s]", "Sensor 2: EMG" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(1, c).GetString()));
             Assert.Equal(new[] { 0.0, 1, 2 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 2).GetDouble()));
             Assert.Equal(new[] { 10.0, 11, 12 }, Enumerable.Range(2, 3).Select(r => sheet.Cell(r, 4).GetDouble()));
@@ -250,6 +248,34 @@ namespace DataLogger.Tests
             string share = Host.OtherIntents.Single().ToString();
             Assert.StartsWith("android.intent.action.CHOOSER", share);
             Assert.EndsWith("(android.intent.action.SEND type */* android.intent.extra.STREAM=content://com.taltarex.datalogger.fileprovider/root" + zip + ")", share);
+        }
+
+        /// <summary>Exports the recording through its row menu and the export dialog; the sheet written.</summary>
+        IXLWorksheet Export(FileBrowserFragment browser, string run)
+        {
+            RowMenu(browser, run, "Export");
+            var dialog = AppHarness.Get<FileExportingDialog>(browser, "_FileExportingDialog");
+            var progress = dialog.View.FindViewById<TextView>(Resource.Id.textProgress);
+            Assert.Equal(("Export file as...", run), (progress.Text, dialog.View.FindViewById<TextView>(Resource.Id.FilenameEditText).Hint));
+            Host.Run(() => dialog.View.FindViewById<Button>(Resource.Id.SmallButtonOKButton).PerformClick());
+            Assert.True(Host.RunUntil(() => progress.Text == "Done"));
+            return new XLWorkbook(Path.Combine(Squats, run + ".xlsx")).Worksheet(1);
+        }
+
+        [Fact]
+        public void ExportPutsAWideChannelsSlotsInFrameOrderWithTheTimeStepOfItsRate()
+        {
+            WriteRecording(Path.Combine(Squats, "Run2.shpf"), 2, ("Sensor 1: ACC", 2, 500), ("Sensor 2: EMG", 1, 1000));
+            var browser = OpenBrowser();
+            Host.Run(() => browser.RefreshFilesList(Squats));
+
+            var sheet = Export(browser, "Run2");
+
+            Assert.Equal(new[] { "X[s]", "Sensor 1: ACC", "X[s]", "Sensor 2: EMG" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(1, c).GetString()));
+            Assert.Equal(new[] { 0, 0.002, 0.004, 0.006 }, Enumerable.Range(2, 4).Select(r => sheet.Cell(r, 1).GetDouble()));
+            Assert.Equal(new[] { 0.0, 10, 1, 11 }, Enumerable.Range(2, 4).Select(r => sheet.Cell(r, 2).GetDouble()));
+            Assert.Equal(new[] { 20.0, 21 }, Enumerable.Range(2, 2).Select(r => sheet.Cell(r, 4).GetDouble()));
+            Assert.True(sheet.Cell(4, 4).IsEmpty());
         }
 
         [Fact]
