@@ -392,5 +392,16 @@ namespace DataLogger.Tests
             Clear("Clear the cache?");
             Assert.Equal((true, false), (settings.IsPitchRollYawDisplay, settings.IsNormalizeEMGGraph));
         }
+
+        [Fact]
+        public void LanguageChosenOnTheSettingsPageIsAppliedAfterARestart()
+        {
+            var view = OpenSettings().View;
+            Host.Run(() => view.FindViewById<Spinner>(Resource.Id.spinner_language).SetSelection(2));
+
+            var restarted = AppHarness.Start();
+
+            Assert.Equal("nl", restarted.BaseContext.Resources.Configuration.Locale.Language);
+        }
     }
 }
