@@ -98,6 +98,13 @@ namespace DataLogger.Tests
             });
         }
 
+        /// <summary>A tap on the folder's row.</summary>
+        static void GoInto(FileBrowserFragment browser, string folder)
+        {
+            int position = Rows(browser).IndexOf(Row(browser, folder));
+            Host.Run(() => AppHarness.Get<ListView>(browser, "_listview").PerformItemClick(null, position, 0));
+        }
+
         static string Title(FileBrowserFragment browser) => AppHarness.Get<TextView>(browser, "mCurrentFileName").Text;
 
         [Fact]
@@ -109,8 +116,7 @@ namespace DataLogger.Tests
             Assert.Equal(new[] { "DefaultSession", "Squats" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
             Assert.Equal(Resource.Mipmap.folder, Row(browser, "Squats").ImageView.ImageResource);
 
-            var list = AppHarness.Get<ListView>(browser, "_listview");
-            Host.Run(() => list.PerformItemClick(null, Rows(browser).IndexOf(Row(browser, "Squats")), 0));
+            GoInto(browser, "Squats");
 
             Assert.Equal("Squats", Title(browser));
             var run = Rows(browser).Single();
@@ -137,7 +143,7 @@ namespace DataLogger.Tests
             Assert.Equal("Folder renamed", Toast.LastText);
             Assert.Equal(new[] { "DefaultSession", "Lunges" }, Rows(browser).Select(r => r.HeaderTextView.Text).OrderBy(n => n));
 
-            Host.Run(() => browser.RefreshFilesList(Path.Combine(Root, "Lunges")));
+            GoInto(browser, "Lunges");
             RowMenu(browser, "Run1", "Rename");
             Answer("Best");
             Assert.Equal("File renamed", Toast.LastText);
@@ -153,7 +159,7 @@ namespace DataLogger.Tests
         {
             File.WriteAllText(Path.Combine(Squats, "table.csv"), "csv");
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
             Host.Run(() => AppHarness.Get<Spinner>(browser, "mFileFilterSpinner").SetSelection(3));
 
             RowMenu(browser, row, "Rename");
@@ -208,7 +214,7 @@ namespace DataLogger.Tests
         public void OpenOnARecordingShowsItsSummary()
         {
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
 
             RowMenu(browser, "Run1", "Open");
 
@@ -220,7 +226,7 @@ namespace DataLogger.Tests
         public void ExportWritesTheRecordingsChannelsAndValuesToAnXlsxBesideIt()
         {
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
 
             var sheet = Export(browser, "Run1");
             Assert.Equal(new[] { "X[s]", "Sensor 1: EMG", "X[s]", "Sensor 2: EMG" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(1, c).GetString()));
@@ -267,7 +273,7 @@ namespace DataLogger.Tests
         {
             WriteRecording(Path.Combine(Squats, "Run2.shpf"), 2, ("Sensor 1: ACC", 2, 500), ("Sensor 2: EMG", 1, 1000));
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
 
             var sheet = Export(browser, "Run2");
 
@@ -304,7 +310,7 @@ namespace DataLogger.Tests
 
             Assert.Equal(Squats, Singleton.Instance.AppSetting._FavouriteDataLocation);
             Assert.Equal((Resource.Mipmap.folder_filled, Resource.Mipmap.folder), (Row(browser, "Squats").ImageView.ImageResource, Row(browser, "DefaultSession").ImageView.ImageResource));
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
             Assert.Equal(Resource.Drawable.favorite, AppHarness.Get<ImageButton>(browser, "mFavouriteButton").BackgroundResource);
 
             Host.Run(() => mActivity.CreateNewShpfFile());
@@ -319,7 +325,7 @@ namespace DataLogger.Tests
         public void FilterSpinnerShowsTheFilesOfTheChosenKind(int filter, string[] shown)
         {
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
 
             Host.Run(() => AppHarness.Get<Spinner>(browser, "mFileFilterSpinner").SetSelection(filter));
 
@@ -330,7 +336,7 @@ namespace DataLogger.Tests
         public void CancelInTheExportDialogStopsTheExport()
         {
             var browser = OpenBrowser();
-            Host.Run(() => browser.RefreshFilesList(Squats));
+            GoInto(browser, "Squats");
             RowMenu(browser, "Run1", "Export");
             var dialog = AppHarness.Get<FileExportingDialog>(browser, "_FileExportingDialog");
 
