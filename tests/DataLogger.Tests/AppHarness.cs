@@ -31,10 +31,11 @@ namespace DataLogger.Tests
         /// <summary>The BLE adapter of the current start: sensors added to it are found by the app's scans.</summary>
         internal static Adapter Adapter { get; private set; }
 
-        internal static MainActivity Start(Action<Adapter> addSensors = null)
+        /// <summary>A restart keeps the files folder of the start before, as a relaunched app does.</summary>
+        internal static MainActivity Start(Action<Adapter> addSensors = null, bool restart = false)
         {
             Host.Reset();
-            System.Environment.SetEnvironmentVariable("ANDROID_ROOT", Directory.CreateTempSubdirectory("datalogger-").FullName);
+            if (!restart) System.Environment.SetEnvironmentVariable("ANDROID_ROOT", Directory.CreateTempSubdirectory("datalogger-").FullName);
             Adapter = new Adapter();
             addSensors?.Invoke(Adapter);
             var refusal = Assert.Throws<PipelineException>(() => Host.Start<MainActivity>());

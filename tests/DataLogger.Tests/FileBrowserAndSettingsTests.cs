@@ -27,8 +27,6 @@ namespace DataLogger.Tests
         /// <summary>A fresh app folder with a session "Squats" holding a recording and a report.</summary>
         public FileBrowserAndSettingsTests()
         {
-            // The last test's activity stops (and saves its settings) in its own folder, not in the fresh one.
-            Host.Reset();
             if (Directory.Exists(Root)) Directory.Delete(Root, true);
             Singleton.Instance.CurrentFileFilter = "*.shpf";
             mActivity = AppHarness.Start();
@@ -405,7 +403,7 @@ namespace DataLogger.Tests
             var view = OpenSettings().View;
             Host.Run(() => view.FindViewById<Spinner>(Resource.Id.spinner_language).SetSelection(2));
 
-            var restarted = AppHarness.Start();
+            var restarted = AppHarness.Start(restart: true);
 
             Assert.Equal("nl", restarted.BaseContext.Resources.Configuration.Locale.Language);
         }
