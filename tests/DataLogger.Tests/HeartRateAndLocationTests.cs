@@ -10,7 +10,11 @@ using Android.Widget;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
+using DataLogger.TaltarexSensor;
+using DataLogger.Util;
 using Java.Util;
+using Shpf;
+using SolmeLix.Tests;
 using Xunit;
 
 namespace DataLogger.Tests
@@ -82,6 +86,48 @@ namespace DataLogger.Tests
             Assert.Equal(ViewStates.Gone, homeBpm.Visibility);
         }
     
+        [Fact]
+        public void AStrapConnectedAtRecordStartIsRecordedInEachFrameAndInTheSummarysHeartRateRow()
+        {
+            StandInBtSensor sensor = null;
+            var activity = AppHarness.Start(adapter =>
+            {
+                sensor = new StandInBtSensor(adapter, name: "Taltarex Sensor 14");
+                var setting = new UserSettings();
+                setting._SensorItemDictionary.Add(sensor.Id, new SensorSetting { ID = sensor.Id, IsSelected = true, SensorMode = "EMG RMS" });
+                var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
+                writer.SaveSetting(setting);
+                writer.Close();
+            });
+            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.IsSelected) == true));
+            Connect(activity, 90);
+            Beat(0x00, 150);
+            Assert.True(Host.RunUntil(() => AppHarness.Get<float>(activity, "BeatsPerMinute") == 150, 2000));
+            Host.Run(() => AppHarness.Get<ProgressDialog>(activity, "mProgressDialog").Dismiss());
+            Host.PressBack();
+            Host.RunUntilIdle();
+            var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
+            Host.Run(() => AppHarness.Get<ImageButton>(home, "start_button").PerformClick());
+            Assert.True(Host.RunUntil(() => sensor.Data.Updating));
+            Assert.True(sensor.Send(StandInBtSensor.Frame(1, StandInBtSensor.Payload((10000, 16))), StandInBtSensor.Frame(2, StandInBtSensor.Payload((10000, 16)))));
+            Assert.True(Host.RunUntil(() => AppHarness.Get<int>(AppHarness.Get<object>(activity, "mShpfFile"), "_FramesWritten") == 2));
+            string file = AppHarness.Get<string>(activity, "_CurrentFilePath");
+
+            Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment"), "stopButton").PerformClick());
+
+            using (var stream = File.OpenRead(file))
+            {
+                var recording = new ShpfFile();
+                recording.LoadShpfFile(stream);
+                recording.ReadHeader();
+                Assert.Equal(1, recording.ReadParameterList().FindIndex(p => p.Name == "Polar H7 1A2B3C: Heart Rate Sensor"));
+                Assert.All(new[] { recording.ReadDataFrame(), recording.ReadDataFrame() }, frame => Assert.Equal(150f, frame[1]));
+            }
+            var grid = Host.CurrentActivity.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
+            Assert.True(Host.RunUntil(() => grid.ChildCount == 9));
+            Assert.Equal(new[] { "Polar H7", "150bpm", "150bpm" }, Enumerable.Range(6, 3).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+        }
+
         [Fact]
         public void TheLocationServiceGoesForegroundPublishesEachFixAndWritesLocationTxtWhenStopped()
         {
