@@ -435,7 +435,7 @@ namespace DataLogger.TaltarexLayout
 
             // The channel, sensor and timing values below are passed to the SolmeLix
             // configuration as fixed arguments.
-            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana1, 30, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.QuadraticMean, 0, 0);
+            _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana1, 30, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 0, 0);
             _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana2, 0, 16, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.QuadraticMean, 500, 2);
             _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana3, 0, 30, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
             _config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana4, 0, 9, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 500, 1);
@@ -727,8 +727,7 @@ namespace DataLogger.TaltarexLayout
 
         /// <summary>
         /// RMS over windows of 600 samples that step by 300, each overlapping the previous by half.
-        /// The MVC is the largest window RMS. The division always uses 601, the buffer length,
-        /// whose last slot stays 0. Once 600 or fewer samples remain, the buffer is not refilled
+        /// The MVC is the largest window RMS. Once 600 or fewer samples remain, the buffer is not refilled
         /// and the previous window's values are reused.
         /// </summary>
         public void Calculate_MVC(double[] Data)
@@ -752,7 +751,7 @@ namespace DataLogger.TaltarexLayout
                 }
                 sum2 = evl_Data.Sum();
 
-                r.Add(Math.Sqrt(sum2 / (evl_Data.Length)));
+                r.Add(Math.Sqrt(sum2 / point_count));
                 first += point_count / 2;
 
             }
