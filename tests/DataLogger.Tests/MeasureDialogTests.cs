@@ -9,7 +9,9 @@ using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexLayout;
+using DataLogger.TaltarexSensor;
 using SolmeLix.Components;
+using SolmeLix.Pipelines;
 using DataLogger.TaltarexSummary;
 using SolmeLix.Utils.TaltarexBt;
 using SolmeLix.Utils;
@@ -29,17 +31,39 @@ namespace DataLogger.Tests
         StandInBtSensor mSensor;
         MainActivity mActivity;
         int mFrame;
+        SensorItem mItem, mOther;
 
         /// <summary>Millivolts of a raw EMG reading: (raw - 32768) * 3.3 V / 65535 / gain 300 (GPIO 2), times 1000.</summary>
         static double MilliVolts(int counts) => counts * 3.3 / 65535 / 300 * 1000;
 
-        /// <summary>Starts the app with one type-14 sensor and opens its settings dialog from the sensor page.</summary>
+        /// <summary>
+        /// Starts the app with the measured type-14 sensor and a second one, selects the second
+        /// from its settings dialog, then opens the measured sensor's settings dialog.
+        /// </summary>
         SensorFragment OpenSettings()
         {
-            mActivity = AppHarness.Start(adapter => mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14", supervisionTimeout: 5000));
-            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList.Count == 1));
+            StandInBtSensor other = null;
+            mActivity = AppHarness.Start(adapter =>
+            {
+                mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14", supervisionTimeout: 5000);
+                other = new StandInBtSensor(adapter, "14", "SN0002", name: "Taltarex Sensor 14");
+            });
+            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList.Count == 2));
+            var list = Singleton.Instance.SensorList;
+            mItem = list.Single(x => x.SensorID == mSensor.Id);
+            mOther = list.Single(x => x.SensorID == other.Id);
+
+            var settings = Settings(mOther);
+            Host.Run(() => AppHarness.Get<ImageView>(settings, "checkButton").PerformClick());
+            Host.Run(() => AppHarness.Get<Button>(settings, "mCancelSettingButton").PerformClick());
+            Assert.True(mOther.IsSelected);
+            return Settings(mItem);
+        }
+
+        SensorFragment Settings(SensorItem item)
+        {
             var page = AppHarness.Get<SensorPage_fragment>(mActivity, "mSensorpageFragment");
-            Host.Run(() => page.ListView.PerformItemClick(null, 0, 0));
+            Host.Run(() => page.ListView.PerformItemClick(null, Singleton.Instance.SensorList.IndexOf(item), 0));
             return (SensorFragment)mActivity.FragmentManager.FindFragmentByTag(FragmentTag.SensorSettingPageTag);
         }
 
@@ -54,30 +78,58 @@ namespace DataLogger.Tests
             }
         }
 
+        TaltarexBTMVCDialog2 OpenMvc(SensorFragment settings)
+        {
+            Host.Run(() => AppHarness.Get<ImageButton>(settings, "mMVCButton").PerformClick());
+            return (TaltarexBTMVCDialog2)mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC");
+        }
+
+        void Tap(object owner, string button) => Host.Run(() => AppHarness.Get<Button>(owner, button).PerformClick());
+
         [Fact]
         public void MvcMeasuresASteadyContraction()
         {
             var settings = OpenSettings();
-            Host.Run(() => AppHarness.Get<ImageButton>(settings, "mMVCButton").PerformClick());
-            var mvc = (TaltarexBTMVCDialog2)mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC");
-            Assert.NotNull(mvc);
-            var item = Singleton.Instance.SensorList[0];
-            Assert.True(item.IsSelected);
-            Assert.Equal(SelectionState.Allocated, item.Sensor.State);
+            var mvc = OpenMvc(settings);
+            Assert.True(mItem.IsSelected);
+            Assert.False(mOther.IsSelected);
+            Assert.Equal(SelectionState.Available, mOther.Sensor.State);
             Assert.Equal(EmgOrSimulate.Emg, PortableIoc.Instance.Resolve<TaltarexBTConfig>("").EOS);
+            Assert.Equal(Pipeline.ProcessState.Armed, PipelineController.Instance.PipelineIds[0].CurrentState);
+            var channel = Assert.Single(mActivity.mOuputChannelDict.Values);
+            Assert.Equal((TaltarexChannelTypes.EMG, Hz), (channel.Type, Math.Round(channel.Frequency)));
 
-            Host.Run(() => AppHarness.Get<Button>(mvc, "mStartButton").PerformClick());
+            Tap(mvc, "mStartButton");
             Assert.True(Host.RunUntil(() => mActivity.IsTaskRunning));
             // At rest (+-100 counts) for 5 s, a steady contraction of +-6000 counts for 5 s, at rest to 12 s.
-            Func<int, int> signal = i => (i % 2 == 0 ? 1 : -1) * (i >= 5 * Hz && i < 10 * Hz ? 6000 : 100);
-            SendEmg(12.2, signal);
+            SendEmg(12.2, i => (i % 2 == 0 ? 1 : -1) * (i >= 5 * Hz && i < 10 * Hz ? 6000 : 100));
             Assert.True(Host.RunUntil(() => !mActivity.IsTaskRunning && !AppHarness.Get<bool>(mvc, "mStartFlag"), 10000));
 
-            Assert.Equal(MilliVolts(6000), AppHarness.Get<double>(mvc, "mMVC"), 6);
-            Assert.Equal($"MVC = {Math.Round(MilliVolts(6000), 2)}mV", mvc.MVCvalue.Text);
+            double expected = MilliVolts(6000);
+            Assert.Equal($"MVC = {Math.Round(expected, 2)}mV", mvc.MVCvalue.Text);
             var chart = AppHarness.Get<ObservableCollection<SfChartDataPoint>>(mvc, "data");
             Assert.Equal(MilliVolts(100), chart[0].YValue, 4);
             Assert.True((float)chart.Last().XValue >= 12);
+
+            Tap(mvc, "mSaveButton");
+            Assert.Equal(expected, mItem.TargetMVC, 6);
+            Assert.Equal($"{Math.Round(expected, 2)}mV", AppHarness.Get<TextView>(settings, "mTxtMVCValue").Text);
+            Assert.Null(mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC"));
+            Assert.True(mOther.IsSelected);
+            Assert.False(mItem.IsSelected);
+            Tap(settings, "mSaveSettingButton");
+            var file = Path.Combine(mActivity.FilesDir.AbsolutePath, "DataLoggerSetting.json");
+            Assert.Equal(expected, new Util.AppSettingReader(file).ReadSetting()._SensorItemDictionary[mItem.SensorID].TargetMVC, 6);
+
+            // A second run stopped by cancel past its contraction keeps the saved value.
+            mvc = OpenMvc(Settings(mItem));
+            Tap(mvc, "mStartButton");
+            mFrame = 0;
+            SendEmg(10.5, i => 3000);
+            Assert.True(Host.RunUntil(() => mvc.MVCvalue.Text == $"MVC = {Math.Round(MilliVolts(3000), 2)}mV"));
+            Tap(mvc, "mCancelButton");
+            Assert.True(Host.RunUntil(() => mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC") == null));
+            Assert.Equal(expected, mItem.TargetMVC, 6);
         }
     }
 }

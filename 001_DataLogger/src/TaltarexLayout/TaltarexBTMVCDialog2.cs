@@ -353,9 +353,9 @@ namespace DataLogger.TaltarexLayout
             //temporary work around. :(
             if (mStartFlag)
             {
+                mLockFlag = true;
                 await mActivity.StopTask();
                 
-                mLockFlag = true;
                 await mSignal.WaitAsync();
                 System.Console.WriteLine("signal capture");
             }
