@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Com.Syncfusion.Charts;
 using DataLogger.TaltarexActivity;
@@ -130,6 +131,43 @@ namespace DataLogger.Tests
             Tap(mvc, "mCancelButton");
             Assert.True(Host.RunUntil(() => mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC") == null));
             Assert.Equal(expected, mItem.TargetMVC, 6);
+        }
+
+        /// <summary>A square wave of +-counts: its AC RMS is counts, its power mostly at hz.</summary>
+        static int Square(int i, int hz, int counts) => 2 * hz * i / (int)Hz % 2 == 0 ? counts : -counts;
+
+        [Fact]
+        public void SignalQualityGaugesReadACleanSignal()
+        {
+            var settings = OpenSettings();
+            Host.Run(() => AppHarness.Get<ImageButton>(settings, "mSQCButton").PerformClick());
+            var sq = (TaltarexBTSQDialog)mActivity.FragmentManager.FindFragmentByTag("TaltarexBT SQC");
+            Assert.Equal(EmgOrSimulate.Emg, PortableIoc.Instance.Resolve<TaltarexBTConfig>("").EOS);
+
+            Tap(sq, "mStartButton");
+            Assert.True(Host.RunUntil(() => mActivity.IsTaskRunning));
+            Tap(sq, "mdisplayGraph");
+            // 0.5 s of a 40 Hz baseline of 100 counts, then 6 s of a 200 Hz signal of 3000 counts: the
+            // baseline leaves the 5 s history, so SNR is 3000 / 100; no power near 50 Hz.
+            SendEmg(6.5, i => Square(i, i < Hz / 2 ? 40 : 200, i < Hz / 2 ? 100 : 3000));
+            var chart = AppHarness.Get<ObservableCollection<SfChartDataPoint>>(sq, "data");
+            Assert.True(Host.RunUntil(() => chart.Count == mFrame * 30));
+
+            double Needle(int n) => AppHarness.Get<Com.Syncfusion.Gauges.SfCircularGauge.NeedlePointer>(sq, "needlePointer" + n).Value;
+            Assert.Equal(30, Needle(1), 1e-4);
+            Assert.Equal(MilliVolts(100) * 1000, Needle(2), 1e-3);
+            Assert.Equal(0, Needle(3), 0.01);
+            Assert.Equal(ViewStates.Invisible, AppHarness.Get<TextView>(sq, "mIsClip").Visibility);
+            Assert.Same(AppHarness.Get<SfChart>(sq, "chart"), AppHarness.Get<RelativeLayout>(sq, "mPlotLayout").GetChildAt(0));
+            Assert.Equal(MilliVolts(Square(mFrame * 30 - 1, 200, 3000)), chart.Last().YValue, 6);
+
+            Tap(sq, "mStartButton");
+            Assert.True(Host.RunUntil(() => AppHarness.Get<Button>(sq, "mStartButton").Text == "Start"));
+            Assert.False(mActivity.IsTaskRunning);
+            Assert.Equal(new byte[] { 0 }, mSensor.Mode.Writes.Last());
+            Tap(sq, "mCancelButton");
+            Assert.Null(mActivity.FragmentManager.FindFragmentByTag("TaltarexBT SQC"));
+            Assert.True(mOther.IsSelected);
         }
     }
 }

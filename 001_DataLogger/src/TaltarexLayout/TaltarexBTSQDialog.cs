@@ -798,7 +798,7 @@ namespace DataLogger.TaltarexLayout
             Console.WriteLine("Lock Sensor");
             TaltarexBTConfig tbc = new TaltarexBTConfig()
             {
-                EOS = EmgOrSimulate.None
+                EOS = EmgOrSimulate.Emg
             };
 
             //register TaltarexBTConfig into PortableIoC
