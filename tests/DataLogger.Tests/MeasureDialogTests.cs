@@ -11,6 +11,7 @@ using DataLogger.TaltarexFragment;
 using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexLayout;
 using DataLogger.TaltarexSensor;
+using DataLogger.TaltarexSignalQualityCheck;
 using SolmeLix.Components;
 using SolmeLix.Pipelines;
 using DataLogger.TaltarexSummary;
@@ -168,6 +169,30 @@ namespace DataLogger.Tests
             Tap(sq, "mCancelButton");
             Assert.Null(mActivity.FragmentManager.FindFragmentByTag("TaltarexBT SQC"));
             Assert.True(mOther.IsSelected);
+        }
+
+        /// <summary>
+        /// Eight 125 ms blocks (250 samples at 2000 Hz) of a 1 mV sine, whole cycles a block. At 48 Hz
+        /// (the line band is 45-65 Hz) the Hann window leaves 5/6 of the power in the band: line
+        /// interference, score 10 * 5/6. At 8 Hz (peak at or below 10 Hz, no baseline yet) every block
+        /// is motion: the score is full once more than five are held. At 200 Hz every block is
+        /// signal, and with no baseline the SNR stays 0.
+        /// </summary>
+        [Theory]
+        [InlineData(48, 0, 10 * 5 / 6.0, 0)]
+        [InlineData(8, 0, 0, 10)]
+        [InlineData(200, 0, 0, 0)]
+        public void SignalQualityScoresFollowTheSpectrum(int hz, double snr, double line, double motion)
+        {
+            var sq = new SignalQualityProcessing.SQProcessor(Hz);
+            var samples = Enumerable.Range(0, 2000).Select(i => (float)(0.001 * Math.Sin(2 * Math.PI * hz * i / Hz))).ToArray();
+
+            Assert.True(sq.AppendSamples(samples, SampleTime.Zero, new SampleTime(samples.Length)));
+
+            Assert.Equal(snr, sq.SNR, 1e-3);
+            Assert.Equal(line, sq.LineScore, 0.02);
+            Assert.Equal(motion, sq.MotionArtifactScore, 1e-3);
+            Assert.Equal(0, sq.ClippingScore);
         }
     }
 }

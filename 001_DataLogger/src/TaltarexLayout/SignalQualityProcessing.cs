@@ -295,7 +295,7 @@ namespace DataLogger.TaltarexLayout
 					{
 						if ((long)(t - t1) >= 0)
 						{
-							result = result || Append(values[(long)(t - t1)], this.Fs);
+							result = Append(values[(long)(t - t1)], this.Fs) || result;
 						}
 					}
 					// mCurrentTime only advances after the whole chunk, so every block completed
