@@ -166,8 +166,14 @@ namespace DataLogger.Tests
             Assert.True(Host.RunUntil(() => AppHarness.Get<Button>(sq, "mStartButton").Text == "Start"));
             Assert.False(mActivity.IsTaskRunning);
             Assert.Equal(new byte[] { 0 }, mSensor.Mode.Writes.Last());
+
+            // Started again, then cancelled while streaming.
+            Tap(sq, "mStartButton");
+            Assert.True(Host.RunUntil(() => mActivity.IsTaskRunning));
             Tap(sq, "mCancelButton");
-            Assert.Null(mActivity.FragmentManager.FindFragmentByTag("TaltarexBT SQC"));
+            Assert.True(Host.RunUntil(() => mActivity.FragmentManager.FindFragmentByTag("TaltarexBT SQC") == null));
+            Assert.False(mActivity.IsTaskRunning);
+            Assert.Equal(new byte[] { 0 }, mSensor.Mode.Writes.Last());
             Assert.True(mOther.IsSelected);
         }
 

@@ -274,10 +274,10 @@ namespace DataLogger.TaltarexLayout
         {
             if (this.mStartFlag)
             {
-                await this.mActivity.StopTask();                
                 // The flag tells the task-complete handler that this handler is waiting on the
                 // semaphore.
                 this.mLockFlag = true;
+                await this.mActivity.StopTask();                
                 await mSignal.WaitAsync();      //jump out here is caused by signal release. at this time task.end has not unlocked signal yet;
                  //jump out when the signle released and this await first implement and return at the end.
                 Console.WriteLine("signal capture");      
