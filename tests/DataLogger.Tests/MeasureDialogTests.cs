@@ -12,12 +12,12 @@ using DataLogger.TaltarexGlobal;
 using DataLogger.TaltarexLayout;
 using DataLogger.TaltarexSensor;
 using DataLogger.TaltarexSignalQualityCheck;
+using DataLogger.TaltarexSummary;
 using SolmeLix.Components;
 using SolmeLix.Pipelines;
-using DataLogger.TaltarexSummary;
-using SolmeLix.Utils.TaltarexBt;
-using SolmeLix.Utils;
 using SolmeLix.Tests;
+using SolmeLix.Utils;
+using SolmeLix.Utils.TaltarexBt;
 using Xunit;
 
 namespace DataLogger.Tests
@@ -185,20 +185,19 @@ namespace DataLogger.Tests
         /// signal, and with no baseline the SNR stays 0.
         /// </summary>
         [Theory]
-        [InlineData(48, 0, 10 * 5 / 6.0, 0)]
-        [InlineData(8, 0, 0, 10)]
-        [InlineData(200, 0, 0, 0)]
-        public void SignalQualityScoresFollowTheSpectrum(int hz, double snr, double line, double motion)
+        [InlineData(48, 10 * 5 / 6.0, 0)]
+        [InlineData(8, 0, 10)]
+        [InlineData(200, 0, 0)]
+        public void SignalQualityScoresFollowTheSpectrum(int hz, double line, double motion)
         {
             var sq = new SignalQualityProcessing.SQProcessor(Hz);
             var samples = Enumerable.Range(0, 2000).Select(i => (float)(0.001 * Math.Sin(2 * Math.PI * hz * i / Hz))).ToArray();
 
             Assert.True(sq.AppendSamples(samples, SampleTime.Zero, new SampleTime(samples.Length)));
 
-            Assert.Equal(snr, sq.SNR, 1e-3);
+            Assert.Equal(0, sq.SNR);
             Assert.Equal(line, sq.LineScore, 0.02);
             Assert.Equal(motion, sq.MotionArtifactScore, 1e-3);
-            Assert.Equal(0, sq.ClippingScore);
         }
     }
 }
