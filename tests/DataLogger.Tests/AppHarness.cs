@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -27,6 +29,13 @@ namespace DataLogger.Tests
     internal static class AppHarness
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// A run holds thread-pool threads blocked (the source's reader, the consumer on its queue); on a
+        /// machine with few cores the pool adds threads slowly, so the tests start with enough of them.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void EnoughThreads() => ThreadPool.SetMinThreads(32, 32);
 
         /// <summary>The BLE adapter of the current start: sensors added to it are found by the app's scans.</summary>
         internal static Adapter Adapter { get; private set; }

@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Threading;
 using SolmeLix.EvrelixDevices;
 using SolmeLix.Pipelines;
 using SolmeLix.Utils;
@@ -16,6 +18,13 @@ namespace SolmeLix.Tests
     /// </summary>
     internal static class TestPipelines
     {
+        /// <summary>
+        /// A run holds thread-pool threads blocked (the source's reader, the consumer on its queue); on a
+        /// machine with few cores the pool adds threads slowly, so the tests start with enough of them.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void EnoughThreads() => ThreadPool.SetMinThreads(32, 32);
+
         internal static Pipeline Register(IEvrelixDevice dev)
         {
             var pipeline = new Pipeline(dev);

@@ -906,6 +906,7 @@ namespace SolmeLix.DataSources
                 // The single zero byte writes mode 0 to stop streaming.
                 await WriteCharacteristicAsync(component.Value, "13e1de00-662d-4219-be0c-7b1b71c12082", "13e1de02-662d-4219-be0c-7b1b71c12082", new byte[1]);
             }
+            _Cts?.Cancel();
 
             ApiTrace.Message("Stopped Reading Frames");
         }
