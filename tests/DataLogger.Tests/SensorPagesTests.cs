@@ -190,6 +190,30 @@ namespace DataLogger.Tests
             Assert.False(dialog.IsAdded);
         }
 
+        /// <summary>
+        /// Bandwidth and range flipped to high on the RMS mode, then a mode picked (EMG locks bandwidth low) and its ACC and GYRO
+        /// chosen where offered: save gives the sensor and the settings file the mode and GPIO the dialog builds.
+        /// </summary>
+        [Theory]
+        [InlineData(0, "EMG RMS", 3)]
+        [InlineData(1, "EMG, 1KHz,ACC:+/-2g,GYRO:+/-250dps", 2)]
+        public void SettingsDialogSwitchesAndSpinnersGiveTheSensorTheModeAndGpio(int mode, string key, int gpio)
+        {
+            var activity = AppHarness.Start(AddSensors);
+            var dialog = OpenSettings(activity, 0);
+            T Find<T>(int id) where T : View => dialog.View.FindViewById<T>(id);
+
+            Host.Run(() => { Find<Switch>(Resource.Id.layout_taltarexBt_settings_bandwidthSwitch).PerformClick(); Find<Switch>(Resource.Id.layout_taltarexBt_settings_rangeSwitch).PerformClick(); });
+            Host.Run(() => Find<Spinner>(Resource.Id.ModeSelectionSettings).SetSelection(mode));
+            Host.Run(() => Array.ForEach(new[] { Find<Spinner>(Resource.Id.AccSettings), Find<Spinner>(Resource.Id.GyroSettings) }, s => { if (s.Enabled) s.SetSelection(s.Count - 1); }));
+            Host.Run(() => Find<Button>(Resource.Id.detialsPage_cancelBtn).PerformClick());
+
+            var config = Singleton.Instance.SensorList[0].Sensor.Configuration;
+            Assert.Equal((key, gpio), (config.SampleKeyString, (int)config.GPIO));
+            var saved = JsonConvert.DeserializeObject<UserSettings>(File.ReadAllText(SettingsFile))._SensorItemDictionary[First];
+            Assert.Equal((key, gpio), (saved.SensorMode, saved.SensorGPIO));
+        }
+
         /// <summary>The info box shows the hex serial in decimal, the type and the firmware's version part; an unreadable serial gets the error toast.</summary>
         [Theory]
         [InlineData("1A2B", new[] { "Serial: 6699", "Type: 16", "Firmware version: 1.0.12" })]
