@@ -297,7 +297,7 @@ namespace DataLogger.TaltarexActivity
             {
                 // Placeholder text if there is no active network connection
                 TextView placeholder = new TextView(this);
-                placeholder.SetText(GetString(Resource.String.NO_GPS_data__no_GPS_data_were_recorded), TextView.BufferType.Normal);
+                placeholder.SetText(GetString(Resource.String.WE_mast_be_connected_to_the_internet_to_load_the_google_map_that_show_the_map), TextView.BufferType.Normal);
                 placeholder.SetTextColor(Color.Black);
                 placeholder.SetTextSize(ComplexUnitType.Dip, 15);
                 placeholder.SetTypeface(Typeface.Default, TypefaceStyle.Bold);

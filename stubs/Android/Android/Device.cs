@@ -137,14 +137,17 @@ namespace Android.App
 
 namespace Android.Net
 {
-    /// <summary>The host's network: connected when the machine has a network interface up.</summary>
+    /// <summary>The host's network: none (this machine has none), unless a test reports one.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
-        public NetworkInfo ActiveNetworkInfo => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? new NetworkInfo() : null;
+        /// <summary>The network reported: null none, false one not connected, true one connected.</summary>
+        public static bool? Network;
+
+        public NetworkInfo ActiveNetworkInfo => Network == null ? null : new NetworkInfo { IsConnected = Network.Value };
     }
 
     public class NetworkInfo : Java.Lang.Object
     {
-        public bool IsConnected => true;
+        public bool IsConnected { get; internal set; }
     }
 }

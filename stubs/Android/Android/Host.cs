@@ -97,6 +97,8 @@ namespace Android.App
                 sScreen.Clear();
             }
             sIntents.Clear();
+            Net.ConnectivityManager.Network = null;
+            lock (Java.Net.URL.Opened) Java.Net.URL.Opened.Clear();
         }
 
         /// <summary>

@@ -1,12 +1,13 @@
-// Stand-in for the Android host (not the real API): Java.Net.URL, a real HTTP GET.
+// Stand-in for the Android host (not the real API): Java.Net.URL, on a host that reaches no outside host.
 using System.IO;
-using System.Net.Http;
+using System.Collections.Generic;
 
 namespace Java.Net
 {
     public class URL : Lang.Object
     {
-        private static readonly HttpClient sClient = new HttpClient();
+        /// <summary>The URLs opened so far, in order.</summary>
+        public static readonly List<string> Opened = new List<string>();
         private readonly string mSpec;
 
         public URL(string spec)
@@ -14,12 +15,11 @@ namespace Java.Net
             mSpec = spec;
         }
 
-        /// <summary>The body of a GET of the URL; fails (HttpRequestException) without network or on an error status.</summary>
+        /// <summary>Kept in Opened; the host reaches no outside host (no socket is opened), so the open fails.</summary>
         public Stream OpenStream()
         {
-            var response = sClient.GetAsync(mSpec).GetAwaiter().GetResult();
-            response.EnsureSuccessStatusCode();
-            return response.Content.ReadAsStream();
+            lock (Opened) Opened.Add(mSpec);
+            throw new IO.IOException("Unable to resolve host " + new System.Uri(mSpec).Host);
         }
 
         public override string ToString() => mSpec;
