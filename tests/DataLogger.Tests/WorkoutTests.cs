@@ -12,6 +12,8 @@ using DataLogger.TaltarexSummary;
 using Shpf;
 using Shpf.Global;
 using DataLogger.Util;
+using Com.Syncfusion.Charts;
+using Com.Syncfusion.Rotator;
 using SolmeLix.Tests;
 using Xunit;
 
@@ -22,13 +24,13 @@ namespace DataLogger.Tests
         StandInBtSensor mSensor;
 
         /// <summary>Starts the app with one type-14 sensor, saved as selected or not, and waits until the first scan has listed it.</summary>
-        MainActivity StartWithSensor(bool selected = true)
+        MainActivity StartWithSensor(bool selected = true, string mode = "EMG RMS", double mvc = 0)
         {
             var activity = AppHarness.Start(adapter =>
             {
                 mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14");
                 var setting = new UserSettings();
-                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = selected, SensorMode = "EMG RMS" });
+                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = selected, SensorMode = mode, TargetMVC = mvc });
                 var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
                 writer.SaveSetting(setting);
                 writer.Close();
@@ -92,6 +94,67 @@ namespace DataLogger.Tests
             var grid = summary.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
             Assert.Equal(new[] { "Sensor", "Peak rectified (mV)", "Mean rectified (mV)", "Taltarex Avanti 1", Math.Round(MilliVolts(40000), 2) + "mV", Math.Round(counts.Average(MilliVolts), 2) + "mV" },
                 Enumerable.Range(0, grid.ChildCount).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+        }
+
+        /// <summary>Flips a switch of the app settings page, then records the frames and stops: the summary comes up.</summary>
+        SummaryActivity RecordWithSwitch(MainActivity activity, int settingSwitch, params byte[][] payloads)
+        {
+            Host.Run(() => Dialog.Showing.ToList().ForEach(d => d.Dismiss()));
+            if (settingSwitch != 0)
+            {
+                Host.Tap(Host.OptionsMenu.FindItem(Resource.Id.action_app_setting));
+                Host.Run(() => activity.FragmentManager.FindFragmentByTag(FragmentTag.AppSettingTag).View.FindViewById<Switch>(settingSwitch).PerformClick());
+                Host.PressBack();
+            }
+            TapStart(activity);
+            Assert.True(Host.RunUntil(() => mSensor.Data.Updating));
+            Assert.True(mSensor.Send(payloads.Select((p, i) => StandInBtSensor.Frame(i + 1, p)).ToArray()));
+            Assert.True(Host.RunUntil(() => AppHarness.Get<int>(AppHarness.Get<object>(activity, "mShpfFile"), "_FramesWritten") == payloads.Length));
+            Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment"), "stopButton").PerformClick());
+            return Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+        }
+
+        /// <summary>
+        /// On the orientation mode, a quaternion turned 90 degrees about z (w = z = 0.7071, accuracy 8192) is recorded
+        /// as pitch, roll and yaw, or with the settings' switch flipped, as the five quaternion channels (accuracy in units of 8192).
+        /// </summary>
+        [Theory]
+        [InlineData(false, new[] { "Pitch 1", "Roll 1", "Yaw 1" }, new[] { 0f, 0f, 90f })]
+        [InlineData(true, new[] { "Quat 1.W", "Quat 1.X", "Quat 1.Y", "Quat 1.Z", "Quat 1.Accuracy" }, new[] { 0.70711f, 0, 0, 0.70711f, 1 })]
+        public void OrientationSwitchRecordsPitchRollYawOrTheQuaternion(bool flip, string[] channels, float[] values)
+        {
+            var activity = StartWithSensor(mode: "EMG RMS + Orientation");
+            int half = (int)(Math.Sqrt(0.5) * (1 << 30));
+            var payload = StandInBtSensor.Payload((10000, 16), (half, 32), (0, 32), (0, 32), (half, 32), (8192, 16));
+
+            var summary = RecordWithSwitch(activity, flip ? Resource.Id.switch_display_orientation : 0, payload, payload);
+
+            using var stream = File.OpenRead(summary.Intent.GetStringExtra("datafile"));
+            var recording = new ShpfFile();
+            recording.LoadShpfFile(stream);
+            recording.ReadHeader();
+            Assert.Equal(channels.Select(c => "Taltarex Avanti 1: " + c).Prepend("Taltarex Avanti 1: EMG RMS 1"),
+                recording.ReadParameterList().Select(p => p.Name).Take(channels.Length + 1));
+            Assert.Equal(values, recording.ReadDataFrame().Skip(1).Take(values.Length), (a, b) => Math.Abs(a - b) < 1e-4);
+        }
+
+        /// <summary>With normalise-EMG on, the summary's EMG chart shows the recording in % of the sensor's target MVC.</summary>
+        [Theory]
+        [InlineData(false, "mV", 1)]
+        [InlineData(true, "% MVC", 100 / 0.5)]
+        public void NormaliseEmgSwitchShowsTheSummaryChartInPercentOfMvc(bool flip, string axis, double scale)
+        {
+            var activity = StartWithSensor(mvc: 0.5);
+            var counts = new[] { 10000, 40000 };
+
+            var summary = RecordWithSwitch(activity, flip ? Resource.Id.switch_display_normalize_EMG : 0,
+                counts.Select(c => StandInBtSensor.Payload((c, 16))).ToArray());
+
+            var rotator = summary.FindViewById<SfRotator>(Resource.Id.rotator);
+            Assert.True(Host.RunUntil(() => rotator.DataSource?.Count > 0));
+            var chart = (SfChart)rotator.DataSource[0].Content;
+            Assert.Equal(axis, chart.SecondaryAxis.Title.Text);
+            Assert.Equal(counts.Select(c => MilliVolts(c) * scale), chart.Series[0].ItemsSource.Cast<SummaryDataPoint>().Select(p => p.YValue), (a, b) => Math.Abs(a - b) < 1e-3);
         }
 
         [Theory]
