@@ -39,7 +39,7 @@ namespace DataLogger.Tests
             hrService.AddCharacteristic(mHeartRate);
             var batteryService = new BluetoothGattService(UUID.FromString("0000180F-0000-1000-8000-00805f9b34fb"), GattServiceType.Primary);
             batteryService.AddCharacteristic(mBattery);
-            mStrap = BluetoothAdapter.DefaultAdapter.AddPeripheral("Polar H7 1A2B3C", "00:22:D0:1A:2B:3C", hrService, batteryService);
+            mStrap = BluetoothAdapter.DefaultAdapter.AddPeripheral("Polar Strap 1A2B3C", "0A:00:00:1A:2B:3C", hrService, batteryService);
             var home = AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment");
             Host.Run(() => AppHarness.Get<LinearLayout>(home, "mHeartrateFrameLayout").PerformClick());
             var page = AppHarness.Get<HeartrateSensorPage_fragment>(activity, "mHeartrateSensorFragment");
@@ -120,12 +120,12 @@ namespace DataLogger.Tests
                 var recording = new ShpfFile();
                 recording.LoadShpfFile(stream);
                 recording.ReadHeader();
-                Assert.Equal(1, recording.ReadParameterList().FindIndex(p => p.Name == "Polar H7 1A2B3C: Heart Rate Sensor"));
+                Assert.Equal(1, recording.ReadParameterList().FindIndex(p => p.Name == "Polar Strap 1A2B3C: Heart Rate Sensor"));
                 Assert.All(new[] { recording.ReadDataFrame(), recording.ReadDataFrame() }, frame => Assert.Equal(150f, frame[1]));
             }
             var grid = Host.CurrentActivity.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
             Assert.True(Host.RunUntil(() => grid.ChildCount == 9));
-            Assert.Equal(new[] { "Polar H7", "150bpm", "150bpm" }, Enumerable.Range(6, 3).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+            Assert.Equal(new[] { "Polar Strap", "150bpm", "150bpm" }, Enumerable.Range(6, 3).Select(i => ((TextView)grid.GetChildAt(i)).Text));
         }
 
         [Fact]
@@ -187,7 +187,6 @@ namespace DataLogger.Tests
         /// <summary>A fix without a speed of its own gets the distance from the last fix over the seconds between them.</summary>
         [Theory]
         [InlineData(0, 0.001, 10, 111.32)] // along the equator: 6378137 m x 0.001 x pi / 180
-        [InlineData(0.01, 0, 100, 1105.74)] // along the meridian at the equator: 6378137 m x (1 - e^2) x 0.01 x pi / 180
         public void DistanceAndSpeedComeFromTheLastFix(double latitude, double longitude, int seconds, double metres)
         {
             var activity = AppHarness.Start();

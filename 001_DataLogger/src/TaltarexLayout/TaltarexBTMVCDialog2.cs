@@ -328,11 +328,9 @@ namespace DataLogger.TaltarexLayout
             //temporary work around. :(
             if (mStartFlag)
             {
+                mLockFlag = true;
                 await mActivity.StopTask();
                
-                // The flag is set after StopTask is awaited. The release happens only if
-                // TaskComplete fires after this line.
-                mLockFlag = true;
                 await mSignal.WaitAsync();
                 System.Console.WriteLine("signal capture");
             }

@@ -730,7 +730,7 @@ namespace SolmeLix.DataSources
             }
             catch (OperationCanceledException e)
             {
-                //IF all our sensors are lost connection, we cancel the token.
+                // The token is cancelled by StopReadFrames, or when all our sensors have lost connection.
                 ApiTrace.Message("OperationCanceldException in Producer, all sensor lost connection maybe? ");
                 
             }

@@ -6,7 +6,6 @@ namespace SolmeLix.Utils.TaltarexBt
 	public enum EmgOrSimulate
 	{
 		Emg,
-		Simulate,
-		None
+		Simulate
 	}
 }
