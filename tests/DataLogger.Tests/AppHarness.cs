@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -10,10 +11,13 @@ using Android.OS;
 using Android.Widget;
 using DataLogger.TaltarexActivity;
 using DataLogger.TaltarexFragment;
+using DataLogger.TaltarexSensor;
+using DataLogger.Util;
 using Plugin.BLE;
 using SolmeLix.EvrelixDevices;
 using SolmeLix.Exceptions;
 using SolmeLix.Pipelines;
+using SolmeLix.Tests;
 using SolmeLix.Utils;
 using Xunit;
 
@@ -52,6 +56,27 @@ namespace DataLogger.Tests
             var activity = (MainActivity)Host.CurrentActivity;
             Host.Run(() => Join(activity));
             Host.Resume(activity);
+            return activity;
+        }
+
+        /// <summary>
+        /// Starts with one type-14 sensor saved in the settings file (selected or not, in the given mode, with
+        /// its target MVC), and waits until the first scan has listed it.
+        /// </summary>
+        internal static MainActivity StartWithSavedSensor(out StandInBtSensor sensor, bool selected = true, string mode = "EMG RMS", double mvc = 0)
+        {
+            StandInBtSensor added = null;
+            var activity = Start(adapter =>
+            {
+                added = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14");
+                var setting = new UserSettings();
+                setting._SensorItemDictionary.Add(added.Id, new SensorSetting { ID = added.Id, IsSelected = selected, SensorMode = mode, TargetMVC = mvc });
+                var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
+                writer.SaveSetting(setting);
+                writer.Close();
+            });
+            Assert.True(Host.RunUntil(() => TaltarexGlobal.Singleton.Instance.SensorList?.Any(s => s.SensorID == added.Id && s.IsSelected == selected) == true));
+            sensor = added;
             return activity;
         }
 

@@ -89,17 +89,7 @@ namespace DataLogger.Tests
         [Fact]
         public void AStrapConnectedAtRecordStartIsRecordedInEachFrameAndInTheSummarysHeartRateRow()
         {
-            StandInBtSensor sensor = null;
-            var activity = AppHarness.Start(adapter =>
-            {
-                sensor = new StandInBtSensor(adapter, name: "Taltarex Sensor 14");
-                var setting = new UserSettings();
-                setting._SensorItemDictionary.Add(sensor.Id, new SensorSetting { ID = sensor.Id, IsSelected = true, SensorMode = "EMG RMS" });
-                var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
-                writer.SaveSetting(setting);
-                writer.Close();
-            });
-            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.IsSelected) == true));
+            var activity = AppHarness.StartWithSavedSensor(out StandInBtSensor sensor);
             Connect(activity, 90);
             Beat(0x00, 150);
             Assert.True(Host.RunUntil(() => AppHarness.Get<float>(activity, "BeatsPerMinute") == 150, 2000));

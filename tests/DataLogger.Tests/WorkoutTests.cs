@@ -23,21 +23,8 @@ namespace DataLogger.Tests
     {
         StandInBtSensor mSensor;
 
-        /// <summary>Starts the app with one type-14 sensor, saved as selected or not, and waits until the first scan has listed it.</summary>
-        MainActivity StartWithSensor(bool selected = true, string mode = "EMG RMS", double mvc = 0)
-        {
-            var activity = AppHarness.Start(adapter =>
-            {
-                mSensor = new StandInBtSensor(adapter, "14", "SN0001", name: "Taltarex Sensor 14");
-                var setting = new UserSettings();
-                setting._SensorItemDictionary.Add(mSensor.Id, new SensorSetting { ID = mSensor.Id, IsSelected = selected, SensorMode = mode, TargetMVC = mvc });
-                var writer = new AppSettingWritter(Path.Combine(Host.Application.FilesDir.AbsolutePath, "DataLoggerSetting.json"));
-                writer.SaveSetting(setting);
-                writer.Close();
-            });
-            Assert.True(Host.RunUntil(() => Singleton.Instance.SensorList?.Any(s => s.SensorID == mSensor.Id && s.IsSelected == selected) == true));
-            return activity;
-        }
+        MainActivity StartWithSensor(bool selected = true, string mode = "EMG RMS", double mvc = 0) =>
+            AppHarness.StartWithSavedSensor(out mSensor, selected, mode, mvc);
 
         static void TapStart(MainActivity activity) =>
             Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<Homepage_fragment>(activity, "mHomepageFragment"), "start_button").PerformClick());
