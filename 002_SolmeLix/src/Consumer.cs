@@ -80,9 +80,11 @@ namespace SolmeLix
                     // ToList takes a snapshot, because the dictionary is written inside the loop.
                     foreach (var k in statusPerComponents.ToList())
                     {
-                        if (datasource.GetComponent(k.Key).State != k.Value)
+                        // A component gone from the registry counts as not allocated.
+                        var state = datasource.GetComponent(k.Key)?.State ?? SelectionState.Invalid;
+                        if (state != k.Value)
                         {
-                            statusPerComponents[k.Key] = datasource.GetComponent(k.Key).State;
+                            statusPerComponents[k.Key] = state;
                         }
                         if (statusPerComponents[k.Key] != SelectionState.Allocated)
                         {

@@ -125,6 +125,26 @@ namespace DataLogger.Tests
             Assert.Equal(values, recording.ReadDataFrame().Skip(1).Take(values.Length), (a, b) => Math.Abs(a - b) < 1e-4);
         }
 
+        /// <summary>On a raw EMG mode the recorded channel's scale is the sensitivity its samples were divided by (150 at GPIO 0).</summary>
+        [Fact]
+        public void RawEmgRecordingCarriesItsGainAsScale()
+        {
+            var activity = StartWithSensor(mode: "EMG, 1KHz");
+            var payload = StandInBtSensor.Payload(Enumerable.Repeat((32768L + 1000, 16), 15).ToArray());
+
+            var summary = RecordWithSwitch(activity, 0, payload, payload);
+
+            using var stream = File.OpenRead(summary.Intent.GetStringExtra("datafile"));
+            var recording = new ShpfFile();
+            recording.LoadShpfFile(stream);
+            recording.ReadHeader();
+            var emg = recording.ReadParameterList().First();
+            Assert.Equal("Taltarex Avanti 1: EMG 1", emg.Name);
+            // The stand-in file keeps the scale first among a channel's values.
+            Assert.Equal(150, AppHarness.Get<double[]>(emg, "_Values")[0]);
+            Assert.Equal(1000 * 3.3 / 65535 / 150, recording.ReadDataFrame()[0], 1e-9);
+        }
+
         /// <summary>With normalise-EMG on, the summary's EMG chart shows the recording in % of the sensor's target MVC.</summary>
         [Theory]
         [InlineData(false, "mV", 1)]

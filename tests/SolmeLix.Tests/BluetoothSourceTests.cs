@@ -60,7 +60,7 @@ namespace SolmeLix.Tests
             var p = comp.Properties;
             Assert.Equal(("SN-1401", "EMG-14", "1.4.2", "14", 7800f), (p.SerialNumber, p.ModelName, p.FirmwareRevision, p.SensorType, p.Vbatt));
 
-            var data = await StartCollection(comp, sensor);
+            var data = await StartCollection(sensor, comp);
             Assert.Equal(new byte[] { 2 }, sensor.Sensor(0x0b).Writes.Last());
 
             // RMS 1000 and 1500, then a quaternion turned 90 degrees about z (w = z = 0.7071) with accuracy 8192.
@@ -90,7 +90,7 @@ namespace SolmeLix.Tests
         {
             var sensor = new StandInBtSensor(mAdapter);
             var comp = await ScanOne();
-            var data = await StartCollection(comp, sensor);
+            var data = await StartCollection(sensor, comp);
             var payload = StandInBtSensor.Payload((1000, 16), (1 << 30, 32), (0, 32), (0, 32), (0, 32), (0, 16));
 
             // Frame 2 has a bad checksum, frame 3 never arrives.
@@ -102,6 +102,31 @@ namespace SolmeLix.Tests
             Assert.Equal(new[] { false, true, true, false }, first[0].IsLostData.Concat(second[0].IsLostData));
             Assert.Equal(new[] { 1, 0, 0, 1 }, first[0].Data.Concat(second[0].Data).Select(Math.Sign));
             await mPipeline.Stop();
+        }
+
+        [Fact]
+        public async Task SensorLostDuringARunIsPaddedWhileTheOtherKeepsCollecting()
+        {
+            var kept = new StandInBtSensor(mAdapter, serial: "SN0001");
+            var dropped = new StandInBtSensor(mAdapter, serial: "SN0002");
+            Assert.True(await mPipeline.Scan());
+            var comps = mManager.Components.OrderBy(c => c.Id != kept.Id).ToArray();
+            var data = await StartCollection(kept, comps);
+            Assert.True(StandInBtSensor.WaitForWrite(dropped.Mode, new byte[] { 0x01 }));
+            var payload = StandInBtSensor.Payload((1000, 16), (1 << 30, 32), (0, 32), (0, 32), (0, 32), (0, 16));
+            Assert.True(kept.Send(StandInBtSensor.Frame(1, payload), StandInBtSensor.Frame(2, payload)));
+            Assert.True(dropped.Send(StandInBtSensor.Frame(1, payload), StandInBtSensor.Frame(2, payload)));
+            Assert.True(data.TryTake(out var both, 5000));
+
+            mAdapter.DropPeripheral(dropped.Peripheral);
+            Assert.True(kept.Send(StandInBtSensor.Frame(3, payload), StandInBtSensor.Frame(4, payload)));
+
+            Assert.True(data.TryTake(out var after, 5000));
+            Assert.Equal(both[0].Data, after[0].Data);
+            Assert.All(after.Take(4), c => Assert.Equal(new[] { false, false }, c.IsLostData));
+            // Frames of a sensor gone from the registry are not parsed: its slots stay empty.
+            Assert.All(after.Skip(4), c => Assert.Empty(c.Data));
+            Assert.True(await mPipeline.Stop());
         }
 
         [Fact]
@@ -178,36 +203,43 @@ namespace SolmeLix.Tests
         /// transforms MainActivity.GenerateTransforms builds for it (pitch/roll/yaw shown), starts
         /// and waits for the start command. Returns the chunks CollectionDataReady raises.
         /// </summary>
-        async Task<BlockingCollection<TransformData[]>> StartCollection(SensorTaltarexBt comp, StandInBtSensor sensor)
+        async Task<BlockingCollection<TransformData[]>> StartCollection(StandInBtSensor sensor, params SensorTaltarexBt[] comps)
         {
-            Assert.True(await mManager.SelectComponentAsync(comp));
-            Assert.Equal(SelectionState.Allocated, comp.State);
-            Assert.True(comp.Configuration.SelectSampleMode(OrientationMode));
-            Assert.True(comp.Configuration.SetGPIO(2));
-            Assert.True(mPipeline.ApplyInputConfigurations(new BTDsConfig { NumberOfSensors = 1 }));
-
-            var chans = comp.BtChannels;
-            int raw = chans.Count - 5;
-            var tm = mPipeline.TransformManager;
-            var outConfig = new OutputConfig { NumChannels = raw + 3 };
-            var rawData = new TransformRawData(raw, raw);
-            tm.AddTransform(rawData);
-            for (int j = 0; j < raw; j++)
+            foreach (var comp in comps)
             {
-                var tc = new ChannelTransform(chans[j].FrameInterval, chans[j].SamplesPerFrame, chans[j].Unit);
-                tm.AddInputChannel(rawData, chans[j]);
-                tm.AddOutputChannel(rawData, tc);
-                outConfig.MapOutputChannel(j, tc);
+                Assert.True(await mManager.SelectComponentAsync(comp));
+                Assert.Equal(SelectionState.Allocated, comp.State);
+                Assert.True(comp.Configuration.SelectSampleMode(OrientationMode));
+                Assert.True(comp.Configuration.SetGPIO(2));
             }
-            var orientation = new TransformOrientationData(4, 3);
-            tm.AddTransform(orientation);
-            for (int j = 0; j < 4; j++)
-                tm.AddInputChannel(orientation, chans[raw + j]);
-            for (int j = 0; j < 3; j++)
+            Assert.True(mPipeline.ApplyInputConfigurations(new BTDsConfig { NumberOfSensors = comps.Length }));
+
+            var tm = mPipeline.TransformManager;
+            var outConfig = new OutputConfig { NumChannels = comps.Sum(c => c.BtChannels.Count - 2) };
+            int o = 0;
+            foreach (var comp in comps)
             {
-                var tc = new ChannelTransform(chans[raw + j].FrameInterval, chans[raw + j].SamplesPerFrame, Units.DEGS);
-                tm.AddOutputChannel(orientation, tc);
-                outConfig.MapOutputChannel(raw + j, tc);
+                var chans = comp.BtChannels;
+                int raw = chans.Count - 5;
+                var rawData = new TransformRawData(raw, raw);
+                tm.AddTransform(rawData);
+                for (int j = 0; j < raw; j++)
+                {
+                    var tc = new ChannelTransform(chans[j].FrameInterval, chans[j].SamplesPerFrame, chans[j].Unit);
+                    tm.AddInputChannel(rawData, chans[j]);
+                    tm.AddOutputChannel(rawData, tc);
+                    outConfig.MapOutputChannel(o++, tc);
+                }
+                var orientation = new TransformOrientationData(4, 3);
+                tm.AddTransform(orientation);
+                for (int j = 0; j < 4; j++)
+                    tm.AddInputChannel(orientation, chans[raw + j]);
+                for (int j = 0; j < 3; j++)
+                {
+                    var tc = new ChannelTransform(chans[raw + j].FrameInterval, chans[raw + j].SamplesPerFrame, Units.DEGS);
+                    tm.AddOutputChannel(orientation, tc);
+                    outConfig.MapOutputChannel(o++, tc);
+                }
             }
             Assert.True(mPipeline.ApplyOutputConfigurations(outConfig));
             mPipeline.RunTime = double.MaxValue;

@@ -96,6 +96,49 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
+        public async Task ArmsAgainAfterDisarmWithTheNewlyChosenSignal()
+        {
+            var pipeline = TestPipelines.Register(new EvrelixSimDevice());
+            Assert.True(await pipeline.Scan());
+            var sensor = pipeline.TaltarexSimulatedManager.Components[0];
+            sensor.Configuration = new SimCompConfig { NumChannels = 1 };
+            sensor.Configuration.SetChanSamplingRate(0, 100, 1.0);
+            Assert.True(await pipeline.TaltarexSimulatedManager.SelectComponentAsync(sensor));
+            // As the app's ArmSensor does: disarm, apply the new inputs, bind transforms to the new channels.
+            TransformRawData raw = null;
+            foreach (var value in new[] { 2.5f, 4f })
+            {
+                if (raw != null)
+                {
+                    Assert.True(await pipeline.DisarmPipeline());
+                    pipeline.TransformManager.RemoveTransform(raw);
+                }
+                var dsConfig = new SimDsConfig { Interval = 10, NumberOfSensors = 1 };
+                dsConfig.SetSignalType(0, SignalType.Constant, 1f);
+                dsConfig.SetConstantValue(value);
+                Assert.True(pipeline.ApplyInputConfigurations(dsConfig));
+                var input = sensor.SimChannels[0];
+                var output = new ChannelTransform(input.FrameInterval, input.SamplesPerFrame, input.Unit);
+                raw = new TransformRawData(1, 1);
+                pipeline.TransformManager.AddTransform(raw);
+                pipeline.TransformManager.AddInputChannel(raw, input);
+                pipeline.TransformManager.AddOutputChannel(raw, output);
+                var outConfig = new OutputConfig { NumChannels = 1 };
+                outConfig.MapOutputChannel(0, output);
+                Assert.True(pipeline.ApplyOutputConfigurations(outConfig));
+            }
+            Assert.Equal(Pipeline.ProcessState.Armed, pipeline.CurrentState);
+
+            var data = new TaskCompletionSource<TransformData[]>(TaskCreationOptions.RunContinuationsAsynchronously);
+            pipeline.CollectionDataReady += (s, e) => data.TrySetResult(e.Data);
+            pipeline.RunTime = 5;
+            Assert.True(await pipeline.Start());
+            var chunk = await data.Task.WaitAsync(Wait);
+            Assert.True(await pipeline.Stop());
+            Assert.All(chunk[0].Data, v => Assert.Equal(4.0, v));
+        }
+
+        [Fact]
         public async Task RefusesStepsOutOfOrderAndThoseOfAnotherSource()
         {
             var pipeline = TestPipelines.Register(new EvrelixSimDevice());

@@ -114,6 +114,12 @@ namespace SolmeLix.Tests
             var outs = Run(1000, 32, new[] { input }, 1, new TransformButterworthLowPassFilter(1, 1, 100));
             Assert.Equal(64, outs[0].IsLostData.Count);
             Near(Enumerable.Repeat(3.0, 32).ToArray(), outs[0].Data.Skip(32));
+
+            // A step at the last sample takes part in the forward pass.
+            var step = new double[10];
+            step[9] = 10;
+            var output = TransformButterworthLowPassFilter.Butterworth(step, 0.01, 10);
+            Assert.True(output[9] > output[8] && output[8] > 0);
         }
 
         [Theory]

@@ -69,9 +69,7 @@ namespace SolmeLix.DataSources
             {
                 component.UnloadConfiguration();
                 FrameProcessors.Remove(component.Id);
-                // Generators are reset by Id rather than removed, so the key stays and a later
-                // ConfigureComponents Add for the same Id would throw.
-                mSignalGenerator[component.Id] = new SignalGenerator();
+                mSignalGenerator.Remove(component.Id);
             }
         }
 

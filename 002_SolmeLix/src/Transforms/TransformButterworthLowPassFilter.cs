@@ -141,13 +141,13 @@ namespace SolmeLix.Transforms
             Temp[1] = Temp[0] = indata[0];
 
             // Forward pass.
-            for (r = 2; r < dF2 + 2; r++)
+            for (r = 2; r < dF2 + 3; r++)
             {
                 Temp[r] = (b * data[r]) + (c * data[r - 1]) + (sa * data[r - 2]) + (New * Temp[r - 1]) + (Old * Temp[r - 2]);
             }
 
             // The forward result's end is padded with its last value to seed the backward pass.
-            Temp[dF2 + 3] = Temp[dF2 + 2] = Temp[dF2 + 1];
+            Temp[dF2 + 3] = Temp[dF2 + 2];
 
 
             double[] FilterData = new double[dF2 + 2];

@@ -22,6 +22,7 @@ namespace SolmeLix.Channels.BT {
         {
             // Range must be 0-3 because it indexes all three tables.
             InternalGain = _SensitivityScaleFactor[range];
+            Gain = _SensitivityScaleFactor[range];
             MinValue = _MinRange[range];
             MaxValue = _MaxRange[range];
         }
