@@ -41,6 +41,16 @@ namespace CynoNo.AndroidPlot.Tests
             var bounds = new RectF();
             series.LinePath.ComputeBounds(bounds, true);
             Assert.Equal(new[] { 0f, 0f, area.Width, area.Height }, new[] { bounds.Left, bounds.Top, bounds.Right, bounds.Bottom });
+
+            // Past the window's end the caller moves the window on, as the README's example does.
+            model.ReadData(points.Skip(1).Select(p => new DataPoint(p.X + db.X_TimeLine_Range, p.Y)).ToArray(), series.SeriesKey);
+            Assert.Throws<IndexOutOfRangeException>(() => container.InvalidatePlotViewWrapperOnlyData(model.LastPoint));
+            container.InvalidatePlotViewWrapperWholeView(db.X_TimeLine_Max, db.X_TimeLine_Max + db.X_TimeLine_Range);
+            container.InvalidatePlotViewWrapperOnlyData(model.LastPoint);
+            container.Draw(new Canvas());
+            series.LinePath.ComputeBounds(bounds, true);
+            Assert.Equal(new[] { area.Width / 10f, 0f, area.Width, area.Height * 0.9f }, new[] { bounds.Left, bounds.Top, bounds.Right, bounds.Bottom },
+                (a, b) => Math.Abs(a - b) < 0.01f);
         }
 
         [Fact]

@@ -382,6 +382,8 @@ namespace DataLogger.Tests
         {
             var view = OpenSettings().View;
             var settings = Singleton.Instance.AppSetting;
+            Assert.Equal(("Pitch/Roll/Yaw", "EMG"), (view.FindViewById<TextView>(Resource.Id.txt_display_orientation).Text,
+                view.FindViewById<TextView>(Resource.Id.txt_display_normalize_EMG).Text));
 
             Host.Run(() => view.FindViewById<Switch>(Resource.Id.switch_display_orientation).PerformClick());
             Host.Run(() => view.FindViewById<Switch>(Resource.Id.switch_display_normalize_EMG).PerformClick());
