@@ -105,7 +105,7 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
-        public async Task SensorLostDuringARunIsPaddedWhileTheOtherKeepsCollecting()
+        public async Task SensorLostDuringARunLeavesTheOtherCollecting()
         {
             var kept = new StandInBtSensor(mAdapter, serial: "SN0001");
             var dropped = new StandInBtSensor(mAdapter, serial: "SN0002");
@@ -199,9 +199,10 @@ namespace SolmeLix.Tests
         }
 
         /// <summary>
-        /// Selects the sensor in the orientation mode with GPIO 2, arms the pipeline with the
-        /// transforms MainActivity.GenerateTransforms builds for it (pitch/roll/yaw shown), starts
-        /// and waits for the start command. Returns the chunks CollectionDataReady raises.
+        /// Selects each sensor in the orientation mode with GPIO 2, arms the pipeline with the
+        /// transforms MainActivity.GenerateTransforms builds for them (pitch/roll/yaw shown), starts
+        /// and waits for the start command to reach the given sensor. Returns the chunks
+        /// CollectionDataReady raises.
         /// </summary>
         async Task<BlockingCollection<TransformData[]>> StartCollection(StandInBtSensor sensor, params SensorTaltarexBt[] comps)
         {
