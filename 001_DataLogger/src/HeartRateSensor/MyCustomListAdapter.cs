@@ -85,7 +85,7 @@ namespace DataLogger.HeartRateSensor
                        _context.GetString(Resource.String.unknown_sensor_list_item),
                        " ",
                        " ",
-                      heartRateSensors[position].SensorImage
+                      default
                        );
             }
 
