@@ -1035,7 +1035,7 @@ namespace DataLogger.TaltarexActivity
                     // i*ChannelWidth up to (i+1)*ChannelWidth from every channel, so each channel
                     // must hold at least 2*ChannelWidth samples. For example, with ChannelWidth 3,
                     // frame 0 takes samples 0 to 2 and frame 1 takes samples 3 to 5.
-                    FrameCount = 2;
+                    FrameCount = IsRecordRunning ? 2 : 0;
                     for (var i = 0; i < FrameCount; i++)
                     {
                         var dataTemp = new List<float>();
@@ -1190,9 +1190,12 @@ namespace DataLogger.TaltarexActivity
         {
             // The flag is cleared first so the data callback stops writing. FinishWrite must run
             // before the stream is closed.
-            IsRecordRunning = false;
-            mShpfFile.FinishWrite();
-            mFileStream.Close();
+            lock (DataTransmitLock)
+            {
+                IsRecordRunning = false;
+                mShpfFile.FinishWrite();
+                mFileStream.Close();
+            }
 
             OnRecordDataStop(new RecordStopEventArgs());
         }
