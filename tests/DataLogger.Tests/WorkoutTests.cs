@@ -81,6 +81,11 @@ namespace DataLogger.Tests
             var grid = summary.FindViewById<GridLayout>(Resource.Id.gridlayout_grid);
             Assert.Equal(new[] { "Sensor", "Peak rectified (mV)", "Mean rectified (mV)", "Taltarex Avanti 1", Math.Round(MilliVolts(40000), 2) + "mV", Math.Round(counts.Average(MilliVolts), 2) + "mV" },
                 Enumerable.Range(0, grid.ChildCount).Select(i => ((TextView)grid.GetChildAt(i)).Text));
+
+            // Back from another app the summary is resumed again and keeps its rows, none doubled.
+            var other = Host.Start(new Android.Content.Intent(Host.Application, typeof(Activity)));
+            Host.Run(() => other.Finish());
+            Assert.False(Host.RunUntil(() => grid.ChildCount != 6, 1000));
         }
 
         /// <summary>Flips a switch of the app settings page, then records the frames and stops: the summary comes up.</summary>

@@ -125,6 +125,8 @@ namespace DataLogger.TaltarexActivity
 
         private TextView loading_summary_text;
 
+        private bool summary_started = false;
+
         protected override void OnCreate(Bundle savedInstanceState)
         {
             
@@ -173,8 +175,12 @@ namespace DataLogger.TaltarexActivity
         {
             base.OnResume();
             // The recording is parsed on a thread-pool thread, and all views are then built on the
-            // UI thread. This runs on every OnResume.
-            System.Threading.ThreadPool.QueueUserWorkItem(o => SlowMethod());
+            // UI thread. This runs on the first OnResume only.
+            if (!summary_started)
+            {
+                summary_started = true;
+                System.Threading.ThreadPool.QueueUserWorkItem(o => SlowMethod());
+            }
         } //end OnResume()
 
         private void SlowMethod()
@@ -611,11 +617,10 @@ namespace DataLogger.TaltarexActivity
 
                 foreach (string channel in channelLabel.Value)
                 {
-                    channelList.Add(sensorLabel + " :" + channel);
-
                     SummaryModel model = new SummaryModel(_DataFile, false, 1000, sensorLabel + " :" + channel, TimeRangeType.Absolute);
                     if (model.IsReady)
                     {
+                        channelList.Add(sensorLabel + " :" + channel);
 
                         if (channel.IndexOf("EMG", StringComparison.OrdinalIgnoreCase) >= 0 ||
                             channel.IndexOf("RMS", StringComparison.OrdinalIgnoreCase) >= 0)
