@@ -18,13 +18,18 @@ namespace DataLogger.TaltarexAnimInterpolator
 
         /// <summary>
         /// Damped cosine, 1 - e^(-t/amplitude)·cos(frequency·t). It equals 0 at t=0 and settles
-        /// toward 1. This is a new method, not an override of GetInterpolation.
+        /// toward 1. GetInterpolation below returns it, so the framework uses this curve.
         /// </summary>
         public float getInterpolation(float time)
         {
             return (float)(-1 * Math.Pow(Math.E, -time / mAmplitude) *
                     Math.Cos(mFrequency * time) + 1);
 
+        }
+
+        public override float GetInterpolation(float input)
+        {
+            return getInterpolation(input);
         }
     }
 }

@@ -294,10 +294,25 @@ namespace Android.Views.Animations
 
     public interface IInterpolator
     {
+        float GetInterpolation(float input);
     }
 
+    /// <summary>Bounces at the end: four parabolas, each lower than the one before.</summary>
     public class BounceInterpolator : Java.Lang.Object, IInterpolator
     {
+        private static float Bounce(float t)
+        {
+            return t * t * 8.0f;
+        }
+
+        public virtual float GetInterpolation(float input)
+        {
+            float t = input * 1.1226f;
+            if (t < 0.3535f) return Bounce(t);
+            if (t < 0.7408f) return Bounce(t - 0.54719f) + 0.7f;
+            if (t < 0.9644f) return Bounce(t - 0.8526f) + 0.9f;
+            return Bounce(t - 1.0435f) + 0.95f;
+        }
     }
 
     public static class AnimationUtils
