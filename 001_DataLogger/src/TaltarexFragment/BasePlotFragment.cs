@@ -277,7 +277,7 @@ namespace DataLogger.TaltarexFragment
                         var res = await PipelineController.Instance.PipelineIds[0].TaltarexBtManager.SelectComponentAsync(it.Sensor);
                         if (res == false)
                         {
-                            throw new Exception("crazy exception");
+                            Console.WriteLine("Sensor select failed");
                         }
                         it.IsSelected = res;
                     }
@@ -289,14 +289,14 @@ namespace DataLogger.TaltarexFragment
                         var res = await PipelineController.Instance.PipelineIds[0].TaltarexBtManager.DeselectComponentAsync(it.Sensor);
                         if (res == false)
                         {
-                            throw new Exception("crazy exception");
+                            Console.WriteLine("Sensor deselect failed");
                         }
                         it.IsSelected = !res;
                     }
                 }
             }
 
-            // This point is reached only if every select and deselect call succeeded.
+            // This point is reached after every sensor has been processed.
             mMvcFlag = true;
             Console.WriteLine("relink sensor complete:{0}", relinkCount++);
         }
