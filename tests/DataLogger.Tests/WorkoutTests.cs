@@ -260,5 +260,23 @@ namespace DataLogger.Tests
             Assert.Equal(mean, channel.MeanValue, 5);
             Assert.Equal(2, model.Line_X_Max);
         }
+
+        /// <summary>Another app in front of the recording for a while (the app paused and resumed) leaves the summary the sensor's target MVC.</summary>
+        [Fact]
+        public void PauseWhileRecordingKeepsTheMvcListOfTheSummary()
+        {
+            var activity = StartWithSensor(mvc: 0.5);
+            Host.Run(() => Dialog.Showing.ToList().ForEach(d => d.Dismiss()));
+            TapStart(activity);
+            Assert.True(Host.RunUntil(() => mSensor.Data.Updating));
+
+            Host.Run(() => activity.StartActivity(new Android.Content.Intent(activity, typeof(Activity))));
+            Host.Run(() => Host.CurrentActivity.Finish());
+            Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment"), "stopButton").PerformClick());
+
+            var summary = Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+            Assert.Equal(new[] { "Taltarex Avanti 1", "0.5" }, summary.Intent.GetBundleExtra("MVCstriplineList").GetStringArrayList("MVCstriplineList"));
+            Assert.True(Host.RunUntil(() => summary.FindViewById<TextView>(Resource.Id.text_loading_summary).Visibility == Android.Views.ViewStates.Gone));
+        }
     }
 }

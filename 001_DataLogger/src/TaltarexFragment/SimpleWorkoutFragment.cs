@@ -258,9 +258,10 @@ namespace DataLogger.TaltarexFragment
         {
             base.OnResume(); //This needs to be here otherwise the app will bug
 
-            // The dictionary is recreated on every resume. Values collected before a pause are
-            // lost unless the grid is rebuilt after it.
-            MVCstripLineDict = new Dictionary<string, string>();
+            // The dictionary is created once and kept across a pause, so values collected before
+            // it survive; each recording start begins with a fresh one.
+            if (MVCstripLineDict == null)
+                MVCstripLineDict = new Dictionary<string, string>();
         }
 
         private void InitializeTimerView()
@@ -582,7 +583,7 @@ namespace DataLogger.TaltarexFragment
         private void MActivity_RecordDataStart(object sender, RecordStartEventArgs e)
         {
 
-
+            MVCstripLineDict = new Dictionary<string, string>();
             InitializeGridView();
             /*
              * Timer object and timer settings
@@ -617,10 +618,10 @@ namespace DataLogger.TaltarexFragment
             min = 0;
             sec = 0;
             // The counters reset before the timer stops, so a tick already in flight can still
-            // move sec from 0 to 1. The timer is nulled here, so a second stop without a start in
-            // between throws.
-            timer.Stop();
-            timer.Dispose();
+            // move sec from 0 to 1. The timer is nulled here, and a second stop without a start in
+            // between finds no timer to stop.
+            timer?.Stop();
+            timer?.Dispose();
             timer = null;
 
         }
