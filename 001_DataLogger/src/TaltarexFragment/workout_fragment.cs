@@ -80,6 +80,7 @@ namespace DataLogger.TaltarexFragment
             // Each Elapsed event adds this interval to the millisecond count, so the displayed
             // time assumes ticks arrive exactly every 100 ms.
             timer.Interval = 100;
+            timer.Elapsed -= Timer_Elapsed;
             timer.Elapsed += Timer_Elapsed;
             // The stopwatch starts as soon as the view is built, not when plotting starts.
             timer.Start();
@@ -100,6 +101,11 @@ namespace DataLogger.TaltarexFragment
         public override void OnResume()
         {
             base.OnResume();
+        }
+        public override void OnDestroy()
+        {
+            timer.Stop();
+            base.OnDestroy();
         }
         public override void OnHiddenChanged(bool hidden)
         {
@@ -155,8 +161,12 @@ namespace DataLogger.TaltarexFragment
             {
                 InitializeGauges();
                 InitializeChart();
-                // AddView throws if a view already has a parent, so this works only once per view
-                // instance; the catch below absorbs that case.
+                // AddView throws if a view already has a parent, so views kept from an earlier
+                // layout are detached from it first.
+                (timerGauge.Parent as ViewGroup)?.RemoveView(timerGauge);
+                (speedGauge.Parent as ViewGroup)?.RemoveView(speedGauge);
+                (distanceGauge.Parent as ViewGroup)?.RemoveView(distanceGauge);
+                (speedChart.Parent as ViewGroup)?.RemoveView(speedChart);
                 timerGauge_layout.AddView(timerGauge);
                 speedGauge_layout.AddView(speedGauge);
                 distanceGauge_layout.AddView(distanceGauge);
