@@ -205,8 +205,8 @@ namespace DataLogger.TaltarexLayout
             AddPlotViewWrapper();
 
             this.IsFirstRun = true;
-            // Adds a new gauge view to each frame on every call. Calling it again without clearing
-            // the frames stacks another set of gauges.
+            // Clears each frame and adds a new gauge view to it, so a later resume replaces the
+            // gauges instead of stacking another set.
             RefreshSample();
         }
 
@@ -414,6 +414,9 @@ namespace DataLogger.TaltarexLayout
             var plotView_clipping = Getcontent_baselinenoise(this.mActivity);
             var plotView_linescore = Getcontent_linescore(this.mActivity);
 
+            mframe_snr.RemoveAllViews();
+            mframe_clipping.RemoveAllViews();
+            mframe_linescore.RemoveAllViews();
             mframe_snr.AddView(plotView_snr);
             mframe_clipping.AddView(plotView_clipping);
             mframe_linescore.AddView(plotView_linescore);
