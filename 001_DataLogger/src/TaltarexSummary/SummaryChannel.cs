@@ -59,7 +59,7 @@ namespace DataLogger.TaltarexSummary
                 _DownSampleList = FileUtils.DownSampleList(_DataList, 1000);
 
                 // Max and Average throw on an empty sequence. Here that exception is caught, so
-                // the previous peak and mean values remain.
+                // the peak and mean values are reset to 0.
                 try
                 {
                     _PeakValue = _DataList.Select(t => t.YValue).Max();
@@ -67,15 +67,17 @@ namespace DataLogger.TaltarexSummary
                 }
                 catch
                 {
+                    _PeakValue = 0;
+                    _MeanValue = 0;
                 }
             }
             else if (type == TimeRangeType.Relative)
             {
                 _DataList = data;
                 _DownSampleList = FileUtils.DownSampleList(_DataList, 1000);
-                // Not guarded, so an empty data list throws from this constructor path.
-                _PeakValue = _DataList.Select(t => t.YValue).Max();
-                _MeanValue = _DataList.Select(t => t.YValue).Average();
+                // An empty data list yields a peak and mean of 0.
+                _PeakValue = _DataList.Select(t => t.YValue).DefaultIfEmpty().Max();
+                _MeanValue = _DataList.Select(t => t.YValue).DefaultIfEmpty().Average();
             }
         }
 
