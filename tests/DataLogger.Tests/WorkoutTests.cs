@@ -233,6 +233,7 @@ namespace DataLogger.Tests
         /// <summary>
         /// A recording known by hand: sensor 1's EMG RMS channel, its accelerometer axis and a GPS channel at 2 Hz.
         /// A group takes the channels whose name holds it; EMG and RMS groups are shown in mV (x1000), others as recorded.
+        /// The samples are timed from the recording's start time, half a second apart.
         /// </summary>
         [Theory]
         [InlineData("Sensor 1 : EMG RMS 1", 4.0, 2.5)]
@@ -241,12 +242,13 @@ namespace DataLogger.Tests
         {
             string file = Path.Combine(Directory.CreateTempSubdirectory("summary-").FullName, "Run1.shpf");
             var names = new[] { "Sensor 1: EMG RMS 1", "Sensor 1: ACC 1.X", "Device GPS: Lattitude" };
+            var start = new DateTime(2021, 3, 4, 10, 30, 15);
             using (var stream = File.Create(file))
             {
                 var recording = new ShpfFile(stream);
                 recording.WriteHeader(new ShpfHeader(ShpfProcessorType.TaltarexBT, ShpfDataSource.sds_TaltarexBT, 3, 3));
                 recording.WriteParameterList(names.Select((n, i) => new ShpfChannelParameter(i, i, i, i, 1, 0, 1, 0, 1000, 0, 0.011, 2, 2, 1, 0, true, true,
-                    -1, 1, n, "V", "Taltarex BT", "Start Trigger", "Stop Trigger", DateTime.Now.ToString(), HpfChannelType.hpf_no_filter, ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD)).ToList());
+                    -1, 1, n, "V", "Taltarex BT", "Start Trigger", "Stop Trigger", start.ToString(), HpfChannelType.hpf_no_filter, ChannelDataType.CHAN_TYPE_PLOT_AND_RECORD)).ToList());
                 foreach (var frame in new[] { (0.001f, 0.5f), (0.004f, -1f), (0.002f, 0.25f), (0.003f, 0.25f) })
                     recording.WriteDataFrame(new[] { frame.Item1, frame.Item2, 47.5f });
                 recording.FinishWrite();
@@ -258,6 +260,7 @@ namespace DataLogger.Tests
             Assert.Equal(group.Replace(" :", ":"), channel.ChannelName);
             Assert.Equal(peak, channel.PeakValue, 5);
             Assert.Equal(mean, channel.MeanValue, 5);
+            Assert.Equal(new[] { 0, 0.5, 1, 1.5 }.Select(start.AddSeconds), channel.DataList.Select(p => (DateTime)p.XValue));
             Assert.Equal(2, model.Line_X_Max);
         }
 

@@ -155,7 +155,6 @@ namespace DataLogger.TaltarexSummary
             var culture = new System.Globalization.CultureInfo("en-GB");
             var day = DateTime.Today;
             var dayString = day.ToString(new System.Globalization.CultureInfo("en-GB"));
-            _StartDateTime = DateTime.Parse(dayString,culture);
             _StartDateTime.ToString();
 
             // frames maps each sample position inside a data frame to its channel index. It is
