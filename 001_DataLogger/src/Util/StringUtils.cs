@@ -11,7 +11,7 @@ namespace DataLogger.Util
     {
         /// <summary>
         /// Formats to two decimals, but a value whose text ends in "00" is returned as the
-        /// truncated integer instead. For example, 3.004 gives "3.00" and so returns "3", while
+        /// rounded integer instead. For example, 3.004 gives "3.00" and so returns "3", while
         /// 3.456 gives "3.46".
         /// </summary>
         public static string DoFormat(double myNumber)
@@ -20,7 +20,7 @@ namespace DataLogger.Util
 
             if (s.EndsWith("00"))
             {
-                return ((int)myNumber).ToString();
+                return ((int)Math.Round(myNumber)).ToString();
             }
             return s;
             
@@ -35,7 +35,7 @@ namespace DataLogger.Util
 
             if (s.EndsWith("0000"))
             {
-                return ((int)myNumber).ToString();
+                return ((int)Math.Round(myNumber)).ToString();
             }
             return s;
             
