@@ -16,6 +16,7 @@ namespace SolmeLix.Channels.Taltarex
         {
             // This uses integer arithmetic, so the result truncates toward zero. For example, raw
             // 6553 gives 979.
+            if (Unsigned) sample -= 32768;
             return SelfTest ? (short)sample : (short)sample * 9800 / 65535;
         }
     }
