@@ -168,20 +168,21 @@ namespace SolmeLix.Components
             set { mDroppedFrames = value; PropertyModified(); }
         }
         /// <summary>
-        /// The snapshot always reports OutOfRangeOrOff as true whatever the current value, and it
-        /// leaves BatteryVoltage and DroppedFrames unset.
+        /// The snapshot copies the current value of every field.
         /// </summary>
         internal override void PropertyModified()
         {
            TaltarexProperties p = new TaltarexProperties();
-           p.mOutOfRangeOrOff = true;
+           p.mOutOfRangeOrOff = OutOfRangeOrOff;
            p.mType = Type;
            p.mFw = Fw;
            p.mSid = Sid;
            p.mBatteryPercent = BatteryPercent;
+           p.mBatteryVoltage = BatteryVoltage;
            p.mSelfTestPassed = SelfTestPassed;
             p.mPowerOnCount = PowerOnCount;
             p.mPowerOnTimeSeconds = PowerOnTimeSeconds;
+            p.mDroppedFrames = DroppedFrames;
            Update(p);
         }
 
