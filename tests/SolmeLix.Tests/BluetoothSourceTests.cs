@@ -8,10 +8,12 @@ using SolmeLix.Channels.Transform;
 using SolmeLix.Components;
 using SolmeLix.Components.TaltarexBT;
 using SolmeLix.Configurations;
+using SolmeLix.Configurations.Component;
 using SolmeLix.Configurations.DataSource;
 using SolmeLix.Contracts;
 using SolmeLix.Events;
 using SolmeLix.EvrelixDevices;
+using SolmeLix.Frames;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using SolmeLix.Utils;
@@ -258,6 +260,25 @@ namespace SolmeLix.Tests
             public Tolerance(double tolerance) { mTolerance = tolerance; }
             public bool Equals(double x, double y) { return Math.Abs(x - y) <= mTolerance; }
             public int GetHashCode(double obj) { return 0; }
+        }
+
+        [Fact]
+        public void DataFramesAreSamplesAgainOnceTheFaultLogIsTurnedOff()
+        {
+            foreach (var sensor in new SensorTaltarexBt[] { new SensorTaltarexBtType14(Guid.NewGuid(), "Taltarex Sensor"), new SensorTaltarexBtType30(Guid.NewGuid(), "Taltarex Sensor") })
+            {
+                var config = sensor.Configuration;
+                Assert.True(config.SelectSampleMode("EMG, 1KHz"));
+                config.SetFaultLogConfiguration(BTCompConfig.ExportEnabled.One, BTCompConfig.EraseAtPowerDown.Zero);
+                sensor.LoadConfiguration();
+                config.SetFaultLogConfiguration(BTCompConfig.ExportEnabled.Zero, BTCompConfig.EraseAtPowerDown.Zero);
+                sensor.LoadConfiguration();
+
+                var payload = Enumerable.Range(0, 15).SelectMany(k => new[] { (byte)0x90, (byte)k }).ToArray();
+                var frame = StandInBtSensor.Frame(1, payload);
+                sensor.ParseFrames(new BtFrame(frame.Length, 1, sensor.Id, 0, payload, frame, frame[frame.Length - 1], false));
+                Assert.Equal(Enumerable.Range(0, 15).Select(k => (double)(0x9000 + k)), sensor.BtChannels[0].Samples);
+            }
         }
     }
 }

@@ -163,6 +163,7 @@ namespace SolmeLix.Components.TaltarexBT
                 }
                 else
                 {
+                    mIsFaultLogEnabled = false;
                     for (int i = 0; i < btConfig.NumChannels; ++i)
                     {
                         if (!btConfig.IsChannelAvailable(i))

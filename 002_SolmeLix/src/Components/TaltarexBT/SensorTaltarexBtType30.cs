@@ -74,6 +74,7 @@ namespace SolmeLix.Components.TaltarexBT
                     //im done
                     return;
                 }
+                mIsFaultLogEnabled = false;
 
                 //loading EMG and Analog 
                 for (int i = 0; i < config.NumChannels; i++)
