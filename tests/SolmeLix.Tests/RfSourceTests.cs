@@ -175,5 +175,36 @@ namespace SolmeLix.Tests
             public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-9;
             public int GetHashCode(double d) => 0;
         }
+
+        /// <summary>Type 12 builds four channels and routes the six packed values as types 1 and 4 do.</summary>
+        [Fact]
+        public void LegacyDrSensorFillsItsAuxiliaryChannels()
+        {
+            int[] aux = { 0x201, 0x0FF, 0x3FF, 0x001, 0x155, 0x2AA };
+            ulong packed = aux.Aggregate(0UL, (acc, v) => (acc << 10) | (ulong)v) << 4;
+            var data = Enumerable.Range(0, 26).SelectMany(k => new[] { (byte)0x90, (byte)k })
+                .Concat(BitConverter.GetBytes(packed).Reverse()).ToArray();
+            var id = Guid.NewGuid();
+            var sensor = new SensorDRLegacy(id);
+            sensor.Properties.Type = 12;
+            sensor.LoadConfiguration();
+            sensor.ParseFrames(new TaltarexFrame(id, 5, 0, 0, 0, 0, false, data));
+
+            Assert.Equal(aux.Select(v => (double)(short)(v << 6)), sensor.TaltarexChannels.Skip(1).SelectMany(c => c.Samples));
+        }
+
+        /// <summary>A dropped frame gives the goniometer's second channel one lost sample, as a received frame gives it one value.</summary>
+        [Fact]
+        public void LegacyGoniometerKeepsPaceWithEmgOnADroppedFrame()
+        {
+            var id = Guid.NewGuid();
+            var sensor = new SensorGoniometerLegacy(id);
+            sensor.Properties.Type = 7;
+            sensor.LoadConfiguration();
+            sensor.ParseFrames(new TaltarexFrame(id, 5, 0, 0, 0, 0, true, new byte[60]));
+
+            Assert.Equal(new[] { 26, 1 }, sensor.TaltarexChannels.Select(c => c.Samples.Count));
+            Assert.Equal(new[] { true }, sensor.TaltarexChannels[1].LostFrameFlag);
+        }
     }
 }

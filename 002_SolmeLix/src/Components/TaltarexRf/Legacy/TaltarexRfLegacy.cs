@@ -75,6 +75,7 @@ namespace SolmeLix.Components.TaltarexRf.Legacy
                     break;
                 case 12:
                     ChannelCount = 4;
+                    HasAccelerometer = true;
                     break;
                 case 6:
                 case 13:
@@ -402,6 +403,12 @@ namespace SolmeLix.Components.TaltarexRf.Legacy
                     }
 
                     startSampleRemain--;
+
+                    if (startSampleRemain <= 0 && stopSampleRemain > 0 && IsGoni)
+                    {
+                        Chans[1].AddSample(0);
+                        Chans[1].AddLostFrameFlag(true);
+                    }
                 }
             }
         }
