@@ -280,5 +280,33 @@ namespace SolmeLix.Tests
                 Assert.Equal(Enumerable.Range(0, 15).Select(k => (double)(0x9000 + k)), sensor.BtChannels[0].Samples);
             }
         }
+
+        [Fact]
+        public async Task AnalogSampleRateAbove255IsSentAndParsedWhole()
+        {
+            var sensor = new StandInBtSensor(mAdapter, frameInterval: 22500);
+            var comp = await ScanOne();
+            Assert.True(await mManager.SelectComponentAsync(comp));
+            var config = comp.Configuration;
+            Assert.True(config.SelectSampleMode("EMG, 1KHz"));
+            Assert.True(config.SetFrameInterval(22500));
+            Assert.True(config.SetAnalogChanConfiguration(BTCompConfig.AnalogChannel.Ana1, 300, 2, BTCompConfig.Multiplex.One, BTCompConfig.OperationType.None, 0, 0));
+            Assert.True(mPipeline.ApplyInputConfigurations(new BTDsConfig { NumberOfSensors = 1 }));
+            Assert.Equal(300, comp.BtChannels[0].SamplesPerFrame);
+
+            var raw = new TransformRawData(1, 1);
+            var output = new ChannelTransform(comp.BtChannels[0].FrameInterval, 300, comp.BtChannels[0].Unit);
+            mPipeline.TransformManager.AddTransform(raw);
+            mPipeline.TransformManager.AddInputChannel(raw, comp.BtChannels[0]);
+            mPipeline.TransformManager.AddOutputChannel(raw, output);
+            var outConfig = new OutputConfig { NumChannels = 1 };
+            outConfig.MapOutputChannel(0, output);
+            Assert.True(mPipeline.ApplyOutputConfigurations(outConfig));
+            mPipeline.RunTime = double.MaxValue;
+            Assert.True(await mPipeline.Start());
+            Assert.True(StandInBtSensor.WaitForWrite(sensor.Mode, new byte[] { 0x01 }));
+            Assert.Equal(new byte[] { 0x2C, 0x01 }, sensor.Sensor(0x05).Writes.Last().Take(2));
+            Assert.True(await mPipeline.Stop());
+        }
     }
 }

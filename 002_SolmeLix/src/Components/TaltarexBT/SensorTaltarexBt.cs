@@ -184,7 +184,7 @@ namespace SolmeLix.Components.TaltarexBT
                             {
                                 //EMG
                                 case 0:
-                                    Chans.Add(new ChannelBtEmg(btConfig.GetChanSamplingRate(i), (int)btConfig.GetChanSamplingSize(i), btConfig.FrameIntervalAsSeconds, btConfig.GPIO));
+                                    Chans.Add(new ChannelBtEmg(btConfig.GetChanSamplingRateValue(i), (int)btConfig.GetChanSamplingSize(i), btConfig.FrameIntervalAsSeconds, btConfig.GPIO));
                                     RemBsBitNumOfChan = 16;
                                     // Only EMG channels pass 32768 as the native offset; every
                                     // other type passes 0.
@@ -204,7 +204,7 @@ namespace SolmeLix.Components.TaltarexBT
                                     break;
                                 //Median Frequency
                                 case 3:
-                                    Chans.Add(new ChannelBtMedianFrequency(btConfig.GetChanOperateUpdateRate(i), btConfig.GetChanSamplingSize(i), btConfig.FrameIntervalAsSeconds, btConfig.GPIO, btConfig.GetChanOperateWindowSize(i), btConfig.GetChanSamplingRate(i)));
+                                    Chans.Add(new ChannelBtMedianFrequency(btConfig.GetChanOperateUpdateRate(i), btConfig.GetChanSamplingSize(i), btConfig.FrameIntervalAsSeconds, btConfig.GPIO, btConfig.GetChanOperateWindowSize(i), btConfig.GetChanSamplingRateValue(i)));
                                     RemBsBitNumOfChan = btConfig.GetChanSamplingSize(i);
                                     nextBsInx = 0;
                                     break;
@@ -214,7 +214,7 @@ namespace SolmeLix.Components.TaltarexBT
 
                             // Operated channels send one value per update rather than one per raw
                             // sample, so they take fewer slots in the frame.
-                            int smpNum = btConfig.IsChanOperated(i) ? btConfig.GetChanOperateUpdateRate(i) : btConfig.GetChanSamplingRate(i);
+                            int smpNum = btConfig.IsChanOperated(i) ? btConfig.GetChanOperateUpdateRate(i) : btConfig.GetChanSamplingRateValue(i);
                             TotalBitNum += smpNum;
                             for (int j1 = 0; j1 < smpNum; j1++)
                             {

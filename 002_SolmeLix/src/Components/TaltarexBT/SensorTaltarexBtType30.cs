@@ -97,7 +97,7 @@ namespace SolmeLix.Components.TaltarexBT
                             {
                                 case 0: //none
                                     // Passing 30 as the type makes ChannelBtEmg use unit gain.
-                                    Chans.Add(new ChannelBtEmg((int)config.GetChanSamplingRate(i), (int)config.GetChanSamplingSize(i), (double)config.FrameIntervalAsSeconds, (int)config.GPIO,30));
+                                    Chans.Add(new ChannelBtEmg(config.GetChanSamplingRateValue(i), (int)config.GetChanSamplingSize(i), (double)config.FrameIntervalAsSeconds, (int)config.GPIO,30));
                                     byteEnd = 16;
                                     bitEnd = 32768;
                                     break;
@@ -127,7 +127,7 @@ namespace SolmeLix.Components.TaltarexBT
                                        config.FrameIntervalAsSeconds,
                                        config.GPIO,
                                        config.GetChanOperateWindowSize(i),
-                                       config.GetChanSamplingRate(i)));
+                                       config.GetChanSamplingRateValue(i)));
                                     // Median frequency takes its byteEnd from the configured
                                     // sample size, not a fixed 16 or 32.
                                     byteEnd = config.GetChanSamplingSize(i);
@@ -143,7 +143,7 @@ namespace SolmeLix.Components.TaltarexBT
 
 
                             //how many packets in the frame
-                            int samplesPerFrame = config.IsChanOperated(i) ? config.GetChanOperateUpdateRate(i) : config.GetChanSamplingRate(i);
+                            int samplesPerFrame = config.IsChanOperated(i) ? config.GetChanOperateUpdateRate(i) : config.GetChanSamplingRateValue(i);
 
                             // Processed channels add their update rate per frame and raw channels
                             // add their sampling rate. For example, two raw channels at 18 plus

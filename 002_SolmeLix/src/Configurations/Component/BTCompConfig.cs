@@ -294,19 +294,19 @@ namespace SolmeLix.Configurations.Component
             // Copies each channel through the checked setters. Their results are ignored, so a
             // value one rejects leaves that setting unchanged while this still returns true. The
             // fault log settings are not copied.
-            SetAnalogChanConfiguration(AnalogChannel.Ana1, config.GetChanSamplingRate(0),
+            SetAnalogChanConfiguration(AnalogChannel.Ana1, config.GetChanSamplingRateValue(0),
                 config.GetChanSamplingSize(0), (Multiplex)config.GetChanMultiplex(0), (OperationType)config.GetChanOperationType(0),
                 config.GetChanOperateWindowSize(0), config.GetChanOperateUpdateRate(0));
 
-            SetAnalogChanConfiguration(AnalogChannel.Ana2, config.GetChanSamplingRate(1),
+            SetAnalogChanConfiguration(AnalogChannel.Ana2, config.GetChanSamplingRateValue(1),
                 config.GetChanSamplingSize(1), (Multiplex)config.GetChanMultiplex(1), (OperationType)config.GetChanOperationType(1),
                 config.GetChanOperateWindowSize(1), config.GetChanOperateUpdateRate(1));
 
-            SetAnalogChanConfiguration(AnalogChannel.Ana3, config.GetChanSamplingRate(2),
+            SetAnalogChanConfiguration(AnalogChannel.Ana3, config.GetChanSamplingRateValue(2),
                 config.GetChanSamplingSize(2), (Multiplex)config.GetChanMultiplex(2), (OperationType)config.GetChanOperationType(2),
                 config.GetChanOperateWindowSize(2), config.GetChanOperateUpdateRate(2));
 
-            SetAnalogChanConfiguration(AnalogChannel.Ana4, config.GetChanSamplingRate(3),
+            SetAnalogChanConfiguration(AnalogChannel.Ana4, config.GetChanSamplingRateValue(3),
                 config.GetChanSamplingSize(3), (Multiplex)config.GetChanMultiplex(3), (OperationType)config.GetChanOperationType(3),
                 config.GetChanOperateWindowSize(3), config.GetChanOperateUpdateRate(3));
 
@@ -689,9 +689,9 @@ namespace SolmeLix.Configurations.Component
         internal void GetAnanlogChannelByteArray(int index, out byte[] outByteArray)
         {
             outByteArray = new byte[9];
-            // The sample rate getter already returns a byte, so the high byte here is always 0.
-            outByteArray[0] = GetChanSamplingRate(index);
-            outByteArray[1] = (byte)((GetChanSamplingRate(index) >> 8) & 0xFF);
+            // The sample rate goes out as a little-endian 16-bit value.
+            outByteArray[0] = (byte)GetChanSamplingRateValue(index);
+            outByteArray[1] = (byte)((GetChanSamplingRateValue(index) >> 8) & 0xFF);
             outByteArray[2] = GetChanSamplingSize(index);
             outByteArray[3] = (byte)GetChanMultiplex(index);
             outByteArray[4] = (byte)GetChanOperationType(index);
@@ -915,6 +915,15 @@ namespace SolmeLix.Configurations.Component
             {
                 return (0);
             }
+        }
+
+        internal int GetChanSamplingRateValue(int channelNum)
+        {
+            if ((channelNum >= 0) && (channelNum < NumChannels))
+            {
+                return (this.mChanSamplingRates[channelNum]);
+            }
+            return (0);
         }
 
         public ushort GetChanOperateWindowSize(int channelNum)
@@ -1176,7 +1185,7 @@ namespace SolmeLix.Configurations.Component
             }
 
             // Check if the channel cpnfiguration is available or not
-            if ((maxMulFreq * 1000000 * cumulativeFreq / this.FrameIntervalAsMicroSeconds) > MAX_CUMULATIVE_FREQUENCY)
+            if (((long)maxMulFreq * 1000000 * cumulativeFreq / this.FrameIntervalAsMicroSeconds) > MAX_CUMULATIVE_FREQUENCY)
             {
                 return (false);
             }
