@@ -71,7 +71,7 @@ namespace SolmeLix.DataSources
 
         /// <summary>
         /// Builds a new dictionary on each read. If a configured Id is no longer registered,
-        /// GetComponent returns null and Add throws on the null key.
+        /// its entry is skipped.
         /// </summary>
         public Dictionary<Component, ComponentConfig> ComponentConfigurations
         {
@@ -80,7 +80,9 @@ namespace SolmeLix.DataSources
                 var configs = new Dictionary<Component, ComponentConfig>();
                 foreach (var kvp in ConfigurationRegistry)
                 {
-                    configs.Add(GetComponent(kvp.Key), kvp.Value);
+                    var component = GetComponent(kvp.Key);
+                    if (component == null) continue;
+                    configs.Add(component, kvp.Value);
                 }
                 return configs;
             }
