@@ -194,6 +194,19 @@ namespace SolmeLix.Tests
             Assert.Equal(OrientationMode, config.SampleKeyString);
         }
 
+        [Fact]
+        public async Task SensorWhoseModelCannotBeReadLeavesTheOthersListed()
+        {
+            // The ids put the unreadable sensor first in the registry.
+            var unreadable = new StandInBtSensor(mAdapter, serial: "SN0001", id: Guid.Parse("00000000-0000-0000-0000-000000000001"));
+            unreadable.Peripheral.AddCharacteristic(StandInBtSensor.InfoService, Guid.Parse("00002a24-0000-1000-8000-00805f9b34fb"), new byte[0], canRead: false);
+            var kept = new StandInBtSensor(mAdapter, serial: "SN0002", id: Guid.Parse("00000000-0000-0000-0000-000000000002"));
+
+            var comp = await ScanOne();
+
+            Assert.Equal((kept.Id, "SN0002"), (comp.Id, comp.Properties.SerialNumber));
+        }
+
         async Task<SensorTaltarexBt> ScanOne()
         {
             Assert.True(await mPipeline.Scan());

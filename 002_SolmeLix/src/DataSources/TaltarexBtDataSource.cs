@@ -235,12 +235,16 @@ namespace SolmeLix.DataSources
             }
         }
         /// <summary>
-        /// The indexer throws KeyNotFoundException if the device was never registered. Because this
-        /// is an async void handler, that exception is not caught here.
+        /// A connection loss for a device that is not registered is only logged.
         /// </summary>
         async void AdapterOnDeviceConnectionLost(object sender, DeviceErrorEventArgs e)
         {
-            var cp = ComponentRegistry[e.Device.Id];
+            Component cp;
+            if (!ComponentRegistry.TryGetValue(e.Device.Id, out cp))
+            {
+                ApiTrace.Message("Device no longer exists");
+                return;
+            }
             // Marking the component Invalid is what lets RegularCheck count it as no longer
             // Allocated, and what makes ErrorStateCallBack report it as missing.
             cp.State = SelectionState.Invalid;
@@ -353,7 +357,8 @@ namespace SolmeLix.DataSources
         /// <summary>
         /// This runs in two passes. The first pass replaces each Available component with a
         /// type-specific subclass chosen by its hardware revision string. The second pass fills in
-        /// identity and battery properties, and drops the sensors whose battery read fails.
+        /// identity and battery properties, and drops the sensors whose identity or battery read
+        /// fails.
         /// </summary>
         async Task LoadSensorProperty()
         {
@@ -370,7 +375,7 @@ namespace SolmeLix.DataSources
                         // The hardware revision string selects the sensor subclass.
                         salelist = await ReadBTCharacteristicString(ComponentRegistry[key], "GET_HARDWARE_REVISION_STRING");
                     }
-                    catch (NullReferenceException)
+                    catch (Exception)
                     {
                         salelist = null;
                     }
@@ -426,6 +431,8 @@ namespace SolmeLix.DataSources
             {
                 TaltarexBtProperties property = (selectedComponent.Value as SensorTaltarexBt).Properties;
                 
+                try
+                {
                 property.ManuName = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_MF_STR");
 
                 property.ModelName = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_MODEL_NUMBER_STRING");
@@ -435,6 +442,12 @@ namespace SolmeLix.DataSources
                 property.SensorType = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_HARDWARE_REVISION_STRING");
 
                 property.FirmwareRevision = await ReadBTCharacteristicString((selectedComponent.Value as SensorTaltarexBt), "GET_FIRMWARE_REVISION_STRING");
+                }
+                catch (Exception)
+                {
+                    unavailableSensors.Add(selectedComponent.Key);
+                    continue;
+                }
 
                 try
                 {
@@ -507,9 +520,6 @@ namespace SolmeLix.DataSources
             //Setup frame interval for each component   
             foreach (var component in ComponentRegistry.Where(x => x.Value.State == SelectionState.Allocated))
             {
-                //Subscribe to data pipe
-                await HookupServiceCharacteristic(component.Value,"13e1de00-662d-4219-be0c-7b1b71c12082","13e1de01-662d-4219-be0c-7b1b71c12082");
-
                 //Populate frame interval byte array
                 var config = (component.Value as SensorTaltarexBt).Configuration;
                 // Only components that pass IsComponentAvailable get entries in the tables. Any
@@ -518,6 +528,8 @@ namespace SolmeLix.DataSources
                 // failed this check.
                 if (config.IsComponentAvailable())
                 {
+                    //Subscribe to data pipe
+                    await HookupServiceCharacteristic(component.Value,"13e1de00-662d-4219-be0c-7b1b71c12082","13e1de01-662d-4219-be0c-7b1b71c12082");
                     byte[] frameIntervalArray, serviceTimeOutByteArray;
                     TaltarexBTUtils.INT2LE4Byte(config.FrameIntervalAsMicroSeconds, out frameIntervalArray);
                     TaltarexBTUtils.INT2LE2Byte(config.ConnectionSuperVisionTimeout, out serviceTimeOutByteArray);
