@@ -170,6 +170,31 @@ namespace SolmeLix.Tests
             Assert.Equal(success, result == BaseComms.SEND_COMMAND_RESULT.SUCCESS);
         }
 
+        [Fact]
+        public async Task ReaderResynchronisesPastAStrayMarkerStart()
+        {
+            // After the broken frame, a 0x02 0x14 pair that is not a battery frame comes before the real one.
+            using var station = new RfBaseStation();
+            station.MonitorExtra = new byte[] { 0x09, 0x03, 0xAA, 0xBB, 0xCC, 0x02, 0x14, 0x00, 0x00, 0x00, 0x00 }
+                .Concat(RfBaseStation.BatteryFrame()).Concat(RfBaseStation.InfoFrame(0x0A0B0C, 18, 2)).ToArray();
+            var source = new TaltarexRfDataSource(new[] { new BaseComms(0) }, "rf");
+            await source.Scan();
+            var sensor = Assert.Single(source.Components);
+            Assert.Equal((0x0A0B0C, 2), (sensor.Properties.Sid, sensor.Slots[0]));
+        }
+
+        [Fact]
+        public async Task ScanFindsASensorOnTheSecondBase()
+        {
+            using var first = new RfBaseStation();
+            using var second = new RfBaseStation();
+            second.Sensors.Add((0x0A0B0C, 18, 2));
+            var source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
+            await source.Scan();
+            var sensor = Assert.Single(source.Components);
+            Assert.Equal((0x0A0B0C, 18), (sensor.Properties.Sid, sensor.Slots[0]));
+        }
+
         sealed class Close : IEqualityComparer<double>
         {
             public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-9;

@@ -317,15 +317,21 @@ namespace SolmeLix.DataSources
             Parallel.For(0, BaseCount, index =>
             {
                 ApiTrace.Message("Starting base reader " + index);
-                readers.Add(Task.Run(() =>
+                lock (readers) readers.Add(Task.Run(() =>
                 {
                     ReadTaltarexFrames(outputQueue, RunMode.RunSingleBase, index).Wait();
                 }));
                 ApiTrace.Message("Finished base reader " + index);
             });
 
-            Task.WaitAll(readers.ToArray());
-            mRunCompletionState.SetResult(true); //Since when the thread is destructed it'll catch the exception and throw by accessing task result
+            try
+            {
+                Task.WaitAll(readers.ToArray());
+            }
+            finally
+            {
+                mRunCompletionState.TrySetResult(true); //Since when the thread is destructed it'll catch the exception and throw by accessing task result
+            }
         }
 
         public void PrintDataConfiguration(int baseOffset)
@@ -552,12 +558,13 @@ namespace SolmeLix.DataSources
                     var temp16 = new byte[16];
                     do
                     {
+                        temp[0] = 0;
                         while (temp[0] != 2)
                         {
                             c.Read(1, temp);
                         }
                         c.Read(5, temp5);
-                    } while (temp5[0] != 20 && temp5[1] != 0xde && temp5[2] != 0x15 && temp5[3] != 0x00 && temp5[4] != 0x45);
+                    } while (temp5[0] != 20 || temp5[1] != 0xde || temp5[2] != 0x15 || temp5[3] != 0x00 || temp5[4] != 0x45);
                     c.Read(16, temp16);
                     ApiTrace.Message("USB resynchronization occurred.");
                     continue;
@@ -794,10 +801,10 @@ namespace SolmeLix.DataSources
             {
                 for (int j = 0; j < SlotAllocations[i].Length; j++)
                 {
-                    // A cell at row i, column j goes to position i + 4 * j. Example: row 2, column
-                    // 1 gives 6. The same layout is used by GetFlatConfigurationArray and
-                    // GetAvailableSlot.
-                    ret[i + j * 4] = SlotAllocations[i][j];
+                    // A cell at row i, column j goes to position (i % 4) + 4 * j + 16 * (i / 4),
+                    // so each base owns 16 positions. Example: row 2, column 1 gives 6. The same
+                    // layout is used by GetFlatConfigurationArray and GetAvailableSlot.
+                    ret[(i % 4) + j * 4 + (i / 4) * 16] = SlotAllocations[i][j];
                 }
             }
             return ret;
@@ -982,7 +989,7 @@ namespace SolmeLix.DataSources
             }
             for (int i = 0; i < bandwidth; i++)
             {
-                SlotAllocations[portNum][index + i] = component.Properties.Sid;
+                SlotAllocations[portNum + 4 * (index / 4)][index % 4 + i] = component.Properties.Sid;
                 if (applySlotAllocation)
                 {
                     //This is just the tracking system, not what is directly stored (what we store is the directly line # below)
@@ -1036,15 +1043,16 @@ namespace SolmeLix.DataSources
 
                                 if (success)
                                 {
-                                    // This returns the flat position row + 4 * column. Example:
+                                    // This returns the flat position (row % 4) + 4 * column + 16 * (row / 4),
+                                    // so each base owns 16 positions. Example:
                                     // row 3, column 2 gives 11. -1 means no room anywhere.
-                                    return (i + j * 4);
+                                    return ((i % 4) + j * 4 + (i / 4) * 16);
                                 }
                             }
                         }
                         else
                         {
-                            return (i + j * 4);
+                            return ((i % 4) + j * 4 + (i / 4) * 16);
                         }
                     }
                 }
@@ -1117,11 +1125,11 @@ namespace SolmeLix.DataSources
             }
 
             /*Prepare raw arrays for update function*/
-            bool[] sv = new bool[16];
-            bool[] d0 = new bool[16];
-            bool[] d1 = new bool[16];
-            bool[] d2 = new bool[16];
-            int[] index = new int[] { 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023, 1023 };
+            bool[] sv = new bool[16 * mTaltarexComms.Length];
+            bool[] d0 = new bool[16 * mTaltarexComms.Length];
+            bool[] d1 = new bool[16 * mTaltarexComms.Length];
+            bool[] d2 = new bool[16 * mTaltarexComms.Length];
+            int[] index = Enumerable.Repeat(1023, 16 * mTaltarexComms.Length).ToArray();
 
             //Ensure configuration on any loaded components has been completed . . .
             foreach (SensorTaltarexRf component in Components)
@@ -1212,6 +1220,7 @@ namespace SolmeLix.DataSources
                     ApiTrace.Message("invalid config: assignment packet != flat sensor array (try #{0})", (11 - verify));
                     verify--;
                     Task.Delay(500).Wait();
+                    received = GetAssignmentPacket();
                 }
                 if (verify == 0)
                 {
@@ -1235,9 +1244,9 @@ namespace SolmeLix.DataSources
             foreach (SensorTaltarexRf sensor in Components)
             {
                 int slot = sensor.Slots[0];
-                // The per-base arrays sent to each base hold 16 entries, so the slot is reduced to
-                // its position within its base. Unused positions keep their defaults.
-                int s = slot % 16;
+                // The arrays hold 16 entries per base, and each base is sent its own block of 16.
+                // Unused positions keep their defaults.
+                int s = slot;
 
                 d0[s] = sensor.Configuration.DigitalOutput0;
                 d1[s] = sensor.Configuration.DigitalOutput1;
@@ -1256,7 +1265,7 @@ namespace SolmeLix.DataSources
 
             for (int i = 0; i < mTaltarexComms.Length; i++)
             {
-                if (!TaltarexUtils.SetDataGatheringConfiguration(true, true, false, false, false, sv, d0, d1, d2, index, ref mTaltarexComms[i], ledBrightnessPercent))
+                if (!TaltarexUtils.SetDataGatheringConfiguration(true, true, false, false, false, sv.Skip(i * 16).Take(16).ToArray(), d0.Skip(i * 16).Take(16).ToArray(), d1.Skip(i * 16).Take(16).ToArray(), d2.Skip(i * 16).Take(16).ToArray(), index.Skip(i * 16).Take(16).ToArray(), ref mTaltarexComms[i], ledBrightnessPercent))
                 {
                     throw new PipelineException("Failed to configure components...");
                 }
@@ -1463,9 +1472,9 @@ namespace SolmeLix.DataSources
             //as a passed in sensorNumber . . .
             if (sensorNumber > -1)
             {
-                // The column is sensorNumber % 4 and the row is sensorNumber / 4, matching the
-                // flat layout index + 4 * column.
-                if (SlotAllocations[sensorNumber % 4][sensorNumber / 4] != -1)
+                // The row is the base's row block plus sensorNumber % 4 and the column is
+                // (sensorNumber % 16) / 4, matching the flat layout used by GetAvailableSlot.
+                if (SlotAllocations[(sensorNumber / 16) * 4 + sensorNumber % 4][(sensorNumber % 16) / 4] != -1)
                 {
                     //We MUST assure the slot allocations match what is saved . .
                     AllocateSensor(comp, false); //False - don't change it
@@ -1982,7 +1991,7 @@ namespace SolmeLix.DataSources
         {
             foreach (SensorTaltarexRf c in Components)
             {
-                if (ContainComponent(c.Id))
+                if (ContainComponent(c.Id) && c.Slots[0] / 16 == baseOffset)
                 {
                     TaltarexProperties states = GetSensorProperties(c.Id);
                     float batteryPercentage = -1.0f;
@@ -1993,7 +2002,7 @@ namespace SolmeLix.DataSources
                     // does, the last slot's value is kept.
                     for (var i = 0; i < c.Slots.Length; i++)
                     {
-                        voltage = CalculateBatteryVoltage(buf[4 + c.Slots[i]]);
+                        voltage = CalculateBatteryVoltage(buf[4 + c.Slots[i] % 16]);
                         batteryPercentage = CalculateBatteryPercent(voltage);
 
                         if (batteryPercentage > 0)
@@ -2109,7 +2118,7 @@ namespace SolmeLix.DataSources
             {
                 for (int j = 0; j < LastValidSlotAllocation[0].Length; j++)
                 {
-                    ret[i + j * 4] = LastValidSlotAllocation[i][j];
+                    ret[(i % 4) + j * 4 + (i / 4) * 16] = LastValidSlotAllocation[i][j];
                 }
             }
             return ret;
@@ -2537,12 +2546,14 @@ namespace SolmeLix.DataSources
                 }
 
                 //Claim every slot of the group that holds the sensor's first slot
+                int offset = sensorNum - sensorNum % 16;
                 foreach (int[] option in mBandwidthOptions.Where(option => option.Length == packetPerFrame))
                 {
-                    if (option.Contains(sensorNum))
+                    if (option.Contains(sensorNum % 16))
                     {
-                        foreach (int slot in option)
+                        foreach (int optionSlot in option)
                         {
+                            int slot = optionSlot + offset;
                             HardwareSensors[slot] = id;
                             // A slot already held by another sensor makes the call return false.
                             // Slots set earlier in the same group keep this id.
@@ -2560,9 +2571,9 @@ namespace SolmeLix.DataSources
 
                 foreach (int[] option in mBandwidthOptions)
                 {
-                    if (option.Length == packetPerFrame && option.Contains(sensorNum))
+                    if (option.Length == packetPerFrame && option.Contains(sensorNum % 16))
                     {
-                        RegisterSensor(HardwareSensors[sensorNum], option, packetPerFrame, dataSize);
+                        RegisterSensor(HardwareSensors[sensorNum], option.Select(s => s + offset).ToArray(), packetPerFrame, dataSize);
                         break;
                     }
                 }
