@@ -320,6 +320,11 @@ namespace SolmeLix.Pipelines
                 throw new PipelineException("Error: Cannot Start Collection with a runtime of Zero or less...");
             }
 
+            lock (mRunEndLock)
+            {
+                mIsStopFromOutside = false;
+                mRunEnded = false;
+            }
             await mPipelineState.FireAsync(Command.Start);
             return true;
         }
@@ -331,6 +336,11 @@ namespace SolmeLix.Pipelines
         {
             if (FoundBadTransition(Command.Stop)) return false;
 
+            lock (mRunEndLock)
+            {
+                if (mRunEnded) return false;
+                mIsStopFromOutside = true;
+            }
             await mPipelineState.FireAsync(Command.Stop);
             return true;
         }
@@ -571,18 +581,24 @@ namespace SolmeLix.Pipelines
             var taskDataSource = Task.Run(() => { mDataSource.ReadFrames(mFrameQueue).Wait(); });
             var taskConsumer = Task.Run(() => mConsumer.Start(mFrameQueue, RunTime, DateTime.Now,cts));
             await Task.WhenAny(new Task[] {taskConsumer, taskDataSource});
-            // Set by OnFinish. It tells an external Stop apart from a natural end, so Timeout is
+            // Set by Stop and OnFinish. It tells an external Stop apart from a natural end, so Timeout is
             // not fired from Finished, where it is not permitted.
-            if (mIsStopFromOutside)
+            lock (mRunEndLock)
             {
-                mIsStopFromOutside = false;
-            }
-            else
-            {
-                mPipelineState.Fire(Command.Timeout);
+                if (mIsStopFromOutside)
+                {
+                    mIsStopFromOutside = false;
+                }
+                else
+                {
+                    mRunEnded = true;
+                    mPipelineState.Fire(Command.Timeout);
+                }
             }
         }
 
+        readonly object mRunEndLock = new object();
+        bool mRunEnded = false;
         bool mIsStopFromOutside = false;
         async Task OnFinish()
         {
