@@ -170,7 +170,8 @@ namespace SolmeLix.Tests
             var outs = Run(10, 2, new[] { input }, 1,
                 new TransformDifferentiate(1, 1, 0.5f), new TransformAmplitudeAnalysis(1, 1, new ChannelSim(10, Units.VOLTS), 5));
             Assert.Equal(new double[] { 10, 30, 50, 70, 170, 190, 210, 230 }, outs[0].Data);
-            Assert.Equal(new double[] { 6, 102 }, outs[1].Data);
+            // Root mean square of each window: 0, 1, 4, 9, 16 gives √70.8.
+            Assert.Equal(new double[] { 8.414, 105.862 }, outs[1].Data.Select(v => Math.Round(v, 3)));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace SolmeLix.Transforms
     public class TransformAmplitudeAnalysis : TransformWindowed
     {
         private Guid NormalChannelID;
+        private bool CalculateRMS;
         /// <summary>
         /// One output value per channel per full window.
         /// </summary>
@@ -28,6 +29,7 @@ namespace SolmeLix.Transforms
         {
             // normalChannel must not be null; only its Id is kept.
             NormalChannelID = normalChannel.Id;
+            CalculateRMS = calculateRMS;
         }
 
         /// <summary>
@@ -42,6 +44,7 @@ namespace SolmeLix.Transforms
             : base(inputChans, outputChans, windowSeconds)
         {
             NormalChannelID = normalChannel.Id;
+            CalculateRMS = calculateRMS;
         }
 
         /// <summary>
@@ -54,10 +57,12 @@ namespace SolmeLix.Transforms
             // Analyze the samples
             for (int chIdx = 0; chIdx < AnalysisWindowValues.Count; chIdx++)
             {
-                // The value written is the arithmetic mean of the stored window samples. LINQ
+                // The value written is the root mean square of the stored window samples, or their arithmetic mean when RMS is off. LINQ
                 // Average throws on an empty list, so every channel's window must hold at least
                 // one sample here. Output channel index matches input channel index.
-                Double rms = AnalysisWindowValues[chIdx].Average();
+                Double rms = CalculateRMS
+                    ? Math.Sqrt(AnalysisWindowValues[chIdx].Average(v => (double)v * v))
+                    : AnalysisWindowValues[chIdx].Average();
                 OutputChannels[chIdx].AddSample(rms);
             }
         }
