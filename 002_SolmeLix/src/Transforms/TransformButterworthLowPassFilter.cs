@@ -87,7 +87,7 @@ namespace SolmeLix.Transforms
                 return null;
             }
 
-            if (CutOff == 0)
+            if (CutOff == 0 || indata.Length == 0)
             {
                 // A cutoff of 0 returns the input array unfiltered.
                 return indata;
