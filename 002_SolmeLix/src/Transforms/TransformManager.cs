@@ -106,6 +106,7 @@ namespace SolmeLix.Transforms
             catch (Exception)
             {
                 Trace.Message("Topology Wrong");
+                throw;
             }
 
             Trace.Message("Topology Graph Complete...");
