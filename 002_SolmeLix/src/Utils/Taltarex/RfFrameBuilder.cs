@@ -76,12 +76,12 @@ namespace SolmeLix.Utils.Taltarex
         public bool AddFrameData(byte[] buf, int packetNum, bool droppedFrame)
         {
             mDroppedFrame = mDroppedFrame || droppedFrame;
-            // The first 4 bytes are a header. A packet with no payload marks the frame dropped but
-            // still counts.
-            if (buf.Length <= 4)
+            // The first 4 bytes are a header. A packet with no payload, or less than its slot
+            // holds, marks the frame dropped but still counts.
+            if (buf.Length <= 4 || buf.Length - 4 < (mBuffer[packetNum]?.Length ?? 0))
             {
                 mDroppedFrame = true;
-            } else
+            } else if (mBuffer[packetNum] != null)
             {
                 Array.Copy(buf, 4, mBuffer[packetNum], 0, mBuffer[packetNum].Length);
             }
@@ -103,6 +103,7 @@ namespace SolmeLix.Utils.Taltarex
             var currentIndex = 0;
             foreach (var chunk in mBuffer)
             {
+                if (chunk == null) continue;
                 Array.Copy(chunk, 0, completeFrame, currentIndex, chunk.Length);
                 currentIndex += chunk.Length;
             }
