@@ -96,12 +96,12 @@ namespace SolmeLix.Utils.Taltarex {
                 return false;
             }
 
-            // GetBit is 1-based, so bit 6 tests mask 0x20 and bit 8 tests 0x80.
-            baseDacSinc = TaltarexUtils.GetBit(data[0], 6);
-            baseUsbDataOutput = TaltarexUtils.GetBit(data[0], 7);
-            baseCollectedDataSelection = TaltarexUtils.GetBit(data[0], 8);
-            globalHighPwrMode = TaltarexUtils.GetBit(data[1], 7);
-            globalTransmittedDataSelect = TaltarexUtils.GetBit(data[1], 8);
+            // GetBit is 1-based, so bit 3 tests mask 0x04 and bit 1 tests 0x01, as the setter writes.
+            baseDacSinc = TaltarexUtils.GetBit(data[0], 3);
+            baseUsbDataOutput = TaltarexUtils.GetBit(data[0], 2);
+            baseCollectedDataSelection = TaltarexUtils.GetBit(data[0], 1);
+            globalHighPwrMode = TaltarexUtils.GetBit(data[1], 2);
+            globalTransmittedDataSelect = TaltarexUtils.GetBit(data[1], 1);
 
             for (int i = 0; i < 16; i++) {
                 byte highB = data[2 * i + 2];
@@ -109,14 +109,14 @@ namespace SolmeLix.Utils.Taltarex {
                 int mode = lowB;
                 // BitArray indexes lowB as bits 0 to 7 and highB as bits 8 to 15, so ba[15] is
                 // highB 0x80 and ba[8] is highB 0x01. For example, highB 0x01 with lowB 0x10 gives
-                // mode 16 + 512 = 528.
+                // mode 16 + 256 = 272.
                 BitArray ba = new BitArray(new byte[] { lowB, highB });
-                sensorAnalogPwr[i] = ba[15];
+                sensorAnalogPwr[i] = !ba[15];
                 sensorDigitalOutput0[i] = ba[14];
                 sensorDigitalOutput1[i] = ba[13];
                 sensorDigitalOutput2[i] = ba[12];
-                if (ba[9]) { mode += 256; }
-                if (ba[8]) { mode += 512; }
+                if (ba[9]) { mode += 512; }
+                if (ba[8]) { mode += 256; }
                 sensorSamplingMode[i] = mode;
             }
             return true;
