@@ -142,7 +142,7 @@ namespace SolmeLix.Utils.TaltarexBt
                         mPrevFrameNumber = mFrameNumber;
                         // The frame number is the low 10 bits of header bytes 0 and 1, range
                         // 0..1023. For example, 0x05, 0x2A gives 0x52A & 0x3FF = 298.
-                        mFrameNumber = ((chunk[i - 1] << 8) + chunk[i]) & 0x03ff;
+                        mFrameNumber = ((mOriginalData[0] << 8) + chunk[i]) & 0x03ff;
                         // Only forward gaps larger than one emit placeholders. A repeat or a wrap
                         // from 1023 back to 0 gives a difference of one or less and emits nothing.
                         // Previous 5 and current 9 emit lost frames 6, 7 and 8.
@@ -230,8 +230,8 @@ namespace SolmeLix.Utils.TaltarexBt
                 {
                     case 2:
                         // The frame number is a full 16-bit big-endian value from offsets 1 and 2.
-                        // Offset 1 is read back from the previous array element.
-                        int s = chunk[i - 1];
+                        // Offset 1 is read back from the recorded frame bytes.
+                        int s = mOriginalData[1];
                         s = s << 8;
                         s += chunk[i];
 
