@@ -82,10 +82,10 @@ namespace CynoNo.AndroidPlot.Bodymap
         private RadialGradient _RadialGradient;
         private Paint _RadialGradientPaint;
 
-        private Paint _TextPaint;
-        private Paint _TextBackgroundPaint;
+        private Paint _TextPaint = new Paint();
+        private Paint _TextBackgroundPaint = new Paint();
 
-        private string _DisplayName;
+        private string _DisplayName = string.Empty;
 
         private float _Text_X_Offset;
         private float _Text_Y_Offset;
@@ -316,16 +316,18 @@ namespace CynoNo.AndroidPlot.Bodymap
         }
 
         /// <summary>
-        /// The XML constructors leave the text paints, offsets and matrix unset, yet InitView draws
-        /// with them.
+        /// The XML constructors leave the offsets at zero and the display name empty, so InitView
+        /// draws with default paints.
         /// </summary>
         public BodySensorImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            _context = context;
             InitView();
         }
 
         public BodySensorImageView(Context context ,IAttributeSet attrs,int defStyleAttr) : base(context,attrs,defStyleAttr)
         {
+            _context = context;
             InitView();
         }
 
@@ -431,9 +433,9 @@ namespace CynoNo.AndroidPlot.Bodymap
         }
 
         /// <summary>
-        /// The level is the series' first Y normalised between LowEdge and HighEdge: with edges 0
-        /// and 100 and Y=25, level is 0.25. The loop average is computed but then replaced. An
-        /// empty series makes dataArry[0] throw, and equal edges divide by zero.
+        /// The level is the series' average Y normalised between LowEdge and HighEdge: with edges 0
+        /// and 100 and an average of 25, level is 0.25. An empty series is skipped, and equal edges
+        /// divide by zero.
         /// </summary>
         public void InvalidateBodySensorImageView(float index)
         {
@@ -454,10 +456,12 @@ namespace CynoNo.AndroidPlot.Bodymap
                     avarage += p.Y;
                 }
 
+                if (dataArry.Count() == 0)
+                {
+                    continue;
+                }
+
                 avarage /= dataArry.Count();
-
-
-                avarage = dataArry[0].Y;
 
                
 
