@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Views;
@@ -35,6 +36,23 @@ namespace CynoNo.AndroidPlot.Tests
             Assert.Equal((model.SensorID, "39"), (marker.SensorID, marker.MuslceName));
             Assert.Equal((model.SensorID, "39"), (created[0].ID, created[0].MuscleName));
             Assert.True(tile.IsConnected);
+        }
+
+        [Fact]
+        public async Task MarkerWithItsLevelBitmapCanBeTappedAndDeselected()
+        {
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.RMS_6mV, "RMS", ChartType.Bar, false);
+            // Centred at (196, 196) on an unscaled map, so the 192 px marker spans 100..292.
+            var marker = new BodySensorStaticView(Host.Context, model, new Android.Graphics.Matrix(), 196, 196, model.SensorID, "RMS", "39", 1, BodySensorImageView.ImageID.Anterior, true);
+            Host.Show(marker, 400, 400);
+            await marker.InitBitmap();
+            var selected = new List<bool>();
+            marker.BodySensorClickedEvent += (s, e) => selected.Add(e.IsSelected);
+
+            Host.Touch(marker, 0, MotionEventActions.Up, 196, 196);
+            Host.Touch(marker, 10, MotionEventActions.Up, 196, 196);
+            marker.DeSelectSensor();
+            Assert.Equal(new[] { true, false }, selected);
         }
 
         [Fact]

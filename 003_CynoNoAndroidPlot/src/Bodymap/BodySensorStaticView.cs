@@ -459,11 +459,13 @@ namespace CynoNo.AndroidPlot.Bodymap
                     sum += data.Y;
                 }
 
+                if (datas.Count() == 0)
+                {
+                    continue;
+                }
+
                 sum = sum / datas.Count();
-                // The level uses only the first data point; the average computed just above is
-                // overwritten, and the "average" printed below is this first value. An empty
-                // series makes datas[0] throw.
-                sum = datas[0].Y;
+                // The level uses the average of the series' data points; empty series are skipped.
 
                 // Maps the value into the LowEdge..HighEdge range, e.g. Low 0, High 200, value 50
                 // gives level 0.25. Equal edges divide by zero, and values outside the range give
@@ -543,10 +545,10 @@ namespace CynoNo.AndroidPlot.Bodymap
 
             this.ClearAnimation();
 
-            // This cast assumes the current drawable is an AnimationDrawable; after InitBitmap or
-            // ChangeImage it holds a bitmap drawable, and the cast throws InvalidCastException.
-            AnimationDrawable AnimationImage = (AnimationDrawable)Drawable;
-            if (AnimationImage.IsRunning)
+            // The current drawable is only stopped when it is an AnimationDrawable; after
+            // InitBitmap or ChangeImage it holds a bitmap drawable.
+            AnimationDrawable AnimationImage = Drawable as AnimationDrawable;
+            if (AnimationImage != null && AnimationImage.IsRunning)
             {
                 AnimationImage.Stop();
             }
@@ -564,8 +566,8 @@ namespace CynoNo.AndroidPlot.Bodymap
                 if (_IsAnimation)
                 {
                     
-                    AnimationDrawable AnimationImage = (AnimationDrawable)Drawable;
-                    if (!AnimationImage.IsRunning)
+                    AnimationDrawable AnimationImage = Drawable as AnimationDrawable;
+                    if (AnimationImage != null && !AnimationImage.IsRunning)
                     {
                         AnimationImage.Start();
                     }
@@ -581,8 +583,8 @@ namespace CynoNo.AndroidPlot.Bodymap
 
                 this.ClearAnimation();
 
-                AnimationDrawable AnimationImage = (AnimationDrawable) Drawable;
-                if (AnimationImage.IsRunning)
+                AnimationDrawable AnimationImage = Drawable as AnimationDrawable;
+                if (AnimationImage != null && AnimationImage.IsRunning)
                 {
                     AnimationImage.Stop();
                 }
