@@ -201,6 +201,7 @@ namespace CynoNo.AndroidPlot.Bodymap2
             BitmapFactory.Options bitmappOptions = this.GetBitmapOptionsOfImage(imageID);
             // Overlays are sampled against 533x500 whatever the body map type is.
             _OverlapBitmap = ScaleDownBitmapForDisplay(Resources, imageID, bitmappOptions, 533, 500);
+            _OverlapBitmap = Bitmap.CreateScaledBitmap(_OverlapBitmap, _OriginalBitmap.Width, _OriginalBitmap.Height, true);
 
             Bitmap overlapedBitmap = MergeBitmaps(_OriginalBitmap, _OverlapBitmap);
             // The merged bitmap already has the chart's size, so this rescale keeps width and
