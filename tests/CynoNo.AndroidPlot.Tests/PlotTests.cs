@@ -171,5 +171,28 @@ namespace CynoNo.AndroidPlot.Tests
             GlobalMessageCenter.MessageSubject.Unsubscribe(observer);
             Assert.Equal(new[] { "freeze", "release" }, observer.Notices);
         }
+
+        [Fact]
+        public void KineticsPieKeepsItsSlicesOnLaterRedrawsAndCanLeaveBeforeItsLayout()
+        {
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.EMG_mV, "Kinetics", 0f, 10f, ChartType.Line, false);
+            foreach (var value in new[] { 5f, 10f, 2.5f, 7.5f })
+                model.AddSeries(Guid.NewGuid(), new LineSeries(Guid.NewGuid(), model.SensorID, "ch", 100f) { RMS = value });
+            // Added and removed again before any layout pass, so no bitmaps were made.
+            var parent = new Android.Widget.FrameLayout(Host.Context);
+            foreach (var early in new View[] { new KineticsPieView(Host.Context, model, 0, 5), new KineticsCircleView(Host.Context, model, 0, 5) })
+            {
+                parent.AddView(early);
+                parent.RemoveView(early);
+            }
+
+            var pie = Host.Show(new KineticsPieView(Host.Context, model, 0, 5), 1000, 1000);
+            pie.InvalidateDataOnly(0);
+            pie.Draw(new Canvas());
+            // A redraw with no new data, as when a dialog over the view closes.
+            var canvas = new RecordingCanvas();
+            pie.Draw(canvas);
+            Assert.Equal(new[] { 200f, 400f, 100f, 300f }, canvas.Paths.Select(slice => (float)Math.Round(slice.Width())));
+        }
     }
 }

@@ -96,7 +96,8 @@ namespace CynoNo.AndroidPlot.Kinetics
 
             lock (invalidateLock) {
                 // Render texts
-                canvas.DrawBitmap(mBackgroundBitmap, 0, 0, null);
+                if (mBackgroundBitmap != null)
+                    canvas.DrawBitmap(mBackgroundBitmap, 0, 0, null);
 
                 // An offscreen layer is needed so SrcIn masks against the data path alone rather
                 // than the background bitmap.
@@ -113,7 +114,7 @@ namespace CynoNo.AndroidPlot.Kinetics
                 canvas.RestoreToCount(saveCount);
 
                 // Render values
-                for (int i = 0; i < _CircleShape.getDataLabelRect().Count; i++) {
+                for (int i = 0; mPlotModel != null && i < _CircleShape.getDataLabelRect().Count; i++) {
                     // Draw value
                     float labelata = mPlotModel.TargetMin + i * (mPlotModel.TargetMax - mPlotModel.TargetMin) / (_CircleShape.getDataLabelRect().Count - 1);
                     DrawRectText(StringConverter.DoFormat2Dig(labelata), canvas, _CircleShape.getDataLabelRect()[i], Color.White, EvrelixTextAlign.Center);
@@ -197,7 +198,7 @@ namespace CynoNo.AndroidPlot.Kinetics
                 mBackgroundCanvas.DrawPath(_CircleShape.getPath(), _CircleShape.getPaint());
 
 
-                for (int i = 0; i < _CircleShape.getDataLabelRect().Count; i++)
+                for (int i = 0; mPlotModel != null && i < _CircleShape.getDataLabelRect().Count; i++)
                 {
                     // Draw label
                     float labelText = mPlotModel.TargetMin + i * (mPlotModel.TargetMax - mPlotModel.TargetMin) / (_CircleShape.getDataLabelRect().Count - 1);
@@ -207,6 +208,7 @@ namespace CynoNo.AndroidPlot.Kinetics
                 int j = 0;
                 // Channel labels follow dictionary order, which must match the order of the label
                 // rectangles.
+                if (mPlotModel != null)
                 foreach (LineSeries lineseries in mPlotModel.SeriesDictionary.Values)
                 {
                     DrawRectText(lineseries.SeriesTag, mBackgroundCanvas, _CircleShape.getChannelLabelRect()[j], Color.Black, EvrelixTextAlign.Center);
@@ -299,12 +301,18 @@ namespace CynoNo.AndroidPlot.Kinetics
             InvalidateAll();
         }
 
+        protected override void OnAttachedToWindow() {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && Width > 0 && Height > 0) {
+                OnSizeChanged(Width, Height, Width, Height);
+            }
+        }
+
         protected override void OnDetachedFromWindow() {
-            // Assumes OnSizeChanged has already run; otherwise the bitmaps are null and this
-            // throws.
-            mGradientCircleBitmap.Recycle();
+            // Releases both bitmaps if OnSizeChanged has created them.
+            mGradientCircleBitmap?.Recycle();
             mGradientCircleBitmap = null;
-            mBackgroundBitmap.Recycle();
+            mBackgroundBitmap?.Recycle();
             mBackgroundBitmap = null;
             base.OnDetachedFromWindow();
         }

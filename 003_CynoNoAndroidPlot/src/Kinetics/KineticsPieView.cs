@@ -95,16 +95,15 @@ namespace CynoNo.AndroidPlot.Kinetics
             lock (invalidateLock)
             { 
                 // The bitmap is created in OnSizeChanged, which must run before the first draw.
-                canvas.DrawBitmap(mBackgroundBitmap, 0, 0, null);
+                if (mBackgroundBitmap != null)
+                    canvas.DrawBitmap(mBackgroundBitmap, 0, 0, null);
                 if (_DataReady)
                 {
                     for (int i = 0; i < _PieShape.ChannelNum; i++)
                     {
                         canvas.DrawPath(_PieShape.DataPathList[i], _PieShape.DataPaintList[i]);
                     }
-                    // Slices appear only in the first draw after new data. Later redraws show the
-                    // background alone until data is set again.
-                    _DataReady = false;
+                    // Slices stay on every redraw until data is set again.
                 }
             }
         }
@@ -177,7 +176,7 @@ namespace CynoNo.AndroidPlot.Kinetics
                 mBackgroundCanvas.DrawPath(_PieShape.getPath(), _PieShape.getPaint());
 
                 //draw y-axis information
-                for (var i = 0; i < _PieShape.getDataLabelRect().Count; i++)
+                for (var i = 0; mPlotModel != null && i < _PieShape.getDataLabelRect().Count; i++)
                 {
                     // Labels are spaced evenly from TargetMin at the centre to TargetMax at the
                     // rim. Min 0 and max 30 give 0, 10, 20 and 30.
@@ -190,6 +189,7 @@ namespace CynoNo.AndroidPlot.Kinetics
                 // Dictionary order decides which label goes with which slice. It must match the
                 // order used in InvalidateDataOnly. More series than channels would index past the
                 // label list.
+                if (mPlotModel != null)
                 foreach (LineSeries series in mPlotModel.SeriesDictionary.Values)
                 {
                     DrawRectText(series.SeriesTag, mBackgroundCanvas, _PieShape.getChannelLabelRect()[count++], Color.Black, EvrelixTextAlign.Center);
@@ -274,14 +274,23 @@ namespace CynoNo.AndroidPlot.Kinetics
         }
 
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && Width > 0 && Height > 0)
+            {
+                OnSizeChanged(Width, Height, Width, Height);
+            }
+        }
+
         /// <summary>
-        /// Assumes OnSizeChanged has already created both bitmaps.
+        /// Releases both bitmaps if OnSizeChanged has created them.
         /// </summary>
         protected override void OnDetachedFromWindow()
         {
-            mGradientCircleBitmap.Recycle();
+            mGradientCircleBitmap?.Recycle();
             mGradientCircleBitmap = null;
-            mBackgroundBitmap.Recycle();
+            mBackgroundBitmap?.Recycle();
             mBackgroundBitmap = null;
             base.OnDetachedFromWindow();
         }

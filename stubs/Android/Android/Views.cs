@@ -317,6 +317,15 @@ namespace Android.Views
         {
         }
 
+        protected virtual void OnAttachedToWindow()
+        {
+        }
+
+        internal virtual void DispatchAttachedToWindow()
+        {
+            OnAttachedToWindow();
+        }
+
         protected virtual void OnDetachedFromWindow()
         {
         }
@@ -468,6 +477,7 @@ namespace Android.Views
                 child.LayoutParameters = GenerateDefaultLayoutParams();
             }
             mChildren.Add(child);
+            child.DispatchAttachedToWindow();
             RequestLayout();
         }
 
@@ -518,6 +528,15 @@ namespace Android.Views
                 }
             }
             return null;
+        }
+
+        internal override void DispatchAttachedToWindow()
+        {
+            base.DispatchAttachedToWindow();
+            foreach (var child in mChildren)
+            {
+                child.DispatchAttachedToWindow();
+            }
         }
 
         internal override void DispatchDetachedFromWindow()
