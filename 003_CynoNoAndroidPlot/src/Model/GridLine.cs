@@ -144,12 +144,17 @@ namespace CynoNo.AndroidPlot.Model
 
 
         /// <summary>
-        /// Rebuilds both paths from the initial lists, not from mYNewGridLineRectList.
+        /// Rebuilds the X path from the initial list, and the Y path from mYNewGridLineRectList
+        /// once a drag has shifted it.
         /// </summary>
         public void DragFinish()
         {
             //更新GridLine
             InitGridLinePath();
+            if (mYNewGridLineRectList.Count > 0)
+            {
+                SetYGridPath();
+            }
 
         }
 
@@ -205,9 +210,9 @@ namespace CynoNo.AndroidPlot.Model
                 {
                     mYNewGridLineRectList.Add(new GridLineRect(
                         (gridline.X_Start),
-                        ((gridline.Y_Start + dy) % (Y_Screen_Max - Y_Screen_Min)),
+                        (Y_Screen_Min + (gridline.Y_Start + dy - Y_Screen_Min) % (Y_Screen_Max - Y_Screen_Min)),
                         (gridline.X_End),
-                        ((gridline.Y_End + dy) % (Y_Screen_Max - Y_Screen_Min))));
+                        (Y_Screen_Min + (gridline.Y_End + dy - Y_Screen_Min) % (Y_Screen_Max - Y_Screen_Min))));
 
                     SetYGridPath();
                 }
@@ -222,11 +227,11 @@ namespace CynoNo.AndroidPlot.Model
                     // -50 gives -30 + 500 = 470.
                     if (gridline.Y_Start + dy < Y_Screen_Min)
                     {
-                        y = ((gridline.Y_Start + dy) % (Y_Screen_Max - Y_Screen_Min)) + Y_Screen_Max;
+                        y = ((gridline.Y_Start + dy - Y_Screen_Min) % (Y_Screen_Max - Y_Screen_Min)) + Y_Screen_Max;
                     }
                     else
                     {
-                        y = ((gridline.Y_Start + dy) % (Y_Screen_Max - Y_Screen_Min));
+                        y = Y_Screen_Min + ((gridline.Y_Start + dy - Y_Screen_Min) % (Y_Screen_Max - Y_Screen_Min));
                     }
 
                     mYNewGridLineRectList.Add(new GridLineRect(
