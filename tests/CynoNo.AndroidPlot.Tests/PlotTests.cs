@@ -194,5 +194,17 @@ namespace CynoNo.AndroidPlot.Tests
             pie.Draw(canvas);
             Assert.Equal(new[] { 200f, 400f, 100f, 300f }, canvas.Paths.Select(slice => (float)Math.Round(slice.Width())));
         }
+
+        [Fact]
+        public void ABarPlotResetAfterItsModelGainedASeriesDrawsABarForEach()
+        {
+            var (container, model, _) = Plot(ChartType.Bar);
+            var added = new LineSeries(Guid.NewGuid(), model.SensorID, "ch2", "EMG", 100f, true, 2f, 0.5f, 1f);
+            model.AddSeries(added.SeriesKey, added);
+            container.Reset();
+            var canvas = new RecordingCanvas();
+            Host.Find<BarAreaView>(container).Draw(canvas);
+            Assert.Equal(2, canvas.Rects.Count);
+        }
     }
 }

@@ -216,6 +216,7 @@ namespace CynoNo.AndroidPlot.PlotView
             // have changed.
             this.RemoveAllViews();
             InitTargetLine();
+            InitSeriesRectList();
             UpdateTargetLine();
             this.Invalidate();
         }
@@ -478,6 +479,7 @@ namespace CynoNo.AndroidPlot.PlotView
                 mBackgroundCanvas.DrawPath(mGridLine.Y_Grid_Path, mGridLine.Y_Grid_Paint);//y axis
                 UpdateTargetLine();
                 //Draw Data
+                int serieCount = 0;
                 foreach (LineSeries lineSeriesValue in mPlotModel.SeriesDictionary.Values)
                 {
                     DataPoint[] tempPointsArray = lineSeriesValue.GetDataBuffer();
@@ -488,6 +490,17 @@ namespace CynoNo.AndroidPlot.PlotView
                     {
                         transformPointX = TransformPointX(tempPointsArray[i].X);
                         transformPointY = TransformPointY(tempPointsArray[i].Y);
+                        var zero_Y = (int)TransformPointY(0);
+                        if (tempPointsArray[i].Y >= 0)
+                        {
+                            mSeriesRectList[serieCount].Top = (int)transformPointY;
+                            mSeriesRectList[serieCount].Bottom = zero_Y;
+                        }
+                        else
+                        {
+                            mSeriesRectList[serieCount].Top = zero_Y;
+                            mSeriesRectList[serieCount].Bottom = (int)transformPointY;
+                        }
 
                         if (i == 0)//first data point
                         {
@@ -511,7 +524,7 @@ namespace CynoNo.AndroidPlot.PlotView
                     if (tempPointsArray.Length != 0)
                         lineSeriesValue.PreviousPoint.SetData(tempPointsArray[tempPointsArray.Length - 1]);
 
-                    mBackgroundCanvas.DrawPath(tempPath, lineSeriesValue.SeriesPaint);
+                    serieCount++;
 
                 }
             }
@@ -550,12 +563,26 @@ namespace CynoNo.AndroidPlot.PlotView
             }
         }
         #region ScaleChanged Handle
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+            {
+                mBackgroundBitmap = Bitmap.CreateBitmap(mViewWidth, mViewHeight, Bitmap.Config.Argb8888);
+                mBackgroundCanvas = new Canvas(mBackgroundBitmap);
+                mBackgroundCanvas.DrawPath(mGridLine.Y_Grid_Path, mGridLine.Y_Grid_Paint);//y axis
+                UpdateTargetLine();
+            }
+        }
         protected override void OnDetachedFromWindow()
         {
             // Recycling frees native bitmap memory. The field is set to null so it cannot be
             // reused after recycling.
-            mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            if (mBackgroundBitmap != null)
+            {
+                mBackgroundBitmap.Recycle();
+                mBackgroundBitmap = null;
+            }
             base.OnDetachedFromWindow();
         }
         #endregion
