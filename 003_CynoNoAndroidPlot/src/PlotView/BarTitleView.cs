@@ -23,13 +23,17 @@ namespace CynoNo.AndroidPlot.PlotView
         private Context mContext;
         private readonly object invalidateLock = new object();
         /// <summary>
-        /// Setting the model does not rebuild the title rectangles; they are rebuilt only on size
-        /// change, so the series count must not grow before the next one.
+        /// Setting the model rebuilds the title rectangles at the current size; they are also
+        /// rebuilt on size change.
         /// </summary>
         public PlotModel ActualModel { get => mPlotModel;
             set {
                 mPlotModel = value;
                 InitView();
+                if (mPlotModel != null)
+                {
+                    InitTitleRectList();
+                }
                 
             }
         }
@@ -211,10 +215,23 @@ namespace CynoNo.AndroidPlot.PlotView
 
         protected override void OnDetachedFromWindow()
         {
-            // Recycles the bitmap, so OnDraw must not run again until a new size recreates it.
-            mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            // Recycles the bitmap; reattachment or a new size recreates it before OnDraw runs again.
+            if (mBackgroundBitmap != null)
+            {
+                mBackgroundBitmap.Recycle();
+                mBackgroundBitmap = null;
+            }
             base.OnDetachedFromWindow();
+        }
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+            {
+                mBackgroundBitmap = Bitmap.CreateBitmap(mViewWidth, mViewHeight, Bitmap.Config.Argb8888);
+                mBackgroundCanvas = new Canvas(mBackgroundBitmap);
+            }
         }
 
         protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
