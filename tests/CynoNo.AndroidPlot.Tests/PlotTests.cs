@@ -206,5 +206,18 @@ namespace CynoNo.AndroidPlot.Tests
             Host.Find<BarAreaView>(container).Draw(canvas);
             Assert.Equal(2, canvas.Rects.Count);
         }
+
+        [Fact]
+        public void ALinePlotGivenAModelWithATargetDrawsItsTargetLine()
+        {
+            var (container, _, _) = Plot(ChartType.Line);
+            var area = Host.Find<LineAreaView>(container);
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.EMG_mV, "EMG", ChartType.Line, false);
+            var series = new LineSeries(Guid.NewGuid(), model.SensorID, "ch1", "EMG", 100f, true, 2f, 0.5f, 1f);
+            model.AddSeries(series.SeriesKey, series);
+            area.ActualModel = model;
+            area.Draw(new Canvas());
+            Assert.NotNull(Host.Find<TargetView>(area));
+        }
     }
 }

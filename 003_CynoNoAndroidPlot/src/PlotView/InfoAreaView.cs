@@ -158,7 +158,7 @@ namespace CynoNo.AndroidPlot.PlotView
 
         protected override void OnDetachedFromWindow()
         {
-            mBackgroundBitmap.Recycle();
+            mBackgroundBitmap?.Recycle();
             mBackgroundBitmap = null;
             base.OnDetachedFromWindow();
         }

@@ -110,6 +110,9 @@ namespace CynoNo.AndroidPlot.PlotView
             {
                 mPlotModel = value;
                 InitView(X_Min,X_Max);
+                this.RemoveAllViews();
+                InitTargetLine();
+                UpdateTargetLine();
             }
         }
 
@@ -250,6 +253,19 @@ namespace CynoNo.AndroidPlot.PlotView
                 i++;
             }
             setTransformMatrix();
+            SyncBitmapMatrixToRange();
+        }
+
+        private void SyncBitmapMatrixToRange()
+        {
+            mBackgroundMatrix.Reset();
+            if (Y_Screen_Max == Y_Screen_Min)
+            {
+                return;
+            }
+            float scaleY = GetScaleY(Y_Min, Y_Max) / Y_Scale;
+            mBackgroundMatrix.PostScale(1, scaleY);
+            mBackgroundMatrix.PostTranslate(0, GetOffsetY(Y_Min, Y_Max) - Y_Offset * scaleY);
         }
 
 
@@ -271,6 +287,7 @@ namespace CynoNo.AndroidPlot.PlotView
             mBackgroundCanvas.DrawColor(Color.Transparent, PorterDuff.Mode.Clear);
             mBackgroundMatrix = new Matrix();
             mBackgroundMatrix.Reset();
+            SyncBitmapMatrixToRange();
             this.RemoveAllViews();
             InitTargetLine();
             UpdateTargetLine();
@@ -574,17 +591,32 @@ namespace CynoNo.AndroidPlot.PlotView
         }
 
         /// <summary>
-        /// The bitmap is released on detach; drawing or resetting after this, before a new size
-        /// change, would use a null bitmap.
+        /// The bitmap is released on detach and created again on attach once the size is known.
         /// </summary>
         protected override void OnDetachedFromWindow()
         {
 
-            mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            if (mBackgroundBitmap != null)
+            {
+                mBackgroundBitmap.Recycle();
+                mBackgroundBitmap = null;
+            }
 
             base.OnDetachedFromWindow();
 
+        }
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            lock (invalidateLock)
+            {
+                if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+                {
+                    mBackgroundBitmap = Bitmap.CreateBitmap(mViewWidth, mViewHeight, Bitmap.Config.Argb8888);
+                    mBackgroundCanvas = new Canvas(mBackgroundBitmap);
+                }
+            }
         }
 
 
@@ -649,6 +681,12 @@ namespace CynoNo.AndroidPlot.PlotView
 
                 break;
                 case MotionEventActions.PointerDown:
+                    if (EVENT_STATE == EVENT_DRAG)
+                    {
+                        Y_MAX_Before_Touch = Y_Max;
+                        Y_MIN_Before_Touch = Y_Min;
+                        Y_MID_Before_Touch = (Y_Max + Y_Min) / 2;
+                    }
                     EVENT_STATE = EVENT_ZOOM;
                     break;
                 case MotionEventActions.PointerUp:
@@ -855,6 +893,7 @@ namespace CynoNo.AndroidPlot.PlotView
             // Screen bounds must be set before the matrix is recomputed, since both the X and Y
             // scales divide the pixel span.
             setTransformMatrix();
+            SyncBitmapMatrixToRange();
 
 
 
