@@ -201,78 +201,90 @@ namespace CynoNo.AndroidPlot.PlotView
         /// </summary>
         public void UpdateData(DataPoint[] inputData1, DataPoint[] inputData2, DataPoint[] inputData3, DataPoint[] inputData4)
         {
-            mLinePath1.Reset();
-            mLinePath2.Reset();
-            mLinePath3.Reset();
-            mLinePath4.Reset();
-
-            mCurrentX = inputData1[inputData1.Length - 1].X;
-            // When the newest X reaches the right edge, the window moves to start at that X, and
-            // the stored last points are cleared so no line is drawn back from the old right edge.
-            // The bitmap is erased to restart at the left. With rangeX 1000, a sample at X 1000
-            // gives a window from 1000 to 2000.
-            if (mCurrentX >= maxX)
+            lock (this.invalidateLock)
             {
-                minX = mCurrentX;
-                maxX = mCurrentX + rangeX;
-                mLastPoint1.SetNaN();
-                mLastPoint2.SetNaN();
-                mLastPoint3.SetNaN();
-                mLastPoint4.SetNaN();
-                UpdateAxis();
-                mBackgroundCanvas.DrawColor(Color.Transparent, PorterDuff.Mode.Clear);
-            }
-
-            float x, y, x2, y2, x3, y3, x4, y4;
-            for (int i = 0; i < inputData1.Length; i++)
-            {
-                x = TransformPointX(inputData1[i].X);
-                y = TransformPointY(inputData1[i].Y);
-                x2 = TransformPointX(inputData2[i].X);
-                y2 = TransformPointY(inputData2[i].Y);
-                x3 = TransformPointX(inputData3[i].X);
-                y3 = TransformPointY(inputData3[i].Y);
-                x4 = TransformPointX(inputData4[i].X);
-                y4 = TransformPointY(inputData4[i].Y);
-                // The first point of a batch connects to the last point of the previous batch, so
-                // the trace stays continuous across calls. After a wrap there is no previous
-                // point, and the trace starts fresh.
-                if (i == 0)
+                // Paint the pending segments onto the bitmap first, so a batch that was never
+                // drawn is kept.
+                if (mBackgroundCanvas != null)
                 {
-                    if (mLastPoint1.IsNaN())
+                    mBackgroundCanvas.DrawPath(mLinePath1, mLinePaint1);
+                    mBackgroundCanvas.DrawPath(mLinePath2, mLinePaint2);
+                    mBackgroundCanvas.DrawPath(mLinePath3, mLinePaint3);
+                    mBackgroundCanvas.DrawPath(mLinePath4, mLinePaint4);
+                }
+                mLinePath1.Reset();
+                mLinePath2.Reset();
+                mLinePath3.Reset();
+                mLinePath4.Reset();
+
+                mCurrentX = inputData1[inputData1.Length - 1].X;
+                // When the newest X reaches the right edge, the window moves to start at that X, and
+                // the stored last points are cleared so no line is drawn back from the old right edge.
+                // The bitmap is erased to restart at the left. With rangeX 1000, a sample at X 1000
+                // gives a window from 1000 to 2000.
+                if (mCurrentX >= maxX)
+                {
+                    minX = mCurrentX;
+                    maxX = mCurrentX + rangeX;
+                    mLastPoint1.SetNaN();
+                    mLastPoint2.SetNaN();
+                    mLastPoint3.SetNaN();
+                    mLastPoint4.SetNaN();
+                    UpdateAxis();
+                    mBackgroundCanvas.DrawColor(Color.Transparent, PorterDuff.Mode.Clear);
+                }
+
+                float x, y, x2, y2, x3, y3, x4, y4;
+                for (int i = 0; i < inputData1.Length; i++)
+                {
+                    x = TransformPointX(inputData1[i].X);
+                    y = TransformPointY(inputData1[i].Y);
+                    x2 = TransformPointX(inputData2[i].X);
+                    y2 = TransformPointY(inputData2[i].Y);
+                    x3 = TransformPointX(inputData3[i].X);
+                    y3 = TransformPointY(inputData3[i].Y);
+                    x4 = TransformPointX(inputData4[i].X);
+                    y4 = TransformPointY(inputData4[i].Y);
+                    // The first point of a batch connects to the last point of the previous batch, so
+                    // the trace stays continuous across calls. After a wrap there is no previous
+                    // point, and the trace starts fresh.
+                    if (i == 0)
                     {
-                        mLinePath1.MoveTo(x, y);
-                        mLinePath2.MoveTo(x2, y2);
-                        mLinePath3.MoveTo(x3, y3);
-                        mLinePath4.MoveTo(x4, y4);
+                        if (mLastPoint1.IsNaN())
+                        {
+                            mLinePath1.MoveTo(x, y);
+                            mLinePath2.MoveTo(x2, y2);
+                            mLinePath3.MoveTo(x3, y3);
+                            mLinePath4.MoveTo(x4, y4);
+                        }
+                        else
+                        {
+                            mLinePath1.MoveTo(TransformPointX(mLastPoint1.X), TransformPointY(mLastPoint1.Y));
+                            mLinePath2.MoveTo(TransformPointX(mLastPoint2.X), TransformPointY(mLastPoint2.Y));
+                            mLinePath3.MoveTo(TransformPointX(mLastPoint3.X), TransformPointY(mLastPoint3.Y));
+                            mLinePath4.MoveTo(TransformPointX(mLastPoint4.X), TransformPointY(mLastPoint4.Y));
+                            mLinePath1.LineTo(x, y);
+                            mLinePath2.LineTo(x2, y2);
+                            mLinePath3.LineTo(x3, y3);
+                            mLinePath4.LineTo(x4, y4);
+                        }
                     }
                     else
                     {
-                        mLinePath1.MoveTo(TransformPointX(mLastPoint1.X), TransformPointY(mLastPoint1.Y));
-                        mLinePath2.MoveTo(TransformPointX(mLastPoint2.X), TransformPointY(mLastPoint2.Y));
-                        mLinePath3.MoveTo(TransformPointX(mLastPoint3.X), TransformPointY(mLastPoint3.Y));
-                        mLinePath4.MoveTo(TransformPointX(mLastPoint4.X), TransformPointY(mLastPoint4.Y));
                         mLinePath1.LineTo(x, y);
                         mLinePath2.LineTo(x2, y2);
                         mLinePath3.LineTo(x3, y3);
                         mLinePath4.LineTo(x4, y4);
                     }
-                }
-                else
-                {
-                    mLinePath1.LineTo(x, y);
-                    mLinePath2.LineTo(x2, y2);
-                    mLinePath3.LineTo(x3, y3);
-                    mLinePath4.LineTo(x4, y4);
-                }
 
+                }
+                // These values are stored in data units and not pixels, so the join stays correct
+                // after the transform changes.
+                mLastPoint1.SetData(inputData1[inputData1.Length - 1]);
+                mLastPoint2.SetData(inputData2[inputData2.Length - 1]);
+                mLastPoint3.SetData(inputData3[inputData3.Length - 1]);
+                mLastPoint4.SetData(inputData4[inputData4.Length - 1]);
             }
-            // These values are stored in data units and not pixels, so the join stays correct
-            // after the transform changes.
-            mLastPoint1.SetData(inputData1[inputData1.Length - 1]);
-            mLastPoint2.SetData(inputData2[inputData2.Length - 1]);
-            mLastPoint3.SetData(inputData3[inputData3.Length - 1]);
-            mLastPoint4.SetData(inputData4[inputData4.Length - 1]);
         }
 
         /// <summary>
