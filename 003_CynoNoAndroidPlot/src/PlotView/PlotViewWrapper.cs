@@ -241,6 +241,7 @@ namespace CynoNo.AndroidPlot.PlotView
 						this.mLineAreaView.LayoutParameters = mLineAreaViewParams;
 
 						this.mOptionButtonLayout.AddView(this.mFakeOpetionButton);
+						this.mOptionButtonLayout.AddView(this.mSpinner, mSpinnerLayoutParams);
 
 						this.mSubInfoLinearLayout.AddView(this.mOptionButtonLayout);
 						this.mSubInfoLinearLayout.AddView(this.mSensorInfoView);
