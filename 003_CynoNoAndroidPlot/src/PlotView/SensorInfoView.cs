@@ -51,18 +51,21 @@ namespace CynoNo.AndroidPlot.PlotView
 
         public SensorInfoView(Context context) : base(context)
         {
-            // These constructors leave mPlotModel null, so InitView fails on mPlotModel.ID; only
-            // the PlotModel constructor yields a usable view.
+            // These constructors leave mPlotModel null, so InitView builds no rows until a model
+            // is given through SwitchDataModel.
+            mContext = context;
             InitView();
         }
 
         public SensorInfoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            mContext = context;
             InitView();
         }
 
         public SensorInfoView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
+            mContext = context;
             InitView();
         }
 
@@ -83,6 +86,10 @@ namespace CynoNo.AndroidPlot.PlotView
             // mtheme is set before InitView only by the PlotModel constructor.
             SetBackgroundColor(mtheme == PlotterTheme.Light ? Color.White : Resources.GetColor(Resource.Color.EW4_Black));
             _IsFirstDraw = true;
+
+            mChannelInfoTextViewDict = new Dictionary<Guid, TextView>();
+            if (mPlotModel == null)
+                return;
 
             mSensorID = mPlotModel.ID;
 
