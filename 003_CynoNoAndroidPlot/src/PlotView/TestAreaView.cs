@@ -100,6 +100,11 @@ namespace CynoNo.AndroidPlot.PlotView
             {
                 mPlotModel = value;
                 InitView(X_Min, X_Max);
+                foreach (TargetView oldTv in _TargetViewDictionary.Values)
+                {
+                    this.RemoveView(oldTv);
+                }
+                InitTargetLine();
             }
         }
 
@@ -491,11 +496,31 @@ namespace CynoNo.AndroidPlot.PlotView
 
         protected override void OnDetachedFromWindow()
         {
-            // Frees the native bitmap memory. A draw after detaching, without a new size change,
-            // has no bitmap to use.
-            mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            // Frees the native bitmap memory. The bitmap is created again when the view is
+            // reattached.
+            lock (invalidateLock)
+            {
+                if (mBackgroundBitmap != null)
+                {
+                    mBackgroundBitmap.Recycle();
+                    mBackgroundBitmap = null;
+                }
+            }
             base.OnDetachedFromWindow();
+        }
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            lock (invalidateLock)
+            {
+                if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+                {
+                    mBackgroundBitmap = Bitmap.CreateBitmap(mViewWidth, mViewHeight, Bitmap.Config.Argb8888);
+                    mBackgroundCanvas = new Canvas(mBackgroundBitmap);
+                    UpdateTargetLine();
+                }
+            }
         }
 
         public override bool OnTouchEvent(MotionEvent e)
@@ -622,9 +647,7 @@ namespace CynoNo.AndroidPlot.PlotView
                 }
             }
 
-            UpdateTargetLine();
-
-            this.Invalidate();
+            InvalidateLineAreaWholeView(X_Min, X_Max, GestureMode.Reset);
         }
 
         private void ChangeAxis(float dx, float dy)
