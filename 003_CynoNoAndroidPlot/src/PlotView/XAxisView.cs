@@ -506,12 +506,29 @@ namespace CynoNo.AndroidPlot.PlotView
         }
 
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+            {
+                lock (invalidateLock)
+                {
+                    PreparePathRect();
+                    IsInvalidateWholeViewFlag = false;
+                    IsCurrentPivotFlag = false;
+                }
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
-            // After this the bitmap is gone. Drawing again depends on OnSizeChanged creating a new
-            // one.
-            this.mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            // After this the bitmap is gone. Drawing again depends on OnAttachedToWindow or
+            // OnSizeChanged creating a new one.
+            if (mBackgroundBitmap != null)
+            {
+                this.mBackgroundBitmap.Recycle();
+                mBackgroundBitmap = null;
+            }
             base.OnDetachedFromWindow();
         }
 
