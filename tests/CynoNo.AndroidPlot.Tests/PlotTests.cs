@@ -219,5 +219,34 @@ namespace CynoNo.AndroidPlot.Tests
             area.Draw(new Canvas());
             Assert.NotNull(Host.Find<TargetView>(area));
         }
+
+        [Fact]
+        public void DraggingTheLinePlotUpOrDownRedrawsTheValueAxis()
+        {
+            var (container, _, _) = Plot(ChartType.Line);
+            var origin = Host.Origin(Host.Find<LineAreaView>(container));
+            // Down by 60 px: the bottom major tick moves past the bottom edge.
+            Host.Touch(container, 0, MotionEventActions.Down, origin.X + 100, origin.Y + 100);
+            Host.Touch(container, 10, MotionEventActions.Move, origin.X + 100, origin.Y + 160);
+            Host.Touch(container, 20, MotionEventActions.Up, origin.X + 100, origin.Y + 160);
+            container.Draw(new Canvas());
+        }
+
+        [Fact]
+        public void APlotRemovedBeforeItsFirstLayoutLeavesQuietly()
+        {
+            foreach (var type in new[] { ChartType.Line, ChartType.Bar })
+            {
+                var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.EMG_mV, "EMG", type, false);
+                var series = new LineSeries(Guid.NewGuid(), model.SensorID, "ch1", "EMG", 100f, false, 2f, 0.5f, 1f);
+                model.AddSeries(series.SeriesKey, series);
+                var db = GlobalPlotDataBase.Instance;
+                var container = new PlotViewWrapperContainer(Host.Context, new Dictionary<Guid, PlotModel> { { model.ID, model } },
+                    db.X_TimeLine_Min, db.X_TimeLine_Max, type, PlotterTheme.Light);
+                var layout = new Android.Widget.FrameLayout(Host.Context);
+                layout.AddView(container);
+                layout.RemoveView(container);
+            }
+        }
     }
 }

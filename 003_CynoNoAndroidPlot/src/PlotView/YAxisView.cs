@@ -92,8 +92,7 @@ namespace CynoNo.AndroidPlot.PlotView
             mDisplayRectBuffer;
 
         /// <summary>
-        /// This constructor leaves mPlotModel null, but DrawNumText reads its ModelUnit for every
-        /// label.
+        /// This constructor leaves mPlotModel null, so DrawNumText draws its labels without a unit.
         /// </summary>
         public YAxisView(Context context, float y_max, float y_min):base(context)
         {
@@ -217,13 +216,14 @@ namespace CynoNo.AndroidPlot.PlotView
             mDisplayRectBuffer.Clear();
             mDisplayRectBuffer.SetDataRange(y_max, y_min);
 
-            // Example: height 600, tick at 500, dy 150 gives 650 % 600 = 50, so the tick wraps to
-            // the top.
+            // Example: height 600, major gap 120, major at 480, dy 300 gives 780 % 720 = 60, so the
+            // tick wraps to the top. Majors wrap over the height plus one gap, so the top and bottom
+            // majors never share a position; minors wrap over the height.
             if (dy > 0)
             {
                 foreach (var tick in mMajorTickRectList)
                 {
-                    mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min), tick.X_End, (tick.Y_End + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min)));
+                    mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap), tick.X_End, (tick.Y_End + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap)));
                 }
 
                 foreach (var tick in mMinorTickRectList)
@@ -237,15 +237,15 @@ namespace CynoNo.AndroidPlot.PlotView
                 {
                     float temp = 0;
                     // C# % keeps the sign of the dividend, so a negative sum is raised by the
-                    // height. Tick 100 with dy -250 gives -150 % 600 + 600 = 450. A sum that is an
-                    // exact negative multiple of the height lands on Tick_Major_Y_Max, not on 0.
+                    // height plus one gap and wrapped again. Major 120 with dy -250 and gap 120
+                    // gives (-130 % 720 + 720) % 720 = 590.
                     if (tick.Y_Start + dy < Tick_Major_Y_Min)
                     {
-                        temp = (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min) + Tick_Major_Y_Max;
+                        temp = ((tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap) + (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap)) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap);
                     }
                     else
                     {
-                        temp = (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min);
+                        temp = (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap);
                     }
                     // Both ends get the same y, so the shifted tick stays horizontal.
                     mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, temp, tick.X_End, temp));
@@ -254,8 +254,8 @@ namespace CynoNo.AndroidPlot.PlotView
                 foreach (var tick in mMinorTickRectList)
                 {
                     float temp = 0;
-                    // Same wrap as for the majors, but over the minor bounds; OnSizeChanged sets
-                    // these equal to the major ones.
+                    // Wraps over the minor bounds alone; OnSizeChanged sets these equal to the
+                    // major ones.
                     if (tick.Y_Start + dy < Tick_Minor_Y_Min)
                     {
                         temp = (tick.Y_Start + dy) % (Tick_Minor_Y_Max - Tick_Minor_Y_Min) + Tick_Minor_Y_Max;
@@ -274,8 +274,12 @@ namespace CynoNo.AndroidPlot.PlotView
             {
                 mMajorPath.MoveTo(tick.X_Start, tick.Y_Start);
                 mMajorPath.LineTo(tick.X_End, tick.Y_End);
-                // Labels follow the shifted major ticks, one per major.
-                mDisplayRectBuffer.AddRectByPivot(tick.Y_Start);
+                // Labels follow the shifted major ticks, one per major on the axis; the one
+                // wrapped into the extra gap below the bottom edge gets none.
+                if (tick.Y_Start <= Tick_Major_Y_Max)
+                {
+                    mDisplayRectBuffer.AddRectByPivot(tick.Y_Start);
+                }
             }
             mMinorPath.Reset();
             foreach (var tick in mMinor_New_TickRectList)
@@ -325,7 +329,7 @@ namespace CynoNo.AndroidPlot.PlotView
 
         /// <summary>
         /// Draws the pivot overlay, or copies a bitmap prepared by InvalidateAxisArea. Any other
-        /// redraw rebuilds the ticks from the base tick lists.
+        /// redraw rebuilds the ticks from the last shifted tick lists, or the base ones when none.
         /// </summary>
         protected override void OnDraw(Canvas canvas)
         {
@@ -373,7 +377,7 @@ namespace CynoNo.AndroidPlot.PlotView
         private void DrawMajorTick()
         {
             mMajorPath.Reset();
-            foreach(var tick in mMajorTickRectList)
+            foreach(var tick in mMajor_New_TickRectList.Count > 0 ? mMajor_New_TickRectList : mMajorTickRectList)
             {
                 mMajorPath.MoveTo(tick.X_Start, tick.Y_Start);
                 mMajorPath.LineTo(tick.X_End, tick.Y_End);
@@ -382,7 +386,7 @@ namespace CynoNo.AndroidPlot.PlotView
         private void DrawMinorTick()
         {
             mMinorPath.Reset();
-            foreach (var tick in mMinorTickRectList)
+            foreach (var tick in mMinor_New_TickRectList.Count > 0 ? mMinor_New_TickRectList : mMinorTickRectList)
             {
                 mMinorPath.MoveTo(tick.X_Start, tick.Y_Start);
                 mMinorPath.LineTo(tick.X_End, tick.Y_End);
@@ -398,7 +402,7 @@ namespace CynoNo.AndroidPlot.PlotView
             for (int i = 0; i < nums.Count; i++)
             {
                 string num = Utils.StringConverter.DoFormat2Dig(nums[i]);
-                DrawRectText(num + mPlotModel.ModelUnit, canvas, rectlist[i]);
+                DrawRectText(num + mPlotModel?.ModelUnit, canvas, rectlist[i]);
             }
         }
 
@@ -476,6 +480,8 @@ namespace CynoNo.AndroidPlot.PlotView
 
             mMajorTickRectList.Clear();
             mMinorTickRectList.Clear();
+            mMajor_New_TickRectList.Clear();
+            mMinor_New_TickRectList.Clear();
             for (int i = 0; i < Tick_Major_Count; i++)
             {
                 float pivot = i * Tick_Major_Gap + Tick_Major_Y_Min;
@@ -497,14 +503,28 @@ namespace CynoNo.AndroidPlot.PlotView
             }
         }
         /// <summary>
-        /// After this the offscreen bitmap is gone. Only InitPathRect creates a new one, reached
-        /// through a size change or Reset.
+        /// After this the offscreen bitmap is gone. A new one is made on reattach at the last size,
+        /// or by InitPathRect through a size change or Reset.
         /// </summary>
         protected override void OnDetachedFromWindow()
         {
-            mBackgroundBitmap.Recycle();
-            mBackgroundBitmap = null;
+            if (mBackgroundBitmap != null)
+            {
+                mBackgroundBitmap.Recycle();
+                mBackgroundBitmap = null;
+            }
             base.OnDetachedFromWindow();
+        }
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (mBackgroundBitmap == null && mViewWidth > 0 && mViewHeight > 0)
+            {
+                mBackgroundBitmap = Bitmap.CreateBitmap(mViewWidth, mViewHeight, Bitmap.Config.Argb8888);
+                mBackgroundCanvas = new Canvas(mBackgroundBitmap);
+                IsInvalidateWholeViewFlag = false;
+            }
         }
 
         /// <summary>
