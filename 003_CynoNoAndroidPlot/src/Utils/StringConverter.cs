@@ -23,7 +23,7 @@ namespace CynoNo.AndroidPlot.Utils
 			// Whole numbers drop the decimals; 3.00001 formats as 3.0000 and returns 3.
 			if (str.EndsWith("0000"))
 			{
-				return ((int)myNumber).ToString();
+				return ((int)Math.Round(myNumber)).ToString();
 			}
 
 			else
