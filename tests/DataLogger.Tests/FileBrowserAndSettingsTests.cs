@@ -218,6 +218,8 @@ namespace DataLogger.Tests
 
             var summary = Assert.IsType<SummaryActivity>(Host.CurrentActivity);
             Assert.Equal(Path.Combine(Squats, "Run1.shpf"), summary.Intent.GetStringExtra("datafile"));
+            // Loaded before the test's folder is removed, as the summary reads it on a pool thread.
+            Assert.True(Host.RunUntil(() => summary.FindViewById<TextView>(Resource.Id.text_loading_summary).Visibility == ViewStates.Gone));
         }
 
         [Fact]

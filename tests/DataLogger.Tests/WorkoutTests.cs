@@ -103,7 +103,9 @@ namespace DataLogger.Tests
             Assert.True(mSensor.Send(payloads.Select((p, i) => StandInBtSensor.Frame(i + 1, p)).ToArray()));
             Assert.True(Host.RunUntil(() => AppHarness.Get<int>(AppHarness.Get<object>(activity, "mShpfFile"), "_FramesWritten") == payloads.Length));
             Host.Run(() => AppHarness.Get<ImageButton>(AppHarness.Get<SimpleWorkoutFragment>(activity, "mSimpleWorkoutFragment"), "stopButton").PerformClick());
-            return Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+            var summary = Assert.IsType<SummaryActivity>(Host.CurrentActivity);
+            Assert.True(Host.RunUntil(() => summary.FindViewById<TextView>(Resource.Id.text_loading_summary).Visibility == Android.Views.ViewStates.Gone));
+            return summary;
         }
 
         /// <summary>
