@@ -46,7 +46,7 @@ namespace SolmeLix.DataSources
             mSignalGenerator = new Dictionary<Guid,SignalGenerator>();
         }
 
-        private void OnFoobared(object state)
+        private void OnTimerTick(object state)
         {
             // Elapsed time grows by one interval per tick, so at 100 ms the third tick asks for
             // the value at 300 ms. All channels of a sensor get the same generator value.
@@ -89,7 +89,7 @@ namespace SolmeLix.DataSources
                 FrameProcessors.Add(component.Key,new SimFrameBuilder(component.Key,outputQueue,mInterval));
             }
             
-            mTimer = new Timer(OnFoobared,mElapsed,mLength,mInterval);
+            mTimer = new Timer(OnTimerTick,mElapsed,mLength,mInterval);
             // Blocks this task until StopReadFrames completes mBridge.
             foreach (var val in mBridge.GetConsumingEnumerable())
             {
@@ -223,7 +223,7 @@ namespace SolmeLix.DataSources
                     while (!IsCancellationRequested)
                     {
                         // Each callback is queued without waiting, so a slow callback can overlap
-                        // the next one on OnFoobared's unsynchronized state.
+                        // the next one on OnTimerTick's unsynchronized state.
                         Task.Run(() => tuple.Item1(tuple.Item2));
                         await Task.Delay(period);
                     }

@@ -46,7 +46,7 @@ namespace SolmeLix.Pipelines
         /// Stored by SetFileInterface but never read in this class. The consumer uses mFileThing
         /// instead.
         /// </summary>
-        IFileThing stuff;
+        IFileThing mFileInterface;
 
         /// <summary>
         /// Returns the current state of the process.
@@ -210,7 +210,7 @@ namespace SolmeLix.Pipelines
         /// <param name="thing">object which implements the IFileThing interface</param>
         public void SetFileInterface(IFileThing thing)
         {
-            stuff = thing;
+            mFileInterface = thing;
         }
 
         private bool FoundBadTransition(Command cmd)
