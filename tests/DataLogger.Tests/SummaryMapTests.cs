@@ -45,8 +45,8 @@ namespace DataLogger.Tests
 
             var summary = (SummaryActivity)Host.Start(new Intent(Host.Application, typeof(SummaryActivity)).PutExtra("datafile", file));
 
-            Assert.True(Host.RunUntil(() => AppHarness.Get<LinearLayout>(summary, "dummy")?.ChildCount > 0));
-            Assert.Equal(text, ((TextView)AppHarness.Get<LinearLayout>(summary, "dummy").GetChildAt(0)).Text);
+            Assert.True(Host.RunUntil(() => AppHarness.Get<LinearLayout>(summary, "mapLayout")?.ChildCount > 0));
+            Assert.Equal(text, ((TextView)AppHarness.Get<LinearLayout>(summary, "mapLayout").GetChildAt(0)).Text);
             // (4750000, 825000), then +1000 and -1000 in longitude by turns, each value in the polyline's 5-bit chunks.
             string polyline = "_j|`Hoijq@" + string.Concat(Enumerable.Repeat("?o}@?n}@", 350)).Remove(8 * 350 - 4);
             Assert.Equal(network == true && fixes ? 1 : 0, URL.Opened.Count);

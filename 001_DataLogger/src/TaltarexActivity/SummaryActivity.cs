@@ -115,7 +115,7 @@ namespace DataLogger.TaltarexActivity
         private float AVG_HEART_RATE;
         private int MAX_HEART_RATE;
 
-        private LinearLayout dummy;
+        private LinearLayout mapLayout;
 
         private string HeartRateSensorName;
 
@@ -229,11 +229,11 @@ namespace DataLogger.TaltarexActivity
         {
             LinearLayout.LayoutParams layoutparams = new LinearLayout.LayoutParams(-1, -1);
 
-            dummy = new LinearLayout(this);
-            dummy.Orientation = Orientation.Vertical;
-            dummy.SetGravity(GravityFlags.Center);
-            dummy.LayoutParameters = layoutparams;
-            dummy.Id = 100694;
+            mapLayout = new LinearLayout(this);
+            mapLayout.Orientation = Orientation.Vertical;
+            mapLayout.SetGravity(GravityFlags.Center);
+            mapLayout.LayoutParameters = layoutparams;
+            mapLayout.Id = 100694;
             
             LinearLayout.LayoutParams placeholderparams = new LinearLayout.LayoutParams(-2, -2);
             placeholderparams.Gravity = GravityFlags.Center;
@@ -257,7 +257,7 @@ namespace DataLogger.TaltarexActivity
                             if (image != null)
                             {
                                 image.SetScaleType(ImageView.ScaleType.FitXy);
-                                RunOnUiThread(() => dummy.AddView(image));
+                                RunOnUiThread(() => mapLayout.AddView(image));
                             }
                             else
                             {
@@ -268,7 +268,7 @@ namespace DataLogger.TaltarexActivity
                                 placeholder.SetTypeface(Typeface.Default, TypefaceStyle.Bold);
                                 placeholder.LayoutParameters = placeholderparams;
                                 placeholder.SetPadding(5, 0, 5, 0);
-                                RunOnUiThread(() => dummy.AddView(placeholder));
+                                RunOnUiThread(() => mapLayout.AddView(placeholder));
                             }
 
                         })).Start();
@@ -283,7 +283,7 @@ namespace DataLogger.TaltarexActivity
                         placeholder.SetTypeface(Typeface.Default, TypefaceStyle.Bold);
                         placeholder.LayoutParameters = placeholderparams;
                         placeholder.SetPadding(5, 0, 5, 0);
-                        RunOnUiThread(() => dummy.AddView(placeholder));
+                        RunOnUiThread(() => mapLayout.AddView(placeholder));
                     }
                 }
                 else
@@ -296,7 +296,7 @@ namespace DataLogger.TaltarexActivity
                     placeholder.SetTypeface(Typeface.Default, TypefaceStyle.Bold);
                     placeholder.LayoutParameters = placeholderparams;
                     placeholder.SetPadding(5, 0, 5, 0);
-                    RunOnUiThread(() => dummy.AddView(placeholder));
+                    RunOnUiThread(() => mapLayout.AddView(placeholder));
                 }
             }
             else
@@ -309,11 +309,11 @@ namespace DataLogger.TaltarexActivity
                 placeholder.SetTypeface(Typeface.Default, TypefaceStyle.Bold);
                 placeholder.LayoutParameters = placeholderparams;
                 placeholder.SetPadding(5, 0, 5, 0);
-                RunOnUiThread(() => dummy.AddView(placeholder));
+                RunOnUiThread(() => mapLayout.AddView(placeholder));
             }
 
             SfRotatorItem item2 = new SfRotatorItem(this);
-            item2.Content = dummy;
+            item2.Content = mapLayout;
             collection.Add(item2);
 
             // The data source is reassigned so the rotator picks up the appended map item.
