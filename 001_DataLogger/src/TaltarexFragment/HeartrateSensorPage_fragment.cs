@@ -313,12 +313,12 @@ namespace DataLogger.TaltarexFragment
 
                 myList.RefreshDrawableState();
                 // A new adapter is built here because its rows are read from the list at
-                // construction time. DoUIStuff then attaches it on the UI thread.
+                // construction time. ShowConnectedState then attaches it on the UI thread.
                 _adapter = new MyCustomListAdapter(mActivity, heartRateSensors);
 
                 mActivity.RunOnUiThread(new Action(() =>
                 {
-                    this.DoUIStuff();
+                    this.ShowConnectedState();
                 }));
             }
             // GATT callbacks run off the UI thread, so any view update has to be posted to it.
@@ -330,7 +330,7 @@ namespace DataLogger.TaltarexFragment
             BeatsPerMinute?.Invoke(this, value);
         }
 
-        private void DoUIStuff()
+        private void ShowConnectedState()
         {
             graphics_layout.Visibility = ViewStates.Visible;
             heart.StartAnimation(Android.Views.Animations.AnimationUtils.LoadAnimation(mActivity, Resource.Animation.mydrawableanimation));
