@@ -93,8 +93,6 @@ namespace CynoNo.AndroidPlot.PlotView
 
             mSensorID = mPlotModel.ID;
 
-            mChannelInfoTextViewDict = new Dictionary<Guid, TextView>();
-
             //主 Linear
             var mainLinearLayout = new LinearLayout(mContext);
             mainLinearLayout.LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
