@@ -219,11 +219,12 @@ namespace CynoNo.AndroidPlot.PlotView
             // Example: height 600, major gap 120, major at 480, dy 300 gives 780 % 720 = 60, so the
             // tick wraps to the top. Majors wrap over the height plus one gap, so the top and bottom
             // majors never share a position; minors wrap over the height.
+            float majorWrap = Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap;
             if (dy > 0)
             {
                 foreach (var tick in mMajorTickRectList)
                 {
-                    mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap), tick.X_End, (tick.Y_End + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap)));
+                    mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, (tick.Y_Start + dy) % majorWrap, tick.X_End, (tick.Y_End + dy) % majorWrap));
                 }
 
                 foreach (var tick in mMinorTickRectList)
@@ -241,11 +242,11 @@ namespace CynoNo.AndroidPlot.PlotView
                     // gives (-130 % 720 + 720) % 720 = 590.
                     if (tick.Y_Start + dy < Tick_Major_Y_Min)
                     {
-                        temp = ((tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap) + (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap)) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap);
+                        temp = ((tick.Y_Start + dy) % majorWrap + majorWrap) % majorWrap;
                     }
                     else
                     {
-                        temp = (tick.Y_Start + dy) % (Tick_Major_Y_Max - Tick_Major_Y_Min + Tick_Major_Gap);
+                        temp = (tick.Y_Start + dy) % majorWrap;
                     }
                     // Both ends get the same y, so the shifted tick stays horizontal.
                     mMajor_New_TickRectList.Add(new TickRect(tick.X_Start, temp, tick.X_End, temp));
