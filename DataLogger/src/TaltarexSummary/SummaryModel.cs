@@ -152,9 +152,6 @@ namespace DataLogger.TaltarexSummary
             DateTime.TryParse(parameterlist[0].StartTime, out _StartDateTime);
             _StartDateTime = DateTime.SpecifyKind(_StartDateTime, DateTimeKind.Utc);
 
-            var culture = new System.Globalization.CultureInfo("en-GB");
-            var day = DateTime.Today;
-            var dayString = day.ToString(new System.Globalization.CultureInfo("en-GB"));
             _StartDateTime.ToString();
 
             // frames maps each sample position inside a data frame to its channel index. It is
