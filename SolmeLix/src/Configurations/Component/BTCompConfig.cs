@@ -906,15 +906,8 @@ namespace SolmeLix.Configurations.Component
         /// <param name="channelNum">AnalogChannel</param>
         public byte GetChanSamplingRate(int channelNum)
         {
-            if((channelNum >= 0) && (channelNum < NumChannels))
-            {
-                // Truncates to a byte, so rates above 255 wrap. Example: 300 is returned as 44.
-                return ((byte)this.mChanSamplingRates[channelNum]);
-            }
-            else
-            {
-                return (0);
-            }
+            // Truncates to a byte, so rates above 255 wrap. Example: 300 is returned as 44.
+            return ((byte)GetChanSamplingRateValue(channelNum));
         }
 
         internal int GetChanSamplingRateValue(int channelNum)
