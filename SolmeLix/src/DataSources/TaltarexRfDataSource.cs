@@ -801,13 +801,21 @@ namespace SolmeLix.DataSources
             {
                 for (int j = 0; j < SlotAllocations[i].Length; j++)
                 {
-                    // A cell at row i, column j goes to position (i % 4) + 4 * j + 16 * (i / 4),
-                    // so each base owns 16 positions. Example: row 2, column 1 gives 6. The same
-                    // layout is used by GetFlatConfigurationArray and GetAvailableSlot.
-                    ret[(i % 4) + j * 4 + (i / 4) * 16] = SlotAllocations[i][j];
+                    // The same layout is used by GetFlatConfigurationArray and GetAvailableSlot.
+                    ret[FlatSlotPosition(i, j)] = SlotAllocations[i][j];
                 }
             }
             return ret;
+        }
+
+        /// <summary>
+        /// The flat position of the cell at a row and column of SlotAllocations: (row % 4) + 4 *
+        /// column + 16 * (row / 4), so each base owns 16 positions. Example: row 2, column 1 gives
+        /// 6; row 3, column 2 gives 11.
+        /// </summary>
+        private static int FlatSlotPosition(int row, int column)
+        {
+            return (row % 4) + column * 4 + (row / 4) * 16;
         }
 
         internal bool SensorAlive(SensorTaltarexRf sensor)
@@ -1043,16 +1051,14 @@ namespace SolmeLix.DataSources
 
                                 if (success)
                                 {
-                                    // This returns the flat position (row % 4) + 4 * column + 16 * (row / 4),
-                                    // so each base owns 16 positions. Example:
-                                    // row 3, column 2 gives 11. -1 means no room anywhere.
-                                    return ((i % 4) + j * 4 + (i / 4) * 16);
+                                    // This returns the cell's flat position; -1 means no room anywhere.
+                                    return FlatSlotPosition(i, j);
                                 }
                             }
                         }
                         else
                         {
-                            return ((i % 4) + j * 4 + (i / 4) * 16);
+                            return FlatSlotPosition(i, j);
                         }
                     }
                 }
@@ -2118,7 +2124,7 @@ namespace SolmeLix.DataSources
             {
                 for (int j = 0; j < LastValidSlotAllocation[0].Length; j++)
                 {
-                    ret[(i % 4) + j * 4 + (i / 4) * 16] = LastValidSlotAllocation[i][j];
+                    ret[FlatSlotPosition(i, j)] = LastValidSlotAllocation[i][j];
                 }
             }
             return ret;
