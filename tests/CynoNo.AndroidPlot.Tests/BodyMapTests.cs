@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Views;
@@ -39,13 +38,30 @@ namespace CynoNo.AndroidPlot.Tests
         }
 
         [Fact]
-        public async Task MarkerWithItsLevelBitmapCanBeTappedAndDeselected()
+        public void MarkerPlacedByATapShowsItsSensorsLevel()
+        {
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.RMS_6mV, "RMS", ChartType.Bar, false);
+            var series = new LineSeries(Guid.NewGuid(), model.SensorID, "ch1", 100f);
+            model.AddSeries(series.SeriesKey, series);
+            var container = Host.Show(new BodymapConfigContainer(Host.Context, new Dictionary<Guid, PlotModel> { { model.SensorID, model } }, true), 1000, 1250);
+            Assert.True(Host.Find<SensorToDragView>(container).PerformClick());
+            var body = Host.Find<BodyImageView>(container);
+            Host.Touch(body, 0, MotionEventActions.Down, 300, 500);
+            Host.Touch(body, 10, MotionEventActions.Up, 300, 500);
+
+            var marker = Host.Find<BodySensorStaticView>(container);
+            model.ReadData(new[] { new DataPoint(0f, 2f), new DataPoint(0.01f, 4f) }, series.SeriesKey);
+            container.InvalidateBodymapContainer(0);
+            Assert.IsType<BitmapDrawable>(marker.Drawable);
+        }
+
+        [Fact]
+        public void MarkerWithItsLevelBitmapCanBeTappedAndDeselected()
         {
             var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.RMS_6mV, "RMS", ChartType.Bar, false);
             // Centred at (196, 196) on an unscaled map, so the 192 px marker spans 100..292.
             var marker = new BodySensorStaticView(Host.Context, model, new Android.Graphics.Matrix(), 196, 196, model.SensorID, "RMS", "39", 1, BodySensorImageView.ImageID.Anterior, true);
             Host.Show(marker, 400, 400);
-            await marker.InitBitmap();
             var selected = new List<bool>();
             marker.BodySensorClickedEvent += (s, e) => selected.Add(e.IsSelected);
 

@@ -313,7 +313,7 @@ namespace CynoNo.AndroidPlot.Bodymap
             InitView();           
         }
 
-        private void InitView()
+        private async Task InitView()
         {
             // The Matrix scale type is required so ImageMatrix, rather than the ImageView's own
             // fitting, positions the drawn bitmap.
@@ -328,6 +328,7 @@ namespace CynoNo.AndroidPlot.Bodymap
 
             _InverseMatrix = new Matrix();
             ImageMatrix.Invert(_InverseMatrix);
+            await InitBitmap();
         }
 
         private Drawable ResizeImage(Drawable image)
