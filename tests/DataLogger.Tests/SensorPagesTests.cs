@@ -35,7 +35,7 @@ namespace DataLogger.Tests
             var settings = new UserSettings();
             settings._SensorItemDictionary[Known] = new SensorSetting { ID = Known, AliasName = "Left biceps", SensorMode = "EMG, 1KHz", IsSelected = true };
             File.WriteAllText(SettingsFile, JsonConvert.SerializeObject(settings));
-            mSensors = new[] { new StandInBtSensor(adapter, "14", "SN0001", id: First), new StandInBtSensor(adapter, "16", "SN0002", id: Second),
+            mSensors = new[] { new StandInBtSensor(adapter, "14", "SN0001", id: First, batteryRaw: 3060), new StandInBtSensor(adapter, "16", "SN0002", id: Second),
                 new StandInBtSensor(adapter, "14", "SN0003", id: Known) };
         }
 
@@ -60,7 +60,9 @@ namespace DataLogger.Tests
             Assert.Equal(new[] { "EMG\u00A0RMS", "EMG\u00A0RMS\u00A0x4", "EMG" }, tiles.Take(3).Select(t => t.FindViewById<TextView>(Resource.Id.sensor_mode).Text));
             Assert.Equal(new[] { Resource.Drawable.logo_EMG, Resource.Drawable.LogoGyroscope, Resource.Drawable.logo_EMG },
                 tiles.Take(3).Select(t => t.FindViewById<ImageView>(Resource.Id.sensorTypeIcon).ImageResource));
-            Assert.All(tiles.Take(3), t => Assert.NotEqual(0, t.FindViewById<ImageView>(Resource.Id.battery_status).ImageResource));
+            // (raw - 3000) / 1200: 3060 gives 0.05, an almost empty battery; 7800 a full one.
+            Assert.True(Host.RunUntil(() => tiles.Take(3).Select(t => t.FindViewById<ImageView>(Resource.Id.battery_status).ImageResource)
+                .SequenceEqual(new[] { Resource.Drawable.bat_00, Resource.Drawable.bat_100, Resource.Drawable.bat_100 })));
             Assert.All(tiles.Take(3), t => Assert.NotNull(t.FindViewById<ImageView>(Resource.Id.ledstatus)));
             Assert.Null(tiles[3].FindViewById<TextView>(Resource.Id.sensor_name));
         }

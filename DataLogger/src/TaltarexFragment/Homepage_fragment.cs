@@ -534,11 +534,11 @@ namespace DataLogger.TaltarexFragment
                     // null result leaves the icon unchanged.
                     if ((double)batterylife < 0.1)
                     {
-                        battery_status.SetImageResource(Resource.Drawable.bat_100);
+                        battery_status.SetImageResource(Resource.Drawable.bat_00);
                     }
                     else if ((double)batterylife >= 0.1 && (double)batterylife < 0.35)
                     {
-                        battery_status.SetImageResource(Resource.Drawable.bat_50);
+                        battery_status.SetImageResource(Resource.Drawable.bat_10);
                     }
                     else if ((double)batterylife >= 0.35 && (double)batterylife < 0.7)
                     {
@@ -546,11 +546,11 @@ namespace DataLogger.TaltarexFragment
                     }
                     else if ((double)batterylife >= 0.7 && (double)batterylife < 0.9)
                     {
-                        battery_status.SetImageResource(Resource.Drawable.bat_10);
+                        battery_status.SetImageResource(Resource.Drawable.bat_50);
                     }
                     else if ((double)batterylife >= 0.9)
                     {
-                        battery_status.SetImageResource(Resource.Drawable.bat_00);
+                        battery_status.SetImageResource(Resource.Drawable.bat_100);
                     }
                 }
             }
