@@ -421,21 +421,20 @@ namespace DataLogger.TaltarexFragment
                 mgridLayout.RowCount = 3;
             }
             sensor_tile.Clear();
-            // The new tile list is assigned inside a posted callback, so when this runs off the UI
-            // thread the loop below can still see the old or just-cleared list. The grid is then
-            // filled from whichever list is current.
+            // The tiles are built and the grid filled in one posted callback, so the views are
+            // touched on the UI thread and the grid gets the new tile list.
             mActivity.RunOnUiThread(() =>
             {
                 sensor_tile = GenerateGrid(sensor_list);
+                var position = 0;
+                mgridLayout.RemoveAllViews();
+                foreach (View _view in sensor_tile)
+                {
+                    mgridLayout.AddView(_view, position);
+                    var tag = _view.Tag;
+                    position++;
+                }
             });
-            var position = 0;
-            mgridLayout.RemoveAllViews();
-            foreach (View _view in sensor_tile)
-            {
-                mgridLayout.AddView(_view, position);
-                var tag = _view.Tag;
-                position++;
-            }
         }
 
         private List<View> GenerateGrid(List<SensorItem> sensor_list)
