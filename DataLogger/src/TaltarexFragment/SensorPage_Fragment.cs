@@ -227,8 +227,7 @@ namespace DataLogger.TaltarexFragment
         /// <summary>
         /// The steps run in this order: disconnect every connected component, wait 5 seconds,
         /// disarm an Armed or Finished pipeline, then scan. The scan button stays disabled until
-        /// ScanComplete arrives or an exception is caught. A scan that returns false without
-        /// throwing leaves the button disabled.
+        /// ScanComplete arrives, the scan is refused or an exception is caught.
         /// </summary>
         private async void _swipeRefresh_Refresh(object sender, EventArgs e)
         {
@@ -264,6 +263,9 @@ namespace DataLogger.TaltarexFragment
                 if (!scanSuccessful)
                 {
                     Toast.MakeText(global::Android.App.Application.Context, "You sure you want to do this?", ToastLength.Long).Show();
+                    // No ScanComplete follows a refused scan, so the spinner and the button are reset here.
+                    _swipeRefresh.Refreshing = false;
+                    EnableScanButton(true);
 
                 }
 
