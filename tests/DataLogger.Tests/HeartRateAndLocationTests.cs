@@ -84,6 +84,30 @@ namespace DataLogger.Tests
             Host.Run(() => AppHarness.Get<Button>(page, "releaseButton").PerformClick());
             Assert.Empty(new BluetoothManager().GetConnectedDevices(ProfileType.Gatt));
             Assert.Equal(ViewStates.Gone, homeBpm.Visibility);
+
+            // Scanned (the button still scans on its second tap) and connected again, the page shows the strap connected.
+            Host.Run(() => AppHarness.Get<Button>(page, "scanButton").PerformClick());
+            Host.Run(() => AppHarness.Get<Button>(page, "scanButton").PerformClick());
+            Assert.True(Host.RunUntil(() => new BluetoothManager().GetConnectedDevices(ProfileType.Gatt).Any(), 2000));
+            Beat(0x00, 80);
+            Assert.True(Host.RunUntil(() => homeBpm.Text == "80", 2000));
+            Host.RunUntilIdle();
+            Assert.True(AppHarness.Get<Button>(page, "releaseButton").Enabled);
+            Assert.Equal(ViewStates.Visible, AppHarness.Get<LinearLayout>(page, "graphics_layout").Visibility);
+        }
+
+        [Fact]
+        public void AStrapThatDropsItsLinkIsShownAsNoLongerConnected()
+        {
+            var activity = AppHarness.Start();
+            var page = Connect(activity, 87);
+            Assert.True(Singleton.Instance.IsHeartrateSensorConnected);
+
+            BluetoothAdapter.DefaultAdapter.RemovePeripheral(mStrap);
+
+            Assert.True(Host.RunUntil(() => Toast.LastText == "Error connecting! Try again.", 2000));
+            Assert.False(Singleton.Instance.IsHeartrateSensorConnected);
+            Assert.Equal("Status: Connection Failed", AppHarness.Get<System.Collections.Generic.List<DataLogger.HeartRateSensor.HRSensor_Properties>>(page, "heartRateSensors")[0].Status);
         }
     
         [Fact]

@@ -468,6 +468,8 @@ namespace DataLogger.TaltarexFragment
 
             DataLogger.TaltarexGlobal.Singleton.Instance.IsHeartrateSensorConnected = false;
             graphics_layout.Visibility = ViewStates.Invisible;
+            // The next strap's first reading sets up the connected state again.
+            track = 0;
             // A reading of zero with the connected value set to false tells listeners that the
             // strap has been released.
             BeatsPerMinute?.Invoke(this, new BPMEventArgs(0, 0, false));
@@ -516,8 +518,11 @@ namespace DataLogger.TaltarexFragment
                 {
 
                     // Stopping the scan on disconnect keeps a still-running scan from reconnecting
-                    // or reporting devices after the link has dropped.
+                    // or reporting devices after the link has dropped. A failed connection or a
+                    // dropped link is reported to the page.
                     bluetoothAdapter.BluetoothLeScanner.StopScan(scanCallback);
+                    DataLogger.TaltarexGlobal.Singleton.Instance.IsHeartrateSensorConnected = false;
+                    ErrorConnecting?.Invoke();
 
                 }
             }
