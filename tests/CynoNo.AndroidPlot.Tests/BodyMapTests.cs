@@ -56,6 +56,30 @@ namespace CynoNo.AndroidPlot.Tests
         }
 
         [Fact]
+        public void ATapOnTheRightHalfNamesTheMirroredMuscleWithItsSideLetter()
+        {
+            var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.RMS_6mV, "RMS", ChartType.Bar, false);
+            model.AddSeries(Guid.NewGuid(), new LineSeries(Guid.NewGuid(), model.SensorID, "ch1", 100f));
+            var container = Host.Show(new BodymapConfigContainer(Host.Context, new Dictionary<Guid, PlotModel> { { model.SensorID, model } }, true), 1000, 1250);
+            var names = new List<string>();
+            container.SensorViewCreateEvent += (s, e) => names.Add(e.MuscleName);
+            Assert.True(Host.Find<SensorToDragView>(container).PerformClick());
+            var body = Host.Find<BodyImageView>(container);
+            void Tap(float x)
+            {
+                Host.Touch(body, 0, MotionEventActions.Down, x, 500);
+                Host.Touch(body, 10, MotionEventActions.Up, x, 500);
+            }
+
+            // Mask row 38 on both images: the left half, then the right half mirrored onto it.
+            Tap(300);
+            Tap(700);
+            body.ChangeImage(BodySensorImageView.ImageID.Posterior);
+            Tap(700);
+            Assert.Equal(new[] { "39", "L39", "R39" }, names);
+        }
+
+        [Fact]
         public void MarkerWithItsLevelBitmapCanBeTappedAndDeselected()
         {
             var model = new PlotModel(Guid.NewGuid(), Guid.NewGuid(), DataFormat.RMS_6mV, "RMS", ChartType.Bar, false);

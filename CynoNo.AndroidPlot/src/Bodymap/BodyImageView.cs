@@ -537,8 +537,8 @@ namespace CynoNo.AndroidPlot.Bodymap
 			if (points[0] >= 0 && points[0] <= _OriginalBitmap.Width && points[1] >= 0 && points[1] >= 0 && points[1] <= _OriginalBitmap.Height)
 			{
 				// Only the left half of the mask carries distinct colours per muscle, so a point
-				// on the right half is mirrored across the centre and the muscle name gets its
-				// side letter swapped. For example, on an 812 px wide bitmap, x = 700 is looked up
+				// on the right half is mirrored across the centre and the muscle name gets a
+				// side letter. For example, on an 812 px wide bitmap, x = 700 is looked up
 				// at x = 112.
 				if (points[0] > _OriginalBitmap.Width / 2)
 				{
@@ -559,10 +559,9 @@ namespace CynoNo.AndroidPlot.Bodymap
 							_CurrentPoint = new PointF(x, y);
 							if (flip)
 							{
-								// The first character of the table name is replaced, so the stored
-								// name must start with a one-letter side prefix for the mirrored
-								// name to read correctly.
-								string nameFlip = "L" + _MuscleMapping[i, 1].Substring(1);
+								// The side letter goes in front of the table name, so region "39"
+								// mirrored reads "L39".
+								string nameFlip = "L" + _MuscleMapping[i, 1];
 								// Returning false when the muscle is already selected avoids
 								// rebuilding the highlight bitmap on every drag Location event
 								// over the same muscle. Callers that need a fresh result clear
@@ -607,7 +606,7 @@ namespace CynoNo.AndroidPlot.Bodymap
 							_CurrentPoint = new PointF(x, y);
 							if (flip)
 							{
-								string nameFlip = "R" + _MuscleMapping[i, 1].Substring(1);
+								string nameFlip = "R" + _MuscleMapping[i, 1];
 								if (_CurrentSelectName == nameFlip)
 								{
 									return false;
