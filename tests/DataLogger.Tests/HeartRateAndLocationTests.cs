@@ -166,6 +166,18 @@ namespace DataLogger.Tests
             Assert.Empty(Host.Services);
         }
     
+        /// <summary>The system recreates the sticky service after killing it and starts it again with no intent.</summary>
+        [Fact]
+        public void TheLocationServiceRecreatedWithoutAnIntentKeepsRunning()
+        {
+            var activity = AppHarness.Start();
+            var service = (Service)Activator.CreateInstance(activity.startLocationServiceIntent.ComponentType, true);
+
+            Host.Run(() => service.OnCreate());
+
+            Assert.Equal(StartCommandResult.Sticky, service.OnStartCommand(null, 0, 1));
+        }
+
         /// <summary>Flags bit 0 gives an 8- or 16-bit value; energy (bit 3) and RR intervals (bit 4) come after it.</summary>
         [Theory]
         [InlineData(300, new byte[] { 0x01, 0x2C, 0x01 })]

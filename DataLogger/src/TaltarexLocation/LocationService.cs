@@ -77,8 +77,9 @@ namespace DataLogger.TaltarexLocation
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             // START registers the foreground notification only once per running instance; STOP
-            // removes updates, writes the file and stops the service.
-            if (intent.Action.Equals("DataLogger.action.START_SERVICE"))
+            // removes updates, writes the file and stops the service. A restart after the system
+            // killed the sticky service comes with no intent and does neither.
+            if (intent?.Action == "DataLogger.action.START_SERVICE")
             {
                 if (isStarted)
                 {
@@ -95,7 +96,7 @@ namespace DataLogger.TaltarexLocation
                     isStarted = true;
                 }
             }
-            else if (intent.Action.Equals("DataLogger.action.STOP_SERVICE"))
+            else if (intent?.Action == "DataLogger.action.STOP_SERVICE")
             {
                 Log.Info(TAG, "OnStartCommand: The service is stopping.");
 
