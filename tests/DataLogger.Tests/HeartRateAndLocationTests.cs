@@ -178,6 +178,22 @@ namespace DataLogger.Tests
             Assert.Equal(StartCommandResult.Sticky, service.OnStartCommand(null, 0, 1));
         }
 
+        /// <summary>A provider that goes out of service for a while keeps the service listening: the fix after it is published.</summary>
+        [Fact]
+        public void AFixAfterAProviderWasOutOfServiceIsStillPublished()
+        {
+            var gps = StartLocationService(AppHarness.Start());
+            var listener = (ILocationListener)Host.Services.Single();
+            var fix = new Location("gps") { Latitude = 1, Time = 1_000_000, Accuracy = 5 };
+
+            Host.Run(() => listener.OnStatusChanged("gps", Availability.OutOfService, null));
+            Host.Run(() => listener.OnStatusChanged("gps", Availability.Available, null));
+            gps.SetTestProviderLocation("gps", fix);
+            Host.RunUntilIdle();
+
+            Assert.Same(fix, Singleton.Instance.LocationObject?.currentBestLocation);
+        }
+
         /// <summary>Flags bit 0 gives an 8- or 16-bit value; energy (bit 3) and RR intervals (bit 4) come after it.</summary>
         [Theory]
         [InlineData(300, new byte[] { 0x01, 0x2C, 0x01 })]

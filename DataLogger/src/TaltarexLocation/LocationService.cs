@@ -171,8 +171,9 @@ namespace DataLogger.TaltarexLocation
         {
             // Null after STOP, so a later OnDestroy skips removal but still rewrites the file.
             locationManager?.RemoveUpdates(this);
-            // Runs on STOP, on destroy and when a provider goes out of service, so the file can be
-            // written several times; each write holds every fix recorded so far.
+            // Runs on STOP and on destroy, and the file is also written when a provider goes out
+            // of service, so it can be written several times; each write holds every fix recorded
+            // so far.
             Write_dict_to_file();
         }
 
@@ -307,7 +308,7 @@ namespace DataLogger.TaltarexLocation
 
             if (status == Availability.OutOfService)
             {
-                StopRequestingLocationUpdates();
+                Write_dict_to_file();
                 isRequestingLocationUpdates = false;
             }
 
