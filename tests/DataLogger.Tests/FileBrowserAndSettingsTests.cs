@@ -284,6 +284,19 @@ namespace DataLogger.Tests
             Assert.True(sheet.Cell(4, 4).IsEmpty());
         }
 
+        /// <summary>The time column steps by the reciprocal of the rate: 8 samples a 15 ms frame (EMG x4) is 0.001875 s.</summary>
+        [Fact]
+        public void ExportKeepsTheWholeTimeStepOfARateThatIsNoRoundNumber()
+        {
+            WriteRecording(Path.Combine(Squats, "Run2.shpf"), 3, ("Sensor 1: EMG", 1, 8 / 0.015));
+            var browser = OpenBrowser();
+            GoInto(browser, "Squats");
+
+            var sheet = Export(browser, "Run2");
+
+            Assert.Equal(new[] { 0, 0.001875, 0.00375 }, Enumerable.Range(2, 3).Select(r => Math.Round(sheet.Cell(r, 1).GetDouble(), 12)));
+        }
+
         [Fact]
         public void CancelInThePackagingDialogStopsTheZipping()
         {

@@ -746,9 +746,8 @@ namespace DataLogger.TaltarexFragment
             {
                 double perchannelsample = shpfChannelParameters[i].PerChannelSampleRate;
                 // Stores the time step between samples, not the rate. A 2000 Hz channel gives
-                // 1/2000 = 0.0005 s. Rounding to 4 places turns a rate above 20000 Hz into 0, and
-                // turns 3 Hz into 0.3333. A rate of zero divides to infinity.
-                sampleRateList.Add(Math.Round(1 / perchannelsample, 4));
+                // 1/2000 = 0.0005 s. A rate of zero divides to infinity.
+                sampleRateList.Add(1 / perchannelsample);
 
                 //Add Channel Name
                 channelNameList.Add(shpfChannelParameters[i].Name);
