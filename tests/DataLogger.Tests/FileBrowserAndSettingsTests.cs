@@ -208,6 +208,37 @@ namespace DataLogger.Tests
             Assert.Equal(new[] { "DefaultSession" }, Rows(browser).Select(r => r.HeaderTextView.Text));
         }
 
+        /// <summary>
+        /// A row's menu action that is cancelled, opened or refused leaves that row unselected, so deleting
+        /// another row afterwards deletes only that one.
+        /// </summary>
+        [Theory]
+        [InlineData("Delete")]
+        [InlineData("Rename")]
+        [InlineData("Open")]
+        [InlineData("Export")]
+        [InlineData("Share")]
+        public void ARowMenusActionLeavesItsRowOutOfTheNextDelete(string action)
+        {
+            var browser = OpenBrowser();
+            GoInto(browser, "Squats");
+            Host.Run(() => AppHarness.Get<Spinner>(browser, "mFileFilterSpinner").SetSelection(3));
+
+            RowMenu(browser, "report", action);
+            if (action == "Delete") Host.Run(() => ((Android.App.AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Negative).PerformClick());
+            if (action == "Rename") Host.Run(() => ((Android.Support.V7.App.AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Negative).PerformClick());
+            if (action == "Share")
+            {
+                AppHarness.Get<Thread>(browser, "_FilePackageThread").Join();
+                Host.Run(() => AppHarness.Get<TaltarexFilePackagingDialog>(browser, "_FilePackagingDialog").View.FindViewById<Button>(Resource.Id.cancel_cancelpackaging_button).PerformClick());
+            }
+            RowMenu(browser, "Run1", "Delete");
+            Host.Run(() => ((Android.App.AlertDialog)Dialog.Last).GetButton((int)DialogButtonType.Positive).PerformClick());
+
+            Assert.False(File.Exists(Path.Combine(Squats, "Run1.shpf")));
+            Assert.True(File.Exists(Path.Combine(Squats, "report.pdf")));
+        }
+
         [Fact]
         public void OpenOnARecordingShowsItsSummary()
         {

@@ -343,6 +343,8 @@ namespace DataLogger.TaltarexFragment
                         intent.SetFlags(ActivityFlags.NoHistory | ActivityFlags.TaskOnHome);
                         StartActivity(intent);
                     }
+                    // Opening a file reloads the list too, so the file is not left selected.
+                    RefreshFilesList(_CurrentPath);
                 }
                 else
                 {
@@ -374,6 +376,8 @@ namespace DataLogger.TaltarexFragment
                     });
                     fs_alert.SetNegativeButton(GetString(Resource.String.cancel), (senderAlert, args) => { });
                     Dialog dialog = fs_alert.Create();
+                    // A cancelled delete reloads the list too, so nothing stays selected for the next.
+                    dialog.DismissEvent += (senderAlert, args) => RefreshFilesList(_CurrentPath);
                     dialog.Show();
 
                 }
@@ -388,6 +392,7 @@ namespace DataLogger.TaltarexFragment
                     if (_TotalSelectedFiles == 0)
                     {
                         Toast.MakeText(Android.App.Application.Context, GetString(Resource.String.packnostring), ToastLength.Long).Show();
+                        RefreshFilesList(_CurrentPath);
                         return;
                     }
 
@@ -422,6 +427,7 @@ namespace DataLogger.TaltarexFragment
                     if (!datafile.EndsWith("shpf"))
                     {
                         Toast.MakeText(mActivity, Resource.String.fileformatnotaccp, ToastLength.Long).Show();
+                        RefreshFilesList(_CurrentPath);
                         return;
                     }
 
@@ -513,6 +519,7 @@ namespace DataLogger.TaltarexFragment
                         .SetNegativeButton(Resource.String.cancel, delegate
                         {
                             alertbuilder.Dispose();
+                            RefreshFilesList(_CurrentPath);
                         });
                     Dialog dialog = alertbuilder.Create();
                     dialog.Show();
@@ -916,6 +923,7 @@ namespace DataLogger.TaltarexFragment
             _FilePackagingDialog.OnFilePackaingUpload -= _FilePackagingDialog_OnFilePackaingUpload;
             System.Console.WriteLine("cancel file sharing!");
             _Cts.Cancel();
+            RefreshFilesList(_CurrentPath);
         }
 
         void MCreateFolderButton_Click(object sender, System.EventArgs e)
