@@ -172,6 +172,7 @@ namespace SolmeLix.Tests
             Assert.Equal(new double[] { 10, 30, 50, 70, 170, 190, 210, 230 }, outs[0].Data);
             // Root mean square of each window: 0, 1, 4, 9, 16 gives √70.8.
             Assert.Equal(new double[] { 8.414, 105.862 }, outs[1].Data.Select(v => Math.Round(v, 3)));
+            Assert.All(outs, o => Assert.Equal(o.Data.Count, o.IsLostData.Count));
         }
 
         [Fact]

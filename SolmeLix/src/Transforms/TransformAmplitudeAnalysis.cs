@@ -64,6 +64,7 @@ namespace SolmeLix.Transforms
                     ? Math.Sqrt(AnalysisWindowValues[chIdx].Average(v => (double)v * v))
                     : AnalysisWindowValues[chIdx].Average();
                 OutputChannels[chIdx].AddSample(rms);
+                OutputChannels[chIdx].AddLostFrameFlag(false);
             }
         }
     }

@@ -34,6 +34,7 @@ namespace SolmeLix.Transforms
                     // and no difference is taken across window boundaries.
                     var diff = (AnalysisWindowValues[x][i + 1] - AnalysisWindowValues[x][i]) * this.InputChannels[x].SampleRate;
                     this.OutputChannels[x].AddSample(diff);
+                    this.OutputChannels[x].AddLostFrameFlag(false);
                 }
             }
         }
