@@ -171,6 +171,15 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
+        public void FlashReadFailsWhenTheReplyHoldsNoData()
+        {
+            // The base echoes the segment but sends none of its 32 bytes.
+            using var station = new RfBaseStation();
+            station.Usb.OnWrite = w => RfBaseStation.Frame(0x51, w[2], w[3]);
+            Assert.Equal(BaseComms.SEND_COMMAND_RESULT.FAILURE, new BaseComms(0).ReadFlash(1, new byte[32]));
+        }
+
+        [Fact]
         public async Task ReaderResynchronisesPastAStrayMarkerStart()
         {
             // After the broken frame, a 0x02 0x14 pair that is not a battery frame comes before the real one.

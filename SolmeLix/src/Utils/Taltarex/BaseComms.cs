@@ -75,7 +75,7 @@ namespace SolmeLix.Utils.Taltarex {
             Status = SLUSBXpressDLL.SI_SetTimeouts(3000, 3000);
             int n = 0;
             SEND_COMMAND_RESULT r = SendCommandWithReply(0x50, 2, buf, out n);
-            if (r != SEND_COMMAND_RESULT.SUCCESS || n != 2 + 32) { return r; }
+            if (r != SEND_COMMAND_RESULT.SUCCESS) { return r; }
 
             // The reply echoes the segment in its first two bytes, e.g. segment 0x0103 comes back
             // as 01 03, followed by 32 data bytes.
