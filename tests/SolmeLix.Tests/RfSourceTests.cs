@@ -180,6 +180,16 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
+        public async Task FlashEraseFailsWhenTheBaseNeverReportsIt()
+        {
+            // The base acknowledges the erase but sends no status frame.
+            using var station = new RfBaseStation();
+            station.Usb.OnWrite = w => RfBaseStation.Frame(w[0] + 1);
+            var erase = Task.Run(() => new BaseComms(0).EraseFlash());
+            Assert.Equal(BaseComms.SEND_COMMAND_RESULT.FAILURE, await erase.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
         public async Task ReaderResynchronisesPastAStrayMarkerStart()
         {
             // After the broken frame, a 0x02 0x14 pair that is not a battery frame comes before the real one.

@@ -101,13 +101,16 @@ namespace SolmeLix.Utils.Taltarex {
 
             //this command takes a long time and might "fail" on the other side, we need to maintain connection while we attempt to fix it
             Open();
-            // The first wait for frame id 95 allows 2.5 s; later reads fall back to 1 s.
+            // Polls for a frame of id 95 for about 5 s, as WriteFlash does. The first wait allows
+            // 2.5 s; later reads fall back to 1 s.
             Status = SLUSBXpressDLL.SI_SetTimeouts(2500, 2500);
             int id;
+            Stopwatch sw = new Stopwatch();
+            sw.Start();
             do {
                 ReadFrame(out id, out n, buf);
                 Status = SLUSBXpressDLL.SI_SetTimeouts(1000, 1000);
-            } while (id != 95);
+            } while (id != 95 && sw.ElapsedMilliseconds < 5000);
             Close();
             Status = SLUSBXpressDLL.SI_SetTimeouts(1000, 1000);
 
