@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using SolmeLix.Channels.Transform;
 using SolmeLix.Configurations;
 using SolmeLix.Configurations.Component;
 using SolmeLix.Configurations.DataSource;
+using SolmeLix.DataSources;
 using SolmeLix.EvrelixDevices;
 using SolmeLix.Exceptions;
+using SolmeLix.Frames;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using SolmeLix.Utils;
@@ -136,6 +139,24 @@ namespace SolmeLix.Tests
             var chunk = await data.Task.WaitAsync(Wait);
             Assert.True(await pipeline.Stop());
             Assert.All(chunk[0].Data, v => Assert.Equal(4.0, v));
+        }
+
+        [Fact]
+        public async Task DestroyEndsAReadInProgress()
+        {
+            var source = new SimulatedDataSource("sim");
+            Assert.True(await source.ScanForComponents());
+            source.Components[0].Configuration = new SimCompConfig { NumChannels = 1 };
+            source.Components[0].Configuration.SetChanSamplingRate(0, 100, 1.0);
+            source.SetConfiguration(new SimDsConfig { Interval = 10, NumberOfSensors = 1 });
+            source.ConfigureDatasource();
+            source.ConfigureComponents();
+            var frames = new BlockingCollection<FwFrame>();
+            var read = Task.Run(() => source.ReadFrames(frames));
+            // A frame shows the reader is draining the bridge.
+            Assert.True(frames.TryTake(out _, Wait));
+            await source.Destroy();
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(Wait)));
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace SolmeLix.DataSources
             }
             
             mTimer = new Timer(OnTimerTick,mElapsed,mLength,mInterval);
-            // Blocks this task until StopReadFrames completes mBridge.
+            // Blocks this task until StopReadFrames or Destroy completes mBridge.
             foreach (var val in mBridge.GetConsumingEnumerable())
             {
                 FrameProcessors[val.Item1].ProcessFrame(val.Item2);
@@ -179,9 +179,12 @@ namespace SolmeLix.DataSources
 
         internal override Task Destroy()
         {
-            // Replaces the collections rather than clearing them; the timer is not stopped here.
+            // Stops the tick loop and completes the bridge, as StopReadFrames does, so a ReadFrames
+            // in progress ends; then replaces the collections rather than clearing them.
             return Task.Factory.StartNew(() =>
             {
+                mTimer?.Dispose();
+                mBridge.CompleteAdding();
                 mSignalGenerator = new Dictionary<Guid, SignalGenerator>();
                 FrameProcessors = new Dictionary<Guid, SimFrameBuilder>();
                 mBridge = new BlockingCollection<Tuple<Guid, double>>();
