@@ -38,8 +38,12 @@ namespace SolmeLix.Utils.Taltarex {
                 return false;
             }
 
+            // The result frame is awaited for up to two minutes, as the data source's PairSensor
+            // does; then the connection is closed and the pairing fails.
+            Stopwatch st = new Stopwatch();
+            st.Start();
             Boolean waiting = true;
-            while (waiting) {
+            while (waiting && st.ElapsedMilliseconds <= 120000) {
                 if (taltarexComms.ReadFrame(out id, out n, buf) == SLUSBXpressDLL.SI_SUCCESS) {
                     if (id == 0xa3) {
                         // The SID is buf[1..3], most significant first. The firmware string is
@@ -73,6 +77,7 @@ namespace SolmeLix.Utils.Taltarex {
                     }
                 }
             }
+            taltarexComms.Close();
             return false;
         }
 
