@@ -574,6 +574,7 @@ namespace SolmeLix.Pipelines
             // The token times out at twice the run time, as a backstop in case the consumer's own
             // time check is never reached.
             cts = new CancellationTokenSource(TimeSpan.FromMilliseconds(RunTime * 1000 * 2));
+            var runCts = cts;
 
             mConsumer.SendData += RaiseDataReady;
             CollectionStarted(this, new CollectionStartedEvent());
@@ -581,6 +582,9 @@ namespace SolmeLix.Pipelines
             var taskDataSource = Task.Run(() => { mDataSource.ReadFrames(mFrameQueue).Wait(); });
             var taskConsumer = Task.Run(() => mConsumer.Start(mFrameQueue, RunTime, DateTime.Now,cts));
             await Task.WhenAny(new Task[] {taskConsumer, taskDataSource});
+            // A run stopped and started again before this continuation ran belongs to the next
+            // run now; ending it here would end the new run.
+            if (cts != runCts) return;
             // Set by Stop and OnFinish. It tells an external Stop apart from a natural end, so Timeout is
             // not fired from Finished, where it is not permitted.
             lock (mRunEndLock)
