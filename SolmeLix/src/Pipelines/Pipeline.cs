@@ -582,8 +582,8 @@ namespace SolmeLix.Pipelines
             var taskDataSource = Task.Run(() => { mDataSource.ReadFrames(mFrameQueue).Wait(); });
             var taskConsumer = Task.Run(() => mConsumer.Start(mFrameQueue, RunTime, DateTime.Now,cts));
             await Task.WhenAny(new Task[] {taskConsumer, taskDataSource});
-            // A run stopped and started again before this continuation ran belongs to the next
-            // run now; ending it here would end the new run.
+            // When this run was stopped and the next one started before this line ran, cts is the
+            // next run's; the stale end is dropped so it does not end the next run.
             if (cts != runCts) return;
             // Set by Stop and OnFinish. It tells an external Stop apart from a natural end, so Timeout is
             // not fired from Finished, where it is not permitted.
