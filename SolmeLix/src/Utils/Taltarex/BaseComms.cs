@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
+using SolmeLix.Exceptions;
 
 namespace SolmeLix.Utils.Taltarex {
     class BaseComms {
@@ -286,11 +287,16 @@ namespace SolmeLix.Utils.Taltarex {
             //get reassignment packet
             int n = 0;
             byte[] data1 = new byte[24];
-            SendCommandWithReply(0xAC, 0, data1, out n);//24 byte reply
+            // A reply that does not come is an error, not a packet of zero SIDs.
+            if (SendCommandWithReply(0xAC, 0, data1, out n) != SEND_COMMAND_RESULT.SUCCESS) {//24 byte reply
+                throw new InvalidConfigurationException("Could not read the reassignment packet from the base.");
+            }
 
             int m = 0;
             byte[] data2 = new byte[24];
-            SendCommandWithReply(0xAE, 0, data2, out m);//24 byte reply
+            if (SendCommandWithReply(0xAE, 0, data2, out m) != SEND_COMMAND_RESULT.SUCCESS) {//24 byte reply
+                throw new InvalidConfigurationException("Could not read the reassignment packet from the base.");
+            }
 
             byte[] combined = new byte[48];
             data1.CopyTo(combined, 0);
@@ -366,6 +372,8 @@ namespace SolmeLix.Utils.Taltarex {
                 if (id != 0xF5) {
                     return false;
                 }
+            } else {
+                return false;
             }
             return true;
         }
@@ -384,6 +392,8 @@ namespace SolmeLix.Utils.Taltarex {
                     ApiTrace.Message("Start reply not received!");
                     return false;
                 }
+            } else {
+                return false;
             }
             return true;
         }
@@ -400,6 +410,8 @@ namespace SolmeLix.Utils.Taltarex {
                 if (id != 0xED) {
                     return false;
                 }
+            } else {
+                return false;
             }
             return true;
         }
@@ -416,6 +428,8 @@ namespace SolmeLix.Utils.Taltarex {
                 if (id != 0xEF) {
                     return false;
                 }
+            } else {
+                return false;
             }
             return true;
         }
@@ -514,6 +528,7 @@ namespace SolmeLix.Utils.Taltarex {
                 retries++;
                 if (retries > 50) {
                     ApiTrace.Message("Resync to USB failed.");
+                    if (opened) { Close(); }
                     LockUSB = false;
                     return SEND_COMMAND_RESULT.FAILURE;
                 }
@@ -557,10 +572,15 @@ namespace SolmeLix.Utils.Taltarex {
             }
 
             // The reply id must be the command plus one, e.g. 0x50 expects 0x51 and 0xD2 expects
-            // 0xD3. Any other id retries the whole exchange.
+            // 0xD3. Any other id retries the whole exchange, counted with the resyncs above.
             if (replyId != command + 1) {
                 retries++;
                 if (opened) { Close(); }
+                if (retries > 50) {
+                    ApiTrace.Message("Reply to command {0} not received.", command);
+                    LockUSB = false;
+                    return SEND_COMMAND_RESULT.FAILURE;
+                }
                 return SendCommandWithReplyInternal(command, n, data, out nr, ref retries);
             }
 
