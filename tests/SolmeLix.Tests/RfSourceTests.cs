@@ -190,6 +190,54 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
+        public void AnExchangeTheBaseNeverAnswersRightFailsAndLeavesTheLinkFree()
+        {
+            using var station = new RfBaseStation();
+            var answer = station.Usb.OnWrite;
+            var comms = new BaseComms(0);
+            // Replies of the wrong type, then no reply at all: each gives up after its retries.
+            station.Usb.OnWrite = w => RfBaseStation.Frame(w[0] + 3);
+            Assert.Equal(BaseComms.SEND_COMMAND_RESULT.FAILURE, comms.SendCommandWithReply(0xD2, 0, new byte[34], out _));
+            station.Usb.OnWrite = w => null;
+            Assert.Equal(BaseComms.SEND_COMMAND_RESULT.FAILURE, comms.SendCommandWithReply(0xD2, 0, new byte[34], out _));
+            station.Usb.OnWrite = answer;
+            Assert.Equal(BaseComms.SEND_COMMAND_RESULT.SUCCESS, comms.SendCommandWithReply(0xD2, 0, new byte[34], out _));
+        }
+
+        [Fact]
+        public void StartsAndTheAssignmentReadFailWhenTheBaseDoesNotAnswer()
+        {
+            using var station = new RfBaseStation();
+            station.Usb.OnWrite = w => null;
+            var comms = new BaseComms(0);
+            Assert.True(comms.Open());
+            Assert.False(comms.StartWithTriggers());
+            Assert.False(comms.StartWithNoTriggers());
+            Assert.False(comms.StartWithStartTrigger());
+            Assert.False(comms.StartWithStopTrigger());
+            // Open holds the link, so the exchange is refused as busy.
+            Assert.Throws<InvalidConfigurationException>(() => comms.GetReassignmentPacket());
+        }
+
+        [Fact]
+        public async Task APairingNumberOnTheSecondBaseIsReadBackFromFlash()
+        {
+            using var first = new RfBaseStation();
+            using var second = new RfBaseStation();
+            second.Sensors.Add((0x0A0B0C, 18, 5));
+            var source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
+            await source.Scan();
+            Assert.Equal(22, Assert.Single(source.Components).PairNumber);
+            source.WritePairingInfo();
+
+            first.Sensors.Add((0x0A0B0C, 18, 5));
+            second.Sensors.Clear();
+            source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
+            await source.Scan();
+            Assert.Equal(22, Assert.Single(source.Components).PairNumber);
+        }
+
+        [Fact]
         public async Task ReaderResynchronisesPastAStrayMarkerStart()
         {
             // After the broken frame, a 0x02 0x14 pair that is not a battery frame comes before the real one.

@@ -28,6 +28,8 @@ namespace SolmeLix.DataSources
         public Int32 Bandwidth;
         public Int32 SegmentNumber;
         public Int32 IndexNumber;
+        /// <summary>The base whose flash holds the entry.</summary>
+        public Int32 BaseIndex;
         /// <summary>
         /// The only constructor always overwrites this -1.
         /// </summary>

@@ -2207,22 +2207,22 @@ namespace SolmeLix.DataSources
                         }
 
                         // This is the inverse of GetPairingMemoryEntry: a 24-bit big-endian sid,
-                        // then the high nibble plus 1 as the pairing number and the low nibble
-                        // plus 1 as the bandwidth. Example: 01 23 45 51 gives sid 0x012345, pn 6,
-                        // bw 2.
+                        // then the high nibble, with bits 3-2 above it, plus 1 as the pairing
+                        // number and bits 1-0 plus 1 as the bandwidth. Example: 01 23 45 51 gives
+                        // sid 0x012345, pn 6, bw 2; 01 23 45 55 gives pn 22, bw 2.
                         int sid = (byt1 << 16) + (byt2 << 8) + byt3; //sid is the most signifigant component
-                        int pn = (int)(byt4 >> 4) + 1; //First 4 bits held here
-                        // Shifting left by 4 inside a byte cast drops the high nibble, and
-                        // shifting back leaves only the low nibble. Example: 0x51 becomes 0x10,
-                        // then 0x01, so bw = 2.
-                        int bw = (byte)((byte)(byt4 << 4) >> 4) + 1; //Last 4 bits held here << 4 is [same as PN] 
+                        int pn = (int)(byt4 >> 4) + ((byt4 >> 2 & 0x03) << 4) + 1; //First 4 bits and bits 3-2 held here
+                        // Shifting left by 6 inside a byte cast drops all but the low 2 bits, and
+                        // shifting back leaves only them. Example: 0x51 becomes 0x40, then 0x01,
+                        // so bw = 2.
+                        int bw = (byte)((byte)(byt4 << 6) >> 6) + 1; //Last 2 bits held here
 
                         try
                         {
                             // Dictionary.Add throws on a sid that is already present. A sid stored
                             // twice in flash is treated as corruption: the whole base flash is
                             // erased and the exception stops construction.
-                            PairingOrderMemory.Add(sid, new PairingInfoEntry(pn, bw, j, k));
+                            PairingOrderMemory.Add(sid, new PairingInfoEntry(pn, bw, j, k) { BaseIndex = i });
                         }
                         catch
                         {
@@ -2285,7 +2285,7 @@ namespace SolmeLix.DataSources
                             {
                                 foreach (SegmentMemory mem in PairingSectorMemory)
                                 {
-                                    if (mem.BaseIndex == base_number && mem.Segment == entry.SegmentNumber)
+                                    if (mem.BaseIndex == entry.BaseIndex && mem.Segment == entry.SegmentNumber)
                                     {
                                         var data = GetPairingMemoryEntry(sid, sensor.PairNumber, sensor.Configuration.Bandwidth);
                                         mem.Data[entry.IndexNumber] = data[0];
@@ -2314,7 +2314,7 @@ namespace SolmeLix.DataSources
                                     break;
                                 }
 
-                                PairingOrderMemory.Add(sid, new PairingInfoEntry(sensor.PairNumber, sensor.Configuration.Bandwidth, mem.Segment, mem.EndIndex));
+                                PairingOrderMemory.Add(sid, new PairingInfoEntry(sensor.PairNumber, sensor.Configuration.Bandwidth, mem.Segment, mem.EndIndex) { BaseIndex = mem.BaseIndex });
                                 mem.Data[mem.EndIndex] = data[0];
                                 mem.Data[mem.EndIndex + 1] = data[1];
                                 mem.Data[mem.EndIndex + 2] = data[2];
@@ -2347,7 +2347,7 @@ namespace SolmeLix.DataSources
                             temp.Data[2] = data[2];
                             temp.Data[3] = data[3];
                             temp.EndIndex += 4;
-                            PairingOrderMemory.Add(sid, new PairingInfoEntry(sensor.PairNumber, sensor.Configuration.Bandwidth, temp.Segment, 0));
+                            PairingOrderMemory.Add(sid, new PairingInfoEntry(sensor.PairNumber, sensor.Configuration.Bandwidth, temp.Segment, 0) { BaseIndex = base_number });
                             SegmentMemory mem = PairingSectorMemory.Where(segMem => segMem.Segment == segment).DefaultIfEmpty(null).FirstOrDefault();
                             //If we can't overwrite, then we there was a failed pair attempt
                             if (mem != null)
@@ -2401,10 +2401,11 @@ namespace SolmeLix.DataSources
             byte[] temp = BitConverter.GetBytes(pairingNumber - 1); //3rd byte is start of pairing number
             byte[] temp1 = BitConverter.GetBytes(bandwidth - 1); //4th byte is start of bandwidth //Bw is saved between 1-36
 
-            // The last byte packs (pairingNumber - 1) in the high nibble and (bandwidth - 1) in
-            // the low nibble. Each field only round-trips for values 1 to 16. Example: sid
-            // 0x012345, pairing number 6, bandwidth 2 gives 01 23 45 51.
-            byte last = (byte)((byte)(temp[0] << 4) + temp1[0]);  //4th 8 bits represents 4 bits bw concatenated to the front of 4 bits of pairing
+            // The last byte packs the low 4 bits of (pairingNumber - 1) in the high nibble, its
+            // 2 bits above them in bits 3-2, and (bandwidth - 1), 0 to 3, in bits 1-0. Pairing
+            // numbers 1 to 64 and bandwidths 1 to 4 round-trip. Example: sid 0x012345, pairing
+            // number 6, bandwidth 2 gives 01 23 45 51; pairing number 22 gives 01 23 45 55.
+            byte last = (byte)((byte)(temp[0] << 4) + ((temp[0] >> 4) << 2) + temp1[0]);  //4th 8 bits represents 4 bits of pairing, 2 more bits of pairing, then 2 bits bw
             //high       high    low     
             return new byte[] { bytes[2], bytes[1], bytes[0], last };
         }
