@@ -124,7 +124,8 @@ namespace DataLogger.Tests
             Assert.Equal(expected, new Util.AppSettingReader(file).ReadSetting()._SensorItemDictionary[mItem.SensorID].TargetMVC, 6);
 
             // A second run stopped by cancel past its contraction keeps the saved value.
-            mvc = OpenMvc(Settings(mItem));
+            settings = Settings(mItem);
+            mvc = OpenMvc(settings);
             Tap(mvc, "mStartButton");
             mFrame = 0;
             SendEmg(10.5, i => 3000);
@@ -132,6 +133,16 @@ namespace DataLogger.Tests
             Tap(mvc, "mCancelButton");
             Assert.True(Host.RunUntil(() => mActivity.FragmentManager.FindFragmentByTag("TaltarexBT MVC") == null));
             Assert.Equal(expected, mItem.TargetMVC, 6);
+
+            // A contraction held only through the last full window counts.
+            Host.Run(() => mvc.Calculate_MVC(Enumerable.Repeat(0.0, 300).Concat(Enumerable.Repeat(2.0, 600)).ToArray()));
+            Assert.Equal("MVC = 2mV", mvc.MVCvalue.Text);
+
+            // When releasing the other sensor fails (the library already holds it as available),
+            // the dialog does not open and the app keeps running.
+            var release = PipelineController.Instance.PipelineIds[0].TaltarexBtManager.DeselectComponentAsync(mOther.Sensor);
+            Assert.True(Host.RunUntil(() => release.IsCompleted));
+            Assert.Null(OpenMvc(settings));
         }
 
         /// <summary>A square wave of +-counts: its AC RMS is counts, its power mostly at hz.</summary>

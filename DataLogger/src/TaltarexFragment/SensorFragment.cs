@@ -264,17 +264,24 @@ namespace DataLogger.TaltarexFragment
 
         /// <summary>
         /// Makes this the only selected sensor and puts it in idle before the MVC dialog opens.
-        /// Other sensors are restored later through RelinkSensor.
+        /// Other sensors are restored later through RelinkSensor. A select or release that fails
+        /// opens no dialog, as in MSQCButton_Click.
         /// </summary>
         private async void MMVCButton_Click(object sender, EventArgs e)
         {
-            await DeselectOtherComponents(mSensorItem);
-            PingSensor(false);
-            FragmentTransaction mvcTransaction = mActivity.FragmentManager.BeginTransaction();
-            TaltarexBTMVCDialog2 fragment = new TaltarexBTMVCDialog2(this, mActivity, mComponent, mSensorItem, mComponentManager);
-            fragment.OnSaveMVC += Mvc_OnSaveMVC;
-            fragment.Cancelable = false;
-            fragment.Show(mvcTransaction, "TaltarexBT MVC");
+            try
+            {
+                await DeselectOtherComponents(mSensorItem);
+                PingSensor(false);
+                FragmentTransaction mvcTransaction = mActivity.FragmentManager.BeginTransaction();
+                TaltarexBTMVCDialog2 fragment = new TaltarexBTMVCDialog2(this, mActivity, mComponent, mSensorItem, mComponentManager);
+                fragment.OnSaveMVC += Mvc_OnSaveMVC;
+                fragment.Cancelable = false;
+                fragment.Show(mvcTransaction, "TaltarexBT MVC");
+            }
+            catch (Exception exc)
+            {
+            }
         }
 
         private async void MSQCButton_Click(object sender, EventArgs e)

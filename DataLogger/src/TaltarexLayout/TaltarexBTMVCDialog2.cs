@@ -725,8 +725,8 @@ namespace DataLogger.TaltarexLayout
 
         /// <summary>
         /// RMS over windows of 600 samples that step by 300, each overlapping the previous by half.
-        /// The MVC is the largest window RMS. Once 600 or fewer samples remain, the buffer is not refilled
-        /// and the previous window's values are reused.
+        /// The MVC is the largest window RMS. A window that runs past the end of the data counts the
+        /// missing samples as zero.
         /// </summary>
         public void Calculate_MVC(double[] Data)
         {
@@ -741,10 +741,7 @@ namespace DataLogger.TaltarexLayout
             {//iterate all AGE
                 for (int i = first; i < (first + point_count); i++)
                 {//square values different from first value selected.
-                    if ((Data.Length - first) <= point_count)
-                        break;
-
-                    evl_Data[(i - first)] = (Data[i] * Data[i]);
+                    evl_Data[(i - first)] = i < Data.Length ? (Data[i] * Data[i]) : 0;
 
                 }
                 sum2 = evl_Data.Sum();
