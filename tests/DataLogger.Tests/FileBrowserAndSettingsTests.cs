@@ -151,7 +151,7 @@ namespace DataLogger.Tests
 
         [Theory]
         [InlineData("report.pdf", "report", "Final.pdf")]
-        [InlineData("table.csv", "table", "Final.xlsx")]
+        [InlineData("table.csv", "table", "Final.csv")]
         [InlineData("Run1.shpf", "Run1", "Final.shpf")]
         public void RenameGivesTheFileTheExtensionOfItsKind(string file, string row, string renamed)
         {

@@ -542,7 +542,7 @@ namespace DataLogger.TaltarexFragment
 
         /// <summary>
         /// The new name is always placed in the current folder. Files get an extension from the old
-        /// name, so a csv or xls file is renamed to ".xlsx". Anything not pdf or spreadsheet gets
+        /// name: pdf and spreadsheet files (csv, xls, xlsx) keep their own. Anything else gets
         /// ".shpf". Returns false when RenameTo fails, for example when the name is taken.
         /// </summary>
         bool RenameFile(string newFilename, string filesysteminfo)
@@ -581,7 +581,7 @@ namespace DataLogger.TaltarexFragment
             }
             else if (filesysteminfo.EndsWith("csv") || filesysteminfo.EndsWith("xlsx") || filesysteminfo.EndsWith("xls"))
             {
-                string newexcelFilename = newFilename + ".xlsx";
+                string newexcelFilename = newFilename + Path.GetExtension(filesysteminfo);
                 JavaFile newexcelFile = new JavaFile(_CurrentPath + "/" + newexcelFilename);
 
                 if (previousFile.RenameTo(newexcelFile))
