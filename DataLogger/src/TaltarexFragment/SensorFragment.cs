@@ -373,7 +373,8 @@ namespace DataLogger.TaltarexFragment
         /// <summary>
         /// Rebuilds the ACC and GYRO spinners for the chosen base mode and starts a new mModeKey
         /// from it. The key must exist in mModeKeyDict, or this throws. A stored mAccKey or
-        /// mGyroKey is kept; when it is null, the defaults +/-2g and +/-250dps are used.
+        /// mGyroKey is kept; when it is null or this mode does not offer it, the defaults +/-2g and
+        /// +/-250dps are used.
         /// </summary>
         private void AdjustModeKey(string key)
         {
@@ -408,7 +409,7 @@ namespace DataLogger.TaltarexFragment
                     AccAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
                     AccSpinner.Adapter = AccAdapter;
                     //see if the Acc is previously set, if has restore it.
-                    if (mAccKey != null)
+                    if (mAccKey != null && AccAdapter.GetPosition(mAccKey) >= 0)
                     {
                         int accIndex = AccAdapter.GetPosition(mAccKey);
                         AccSpinner.SetSelection(accIndex);
@@ -439,7 +440,7 @@ namespace DataLogger.TaltarexFragment
                     var GyroAdapter = new ArrayAdapter(mActivity, Android.Resource.Layout.SimpleSpinnerItem, gyroKeyList);
                     GyroAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
                     GyroSpinner.Adapter = GyroAdapter;
-                    if (mGyroKey != null)
+                    if (mGyroKey != null && GyroAdapter.GetPosition(mGyroKey) >= 0)
                     {
                         int gyroIndex = GyroAdapter.GetPosition(mGyroKey);
                         GyroSpinner.SetSelection(gyroIndex);
