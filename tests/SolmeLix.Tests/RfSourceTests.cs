@@ -220,24 +220,6 @@ namespace SolmeLix.Tests
         }
 
         [Fact]
-        public async Task APairingNumberOnTheSecondBaseIsReadBackFromFlash()
-        {
-            using var first = new RfBaseStation();
-            using var second = new RfBaseStation();
-            second.Sensors.Add((0x0A0B0C, 18, 5));
-            var source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
-            await source.Scan();
-            Assert.Equal(22, Assert.Single(source.Components).PairNumber);
-            source.WritePairingInfo();
-
-            first.Sensors.Add((0x0A0B0C, 18, 5));
-            second.Sensors.Clear();
-            source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
-            await source.Scan();
-            Assert.Equal(22, Assert.Single(source.Components).PairNumber);
-        }
-
-        [Fact]
         public async Task ReaderResynchronisesPastAStrayMarkerStart()
         {
             // After the broken frame, a 0x02 0x14 pair that is not a battery frame comes before the real one.
@@ -259,7 +241,16 @@ namespace SolmeLix.Tests
             var source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
             await source.Scan();
             var sensor = Assert.Single(source.Components);
-            Assert.Equal((0x0A0B0C, 18), (sensor.Properties.Sid, sensor.Slots[0]));
+            Assert.Equal((0x0A0B0C, 18, 19), (sensor.Properties.Sid, sensor.Slots[0], sensor.PairNumber));
+
+            // Its pairing number is saved in flash and read back when the sensor turns up on the
+            // first base, where its slot alone would give 3.
+            source.WritePairingInfo();
+            first.Sensors.Add((0x0A0B0C, 18, 2));
+            second.Sensors.Clear();
+            source = new TaltarexRfDataSource(new[] { new BaseComms(0), new BaseComms(1) }, "rf");
+            await source.Scan();
+            Assert.Equal(19, Assert.Single(source.Components).PairNumber);
         }
 
         sealed class Close : IEqualityComparer<double>
